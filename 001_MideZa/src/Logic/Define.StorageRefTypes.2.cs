@@ -1,0 +1,7 @@
+using System.Collections.Concurrent;
+using System.IO.Compression;
+using System.Windows;
+using System.Windows.Ink;
+
+namespace MideZa.Logic {
+}

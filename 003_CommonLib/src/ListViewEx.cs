@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace CommonLib
+{
+	public class ListViewEx
+	{
+	}
+}

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MideZa.Logic;
 using NetTools;
+using CommonLib;
 
 namespace MideZa
 {

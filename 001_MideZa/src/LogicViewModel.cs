@@ -8,6 +8,7 @@ using MideZa;
 using MideZa.Logic;
 using ViewModels;
 using NetTools;
+using CommonLib;
 
 namespace MideZa
 {

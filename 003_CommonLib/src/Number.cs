@@ -13,7 +13,7 @@ namespace CommonLib
 		/// <param name="strData"></param>
 		/// <param name="bFloat">是否采取浮点数判断,'.'也会被认为是数</param>
 		/// <returns></returns>
-		public static bool IsNumber(string strData, bool bFloat)
+		public static bool IsNumber(string strData, bool bFloat = false)
 		{
 			if (string.IsNullOrEmpty(strData))
 				return false;

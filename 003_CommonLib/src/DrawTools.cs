@@ -334,11 +334,9 @@ namespace CommonLib
         /// <param name="nLineWidth">线宽</param>
         public static void DrawLine(Graphics g, int nX1, int nY1, int nX2, int nY2, int lColor, int nLineWidth = 1)
         {
-            Rectangle rectPos = new Rectangle(nX1, nY1, Math.Abs(nX2 - nX1), Math.Abs(nY2 - nY1));
-            if (nX1 > nX2)
-                rectPos.X = nX2;
-            if (nY1 > nY2)
-                rectPos.Y = nY2;
+            // Signed width and height keep (nX1,nY1) at Left/Top and (nX2,nY2) at Right/Bottom, so a
+            // rising line is drawn along its own diagonal, not the other one of its rectangle.
+            Rectangle rectPos = new Rectangle(nX1, nY1, nX2 - nX1, nY2 - nY1);
             DrawLine(g, rectPos, lColor, nLineWidth);
         }
         /// <summary>

@@ -224,7 +224,8 @@ namespace CommonLib
 				bGoto = true;
 				if (bExt)
 				{
-					if (Fi.Extension.ToLower().CompareTo(strExt) != 0)
+					// Both sides lower-cased, so an upper-case filter such as ".TXT" matches too.
+					if (Fi.Extension.ToLower().CompareTo(strExt.ToLower()) != 0)
 						bGoto = false;
 				}
 				if (!bGoto)

@@ -78,12 +78,12 @@ namespace CommonLib
 			{
 				if( client != null )
 				{
-					// Returns the Available count taken before reading, or 0 when nothing waits or
-					// a socket error occurs.
+					// Returns the number of bytes read into data (at most data.Length), or 0 when
+					// nothing waits or a socket error occurs.
 					n = client.Available;
 					if( n > 0 )
 					{
-						client.Receive(data);
+						n = client.Receive(data);
 						nErrorCount = 0;
 					}
 

@@ -8,6 +8,8 @@ namespace Galvefen.Comm
     /// <summary>
     /// The link to the controller (App.MainModel.myDevice): a TCP connection or a serial port.
     /// Open* and Close never throw; a failure leaves Connected false and the reason in sErrorMessage.
+    /// They lock the device, as MyProtocolAobClient does around each request, so the link is not
+    /// reopened under a request that is waiting for its reply.
     /// </summary>
     public class CommDevice
     {
@@ -30,6 +32,12 @@ namespace Galvefen.Comm
         }
 
         public bool OpenTcp(string sIP, int nPort)
+        {
+            lock (this)
+                return OpenTcpLocked(sIP, nPort);
+        }
+
+        bool OpenTcpLocked(string sIP, int nPort)
         {
             Close();
             TcpClient client = new TcpClient();
@@ -61,6 +69,12 @@ namespace Galvefen.Comm
 
         public bool OpenSerial(string sPortName, int nBaud)
         {
+            lock (this)
+                return OpenSerialLocked(sPortName, nBaud);
+        }
+
+        bool OpenSerialLocked(string sPortName, int nBaud)
+        {
             Close();
             SerialPort port = new SerialPort(sPortName, nBaud, Parity.None, 8, StopBits.One);
             try
@@ -83,19 +97,22 @@ namespace Galvefen.Comm
 
         public void Close()
         {
-            stream = null;
-            try
+            lock (this)
             {
-                if (tcpClient != null)
-                    tcpClient.Close();
-                if (serialPort != null)
-                    serialPort.Close();
+                stream = null;
+                try
+                {
+                    if (tcpClient != null)
+                        tcpClient.Close();
+                    if (serialPort != null)
+                        serialPort.Close();
+                }
+                catch (Exception)
+                {
+                }
+                tcpClient = null;
+                serialPort = null;
             }
-            catch (Exception)
-            {
-            }
-            tcpClient = null;
-            serialPort = null;
         }
 
         /// <summary>Drops bytes left over from an earlier reply that came too late.</summary>

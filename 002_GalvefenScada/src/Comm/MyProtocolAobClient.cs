@@ -10,8 +10,8 @@ namespace Galvefen.Comm
 {
     /// <summary>
     /// Client of the controller (App.MainModel.myProtocol), over a CommDevice in the wire format of
-    /// ProtocolFrame. Each call sends one request and waits for its reply under one lock, so the UI
-    /// thread and the polling thread can share the link. Calls never throw: they return a code,
+    /// ProtocolFrame. Each call sends one request and waits for its reply under the device's lock,
+    /// so the UI thread and the polling thread can share the link. Calls never throw: they return a code,
     /// and on success the result is in ReturnData, otherwise the reason is in sErrorMessage.
     /// ReturnData and sErrorMessage belong to the calling thread, so a poll on another thread
     /// cannot replace a result before its caller reads it.
@@ -29,7 +29,6 @@ namespace Galvefen.Comm
         public const int TAG_BYTE_SIZE = 8;
 
         readonly CommDevice device;
-        readonly object lockLink = new object();
         readonly ThreadLocal<object> returnData = new ThreadLocal<object>();
         readonly ThreadLocal<string> errorMessage = new ThreadLocal<string>(() => "");
 
@@ -313,7 +312,7 @@ namespace Galvefen.Comm
             List<string> log = new List<string>();
             EnumProtocolReturnCode ret;
             string sMessage = "";
-            lock (lockLink)
+            lock (device)
             {
                 ret = Exchange(new ProtocolFrame(nStation, sCommand, data), log, ref result, ref sMessage);
             }

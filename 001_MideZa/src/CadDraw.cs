@@ -2,19 +2,13 @@ using System;
 using System.Windows.Controls;
 using System.Windows;
 using System.Windows.Ink;
-using MideZa.ViewModels;
 using ViewModels;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using MideZa.Logic;
-using Atp.Protocol;
 using NetTools;
-using Atp;
 using System.Net.NetworkInformation;
-using WpfPropertyLib;
 using CommonLib;
-using Atp.Project;
-using Syncfusion.XlsIO;
 using System.Windows.Threading;
 
 namespace MideZa {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Windows;
 using NetTools;
-using Atp.Comm;
 
 using System.Net.Sockets;
 using System.Diagnostics;

@@ -105,7 +105,7 @@ namespace MideZa
             checkBoxArray.IsChecked = (tagObj.nCount > 0);
             textBoxCount.Text = tagObj.nCount.ToString();
 
-            // Set last, because SetAddress may force the unit for RI/RO. An RI/RO variable
+            // Set last, because SetAddress may force the unit for AI/AO. An AI/AO variable
             // therefore still shows its own stored unit, even though the box is disabled.
             comboBoxUnit.SelectedIndex = (tagObj.nUnit - 1);
         }
@@ -118,7 +118,7 @@ namespace MideZa
 
         /// <summary>
         /// Switches the address input to match the table: a text box for table 6, a combo list for
-        /// every other table. It also re-enables the unit box, except for RI/RO.
+        /// every other table. It also re-enables the unit box, except for AI/AO.
         /// </summary>
         void SetAddress(int nTableNo)
         {
@@ -149,8 +149,8 @@ namespace MideZa
                     {
                         listArray.Add(i.ToString("0000"));
                     }
-                    // RI and RO points are fixed to unit index 2 and the user cannot change it.
-                    if (nTableNo == (int)PointKind._RI || nTableNo == (int)PointKind._RO)
+                    // Analog input and output points are fixed to unit index 2 and the user cannot change it.
+                    if (nTableNo == (int)PointKind.AI || nTableNo == (int)PointKind.AO)
                     {
                         comboBoxUnit.SelectedIndex = (2);
                         comboBoxUnit.IsEnabled = false;

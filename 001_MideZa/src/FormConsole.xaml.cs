@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows;
+using Galvefen.Comm;
 using System.Windows.Controls;
 using System.Windows.Input;
 

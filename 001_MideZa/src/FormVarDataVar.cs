@@ -13,7 +13,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using MideZa.Logic;
 using CommonLib;
-using CommonLib.Utils;
 using System.ComponentModel;
 using DataGridRow = Microsoft.Windows.Controls.DataGridRow;
 using DataGridBeginningEditEventArgs = Microsoft.Windows.Controls.DataGridBeginningEditEventArgs;

@@ -8,8 +8,6 @@ using System.Windows.Threading;
 using Microsoft.Win32;
 using CommonLib;
 using AvalonDock;
-using ICSharpCode.AvalonEdit;
-using ICSharpCode.AvalonEdit.Highlighting;
 using System.Xml.Serialization;
 using System.Xml.Schema;
 using System.IO;

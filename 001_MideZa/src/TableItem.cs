@@ -4,12 +4,8 @@
 */
 using System.Net.NetworkInformation;
 
-using Terminal;
-using Atp.Comm;
 
-using ICSharpCode.AvalonEdit.Document;
 using CommonLib;
-using CommonLib.CS;
 using MideZa.Logic;
 
 namespace MideZa {

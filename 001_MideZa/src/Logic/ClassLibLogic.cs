@@ -1,19 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MideZa.MyControl;
 using System.IO;
 using CommonLib;
-using MideZa.Sim.Instr;
 using System.Windows;
-using MideZa.Sim;
-using ErrDetector;
 using System.Diagnostics;
-using MideZa.Sim.Exe;
 using System.Windows.Controls;
-using MideZa.Component;
-using MideZa.Component.MyDrawObj;
-using MideZa.Component.MyWindow;
 
 namespace MideZa.Logic
 {

@@ -43,7 +43,7 @@ namespace MideZa.Logic {
         SIZE
     }
 
-    public enum VarKind { VAR, VAR_GLOBAL }
+    public enum VarKind { Reserved, Input, Output, InOut }
     /// <summary>
     /// Numbering starts at 1, so no register has the value zero.
     /// </summary>

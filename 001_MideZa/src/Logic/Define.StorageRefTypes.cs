@@ -21,6 +21,10 @@ namespace MideZa.Logic {
         /// StringType is pinned at 14 and SFCStepType at 37, so members after them are numbered
         /// from those values.
         /// </summary>
-        FloatType, LongType, TimeType, DoubleType, StringType = 14, PointerType, SFCStepType = 37
+        FloatType, LongType, TimeType, DoubleType, StringType = 14, PointerType, SFCStepType = 37,
+        /// <summary>
+        /// Flag in a variable position that marks an array variable, and the mask of the position itself.
+        /// </summary>
+        IsArray = 0x40000000, IsValueMask = 0x3FFFFFFF
     }
 }

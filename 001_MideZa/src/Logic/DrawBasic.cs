@@ -124,7 +124,7 @@ namespace MideZa.Logic
             double width = (double)DRAW_UNIT_SIZE_X * 3d / 5d / 2;
             double height = (double)DRAW_UNIT_SIZE_Y * 4d / 5d / 2;
 
-            WPFDrawTools.DrawEllipse(dc, circlePos, width, height, lColor, LINE_THICK);
+            WPFDrawTools.DrawEllipse(dc, circlePos, width, height, lColor, nLineWidth: LINE_THICK);
 
             // A white box over the middle of the ellipse erases its top and bottom arcs, leaving
             // two side arcs. This must be drawn after the ellipse.

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows;
 using System.Windows.Media;
 
-using WPFDraw;
 using CommonLib;
 
 namespace MideZa.Logic

@@ -165,7 +165,7 @@ namespace MideZa.Logic
                     nByte = 2;
                 else
                     nByte = 1;
-                size += Math.Max(item.Value.nCount, 1) * nByte;
+                size += Math.Max((int)item.Value.nCount, 1) * nByte;
             }
 
             return size;

@@ -346,7 +346,7 @@ namespace MideZa.Logic
                 bUseInitValue = true;
 
             // A count of zero still produces one entry.
-            for (int i = 0; i < System.Math.Max(1, tagData.nCount); i++)
+            for (int i = 0; i < System.Math.Max(1, (int)tagData.nCount); i++)
             {
                 memoryObj = new MemoryObj();
                 memoryObj.nMAddr = (ushort)(tagData.nAddress + i * nTagWordCount);

@@ -696,20 +696,20 @@ namespace MideZa.Logic
 
                 string strKind = strMemory.Substring(1, 1);
                 if (strKind == "I")
-                    tagData.nTableNo = (short)PointKind.DI;
+                    tagData.nTableNo = (byte)PointKind.I;
                 else if (strKind == "Q")
-                    tagData.nTableNo = (short)PointKind.DO;
+                    tagData.nTableNo = (byte)PointKind.Q;
                 else if (strKind == "M")
-                    tagData.nTableNo = (short)PointKind.M;
+                    tagData.nTableNo = (byte)PointKind.M;
                 else if (strKind == "N")
                 {
-                    tagData.nTableNo = (short)PointKind.NONE;
+                    tagData.nTableNo = (byte)PointKind.NONE;
                     strKind = strMemory.Substring(1);
                     if (strKind.Length >= 4)
                     {
                         if (strKind.Substring(0, 4) == "NONE")
                         {
-                            tagData.nTableNo = (short)PointKind.NONE;
+                            tagData.nTableNo = (byte)PointKind.NONE;
                             tagData.nAddress = 0;
                             tagData.nUnit = (byte)UnitKind.Word;
                             tagData.nCount = 0;
@@ -723,9 +723,9 @@ namespace MideZa.Logic
                     {
                         strKind = strMemory.Substring(2, 1);
                         if (strKind == "I")
-                            tagData.nTableNo = (short)PointKind.AI;
+                            tagData.nTableNo = (byte)PointKind.AI;
                         else if (strKind == "O")
-                            tagData.nTableNo = (short)PointKind.AO;
+                            tagData.nTableNo = (byte)PointKind.AO;
                         else
                             return null;
 
@@ -753,7 +753,7 @@ namespace MideZa.Logic
                             return null;
                         }
 
-                        tagData.nTableNo = (short)PointKind.SYSTEM;
+                        tagData.nTableNo = (byte)PointKind.SYSTEM;
                         tagData.nAddress = (short)infoString.pos;
                         tagData.nUnit = (byte)UnitKind.Word;
                         tagData.nCount = 0;
@@ -788,7 +788,7 @@ namespace MideZa.Logic
                             int nAddr1 = Number.StringToInt(strKind);
                             strKind = strMemory.Substring(nPos + 1);
                             if (Number.IsNumber(strKind) == false) return null;
-                            tagData.nUnit = (byte)UnitKind.Bit;
+                            tagData.nUnit = (byte)UnitKind.Bool;
                             int nAddr2 = Number.StringToInt(strKind);
                             // Bit notation "word.bit" becomes a bit index at 16 bits per word. For
                             // example "%MW3.5" gives 53.
@@ -797,7 +797,7 @@ namespace MideZa.Logic
                     }
                 }
                 else if (strKind == "X")
-                    tagData.nUnit = (byte)UnitKind.Bit;
+                    tagData.nUnit = (byte)UnitKind.Bool;
                 else if (strKind == "B")
                     tagData.nUnit = (byte)UnitKind.Byte;
                 else if (strKind == "S")
@@ -815,7 +815,7 @@ namespace MideZa.Logic
                 // bit address keeps its bit index and its meaning.
                 if (unitKind != UnitKind.Auto)
                 {
-                    if (tagData.nUnit != (byte)UnitKind.Bit)
+                    if (tagData.nUnit != (byte)UnitKind.Bool)
                         tagData.nUnit = (byte)unitKind;
                 }
 
@@ -918,7 +918,7 @@ namespace MideZa.Logic
                 if (infoString == null)
                     return null;
 
-                tagData.nTableNo = (short)PointKind.SYSTEM;
+                tagData.nTableNo = (byte)PointKind.SYSTEM;
                 tagData.nAddress = (short)infoString.pos;
                 tagData.nUnit = (byte)UnitKind.Word;
                 return tagData;

@@ -695,7 +695,7 @@ namespace MideZa.Logic
                 nInitCount = VarObj.GetInitValueCount(varObj.strInitValue);
                 // A scalar expects exactly one initial value. An array expects one value per
                 // element, so a 4-element array needs "a,b,c,d".
-                nMaxCount = Math.Max(tagData.nCount, 1);
+                nMaxCount = Math.Max((int)tagData.nCount, 1);
                 if (nMaxCount != nInitCount)
                 {
                     result = new ResultData();

@@ -205,7 +205,7 @@ namespace MideZa.Logic
             // The initial-value image writes one record per array element. The save image writes a
             // single record covering the whole array.
             if (bInitValue)
-                nCount = Math.Max(tagData.nCount, 1);
+                nCount = Math.Max((int)tagData.nCount, 1);
 
             int nWordCount = ValueInfo.GetWordCount((UnitKind)tagData.nUnit);
             for (int j = 0; j < nCount; j++)
@@ -254,7 +254,7 @@ namespace MideZa.Logic
             {
                 TagData tagData = ValueInfo.ParseMemory(0, strMemory, UnitKind.Auto);
                 // A 3-element array needs 3 × 11 = 33 bytes, and a scalar needs 11.
-                return Math.Max(tagData.nCount, 1) * INIT_VALUE_BYTE_SIZE;
+                return Math.Max((int)tagData.nCount, 1) * INIT_VALUE_BYTE_SIZE;
             }
             else
                 return SAVE_DATA_BYTE_SIZE;

@@ -475,7 +475,8 @@ namespace MideZa.Logic
                 }
 
                 // An entry point ends by moving -1 into the location built with MIopmake(2,2) and
-                // operand 3. No return sequence is appended in this case.
+                // operand 3. No return sequence is appended in this case. Any other function gets
+                // the return sequence appended unless its last instruction is a Pop of operand 3.
                 if (isEntryPoint == 1)
                 {
                     MIClearInst(Inst);
@@ -496,6 +497,7 @@ namespace MideZa.Logic
                     }
                     else
                     {
+                        InputReturnAsmCode(this.funcDef);
                     }
                 }
 
@@ -2775,7 +2777,7 @@ namespace MideZa.Logic
         /// only \0, \t and \n. Digit-only strings become int, or long when they are longer than 9
         /// characters, for example "1234567890". Digits with '.', 'e' or 'E' become float. Other
         /// strings are tried as 0x hex or 0b binary. Any exception, such as an empty string, yields
-        /// -1.
+        /// -1, and so does a text that fits none of these forms.
         /// </summary>
         private int GetConstantValue(string data)
         {
@@ -2921,7 +2923,7 @@ namespace MideZa.Logic
             {
                 return -1;
             }
-            return 0;
+            return -1;
         }
 
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using CommonLib;
 using ControllerStandIn;
@@ -109,6 +110,21 @@ namespace MideZa.Tests
             Assert.StartsWith("not connected", client.sErrorMessage);
             Assert.False(device.OpenTcp(IPAddress.Loopback.ToString(), server.Port));
             Assert.NotEqual("", device.sErrorMessage);
+        }
+
+        [Fact]
+        public void SilentControllerTimesOut()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            CommDevice link = new CommDevice { nReceiveTimeout = 300 };
+            Assert.True(link.OpenTcp(IPAddress.Loopback.ToString(), ((IPEndPoint)silent.LocalEndpoint).Port));
+            MyProtocolAobClient c = new MyProtocolAobClient(link);
+            Assert.Equal(EnumProtocolReturnCode.Timeout, c.UserCommandZI(STATION, 0));
+            Assert.StartsWith("no reply within", c.sErrorMessage);
+            Assert.True(link.Connected);
+            link.Close();
+            silent.Stop();
         }
 
         [Fact]

@@ -350,8 +350,10 @@ namespace Galvefen.Comm
             }
             catch (Exception e)
             {
+                // A read timeout: TimeoutException on a serial port; on a socket TimedOut, which
+                // Mono reports as WouldBlock.
                 SocketException se = e.InnerException as SocketException;
-                if (e is TimeoutException || (se != null && se.SocketErrorCode == SocketError.TimedOut))
+                if (e is TimeoutException || (se != null && (se.SocketErrorCode == SocketError.TimedOut || se.SocketErrorCode == SocketError.WouldBlock)))
                     sMessage = "no reply within " + device.nReceiveTimeout + " ms";
                 else
                 {   // The link is gone: close it so that Connected tells the polling thread.

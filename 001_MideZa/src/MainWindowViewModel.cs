@@ -171,16 +171,161 @@ namespace MideZa
         public FormCommDebugging formCommDebugging;
         public FormControllerSetting formControllerSetting;
 
-        public void Connect() { throw new NotImplementedException(); }
-        public void UnInitDevice() { throw new NotImplementedException(); }
-        public bool IsPortReady() { throw new NotImplementedException(); }
-        public void SetConfig() { throw new NotImplementedException(); }
-        public void SetControllerInfo() { throw new NotImplementedException(); }
-        public void CommandCPUCommand(int nCommand, int nValue, bool bAsk) { throw new NotImplementedException(); }
-        public void AskAndExecuteCommandCPUStatus() { throw new NotImplementedException(); }
-        public bool CommandCalibration(int nPoint, int bHigh, ref ushort nValue) { throw new NotImplementedException(); }
-        public void ResetCommand(int nKind) { throw new NotImplementedException(); }
-        public void AddConsoleData(string strData) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Opens myDevice as Config.nDeviceType says: the serial port or the TCP link (any other
+        /// type leaves it closed). Runs on the polling thread, which has no try/catch, so nothing
+        /// may escape: a failure leaves myDevice closed with the reason in its sErrorMessage.
+        /// </summary>
+        public void Connect()
+        {
+            // The traffic log is hooked here, once, because the polling thread connects first.
+            myProtocol.Traffic -= ShowTraffic;
+            myProtocol.Traffic += ShowTraffic;
+            try
+            {
+                if (Config.nDeviceType == Config.DEVICE_TYPE_SERIAL)
+                    myDevice.OpenSerial(Config.sComPort, Config.nComBaud);
+                else if (Config.nDeviceType == Config.DEVICE_TYPE_LAN)
+                    myDevice.OpenTcp(Config.sTcpIP, Config.nTcpPort);
+                else
+                    myDevice.Close();
+            }
+            catch (Exception e)
+            {   // e.g. a port name or speed the serial port refuses before it opens
+                myDevice.Close();
+                myDevice.sErrorMessage = e.Message;
+            }
+        }
+
+        public void UnInitDevice()
+        {
+            myDevice.Close();
+        }
+
+        public bool IsPortReady()
+        {
+            if (myDevice.Connected)
+                return true;
+            MessageBox.Show(Resource.NotConnected + "\n" + myDevice.sErrorMessage, "MideZa");
+            return false;
+        }
+
+        /// <summary>
+        /// The communication settings dialog; on OK the settings are saved and the polling thread
+        /// opens the link again with them.
+        /// </summary>
+        public void SetConfig()
+        {
+            DlgCommSetting dlg = new DlgCommSetting(MainWindow);
+            if (dlg.ShowDialog() != true)
+                return;
+            Config.Save();
+            threadComm.bReconnect = true;
+        }
+
+        /// <summary>
+        /// The controller settings window loads every tab from the controller; it is shown only
+        /// when all of them loaded (it has told the user otherwise).
+        /// </summary>
+        public void SetControllerInfo()
+        {
+            if (formControllerSetting != null)
+            {
+                formControllerSetting.Activate();
+                return;
+            }
+            formControllerSetting = new FormControllerSetting(MainWindow);
+            if (formControllerSetting.bStatus)
+                formControllerSetting.Show();
+            else
+            {
+                formControllerSetting.Close();
+                formControllerSetting = null;
+            }
+        }
+
+        /// <summary>
+        /// Sends a CPU command (CC_CPU_STATUS with CPU_STATUS_CLEAR/RUN/PAUSE, or CC_CHANNEL_DEBUG
+        /// with a channel). With bAsk the user confirms it first and is told the result; without,
+        /// it is sent silently.
+        /// </summary>
+        public void CommandCPUCommand(int nCommand, int nValue, bool bAsk)
+        {
+            if (bAsk)
+            {
+                string strCommand = Resource.Stop;
+                if (nValue == MyProtocolAobClient.CPU_STATUS_CLEAR)
+                    strCommand = Resource.Clear;
+                else if (nValue == MyProtocolAobClient.CPU_STATUS_RUN)
+                    strCommand = Resource.Run;
+                if (MessageBox.Show(strCommand + Resource.AskExecuteCommandMessage, "MideZa", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                    return;
+            }
+            EnumProtocolReturnCode ret = myProtocol.CommandCPU(Config.nStation, nCommand, nValue);
+            if (!bAsk)
+                return;
+            if (ret == EnumProtocolReturnCode.Success)
+                MessageBox.Show(Resource.ExecuteCommandOkMessage, "MideZa");
+            else
+                MessageBox.Show(Resource.ExecuteCommandErrorMessage + "\n" + myProtocol.sErrorMessage, "MideZa");
+        }
+
+        /// <summary>
+        /// The CPU label of the status pane: stops a running CPU and runs a stopped one, after asking.
+        /// </summary>
+        public void AskAndExecuteCommandCPUStatus()
+        {
+            if (threadComm.strCpuStatus == Resource.Run)
+                CommandCPUCommand(MyProtocolAobClient.CC_CPU_STATUS, MyProtocolAobClient.CPU_STATUS_PAUSE, true);
+            else
+                CommandCPUCommand(MyProtocolAobClient.CC_CPU_STATUS, MyProtocolAobClient.CPU_STATUS_RUN, true);
+        }
+
+        /// <summary>One raw reading of analog input nPoint with its low (bHigh 0) or high reference applied.</summary>
+        public bool CommandCalibration(int nPoint, int bHigh, ref ushort nValue)
+        {
+            if (myProtocol.ReadCalibration(Config.nStation, nPoint, bHigh) != EnumProtocolReturnCode.Success)
+                return false;
+            nValue = (ushort)myProtocol.ReturnData;
+            return true;
+        }
+
+        /// <summary>Restarts the controller so that settings written to it take effect.</summary>
+        public void ResetCommand(int nKind)
+        {
+            if (myProtocol.Reset(Config.nStation, nKind) != EnumProtocolReturnCode.Success)
+                MessageBox.Show(Resource.ExecuteCommandErrorMessage + "\n" + myProtocol.sErrorMessage, "MideZa");
+        }
+
+        /// <summary>
+        /// Console text from the polling thread: shown in the console window, if open, on the UI thread.
+        /// </summary>
+        public void AddConsoleData(string strData)
+        {
+            // The controller answers "" on most polls; only text is worth a trip to the UI thread.
+            if (formConsole == null || string.IsNullOrEmpty(strData))
+                return;
+            mainWindow.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (formConsole != null)
+                    formConsole.AddString(strData);
+            }));
+        }
+
+        /// <summary>
+        /// Each frame the client sends or receives, from whichever thread made the request: shown
+        /// in the communication debugging window, if open, on the UI thread.
+        /// </summary>
+        private void ShowTraffic(string strLine)
+        {
+            if (formCommDebugging == null)
+                return;
+            mainWindow.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                if (formCommDebugging != null)
+                    formCommDebugging.AddString(strLine + "\r\n");
+            }));
+        }
 
         #endregion
 
@@ -190,14 +335,190 @@ namespace MideZa
         public FormDownload formDownload;
         public FormViewMemory formViewMemory;
 
+        /// <summary>
+        /// File kinds of a download besides DownloadData.DOWNLOAD_KIND_SRCFILE (0): the memory and
+        /// variable data file, then one kind for each task in task order.
+        /// </summary>
+        const int DOWNLOAD_KIND_DATFILE = 1;
+        const int DOWNLOAD_KIND_TASK = 2;
+        /// <summary>Largest block MyProtocolAobClient.DownloadFile and UploadFile carry in one frame.</summary>
+        const int MAX_BLOCK_SIZE = 60000;
+
+        private bool isDebugging;
+
+        /// <summary>
+        /// Monitoring: while set, the active sheet's tags are read on each poll (its
+        /// LogicViewModel.SetCommCallback hooks or unhooks the reads) and a click writes a point.
+        /// </summary>
         public bool IsDebugging
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return isDebugging; }
+            set
+            {
+                isDebugging = value;
+                if (ActiveViewModel != null)
+                    ActiveViewModel.SetCommCallback();
+                else if (!value)
+                {
+                    ThreadComm.debuggingLogicViewModel = null;
+                    ThreadComm.procViewLogic = null;
+                }
+            }
         }
 
-        public void Download(bool bDownloadSource, bool bOldVersion) { throw new NotImplementedException(); }
-        public void Upload(string strProjectName, string strPath) { throw new NotImplementedException(); }
+        /// <summary>
+        /// Firmware from 2.1.1.0 takes program files in blocks of 100 bytes; older firmware takes
+        /// each file in one block.
+        /// </summary>
+        int GetBlockSize()
+        {
+            return threadComm.IsDownloadSize100Byte() ? 100 : MAX_BLOCK_SIZE;
+        }
+
+        /// <summary>
+        /// Sends the compile output of the project (for old firmware its "_old" files): each task's
+        /// code with its header, the memory and variable data file, and with bDownloadSource the
+        /// project file, so that Upload can read it back.
+        /// </summary>
+        public void Download(bool bDownloadSource, bool bOldVersion)
+        {
+            if (MessageBox.Show(Resource.AskDownloadMessage, "MideZa", MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                return;
+            // Old firmware runs no arrays, user functions or newer functions; the check tells which one it found.
+            if (bOldVersion && logicData.IsUseNewVersionFunction(ThreadComm.sFirmwareVersion + " : "))
+                return;
+
+            // Indexed by file kind; the source stays null unless it is sent.
+            byte[][] blocks = new byte[DOWNLOAD_KIND_TASK + logicData.Count][];
+            byte[] data;
+            for (int i = 0; i < logicData.Count; i++)
+            {
+                // A task without code has not been compiled.
+                if (logicData.GetFileSize(i) <= 0)
+                {
+                    MessageBox.Show(Resource.NotExistCompileData, "MideZa");
+                    return;
+                }
+                data = logicData.LoadFile(i, bOldVersion);
+                if (data == null)
+                {
+                    MessageBox.Show(Resource.DownloadErrorMessage, "MideZa");
+                    return;
+                }
+                DrawObjList drawObjList = logicData.Get(i, false);
+                uint nLocalMemSize = (uint)drawObjList.varData.GetMemSize();
+                blocks[DOWNLOAD_KIND_TASK + i] = DownloadData.Make(nLocalMemSize, nLocalMemSize + GetUserFunctionMemSize(drawObjList), drawObjList.strLogicName, drawObjList.nPeriod, data);
+            }
+            data = FileEx.LoadFile(logicData.GetPathFile(logicData.strProjectName + (bOldVersion ? "_old.dat" : ".dat")), true);
+            if (data == null)
+            {
+                MessageBox.Show(Resource.DownloadErrorMessage, "MideZa");
+                return;
+            }
+            blocks[DOWNLOAD_KIND_DATFILE] = DownloadData.Make(DOWNLOAD_KIND_DATFILE, data);
+            if (bDownloadSource)
+            {
+                data = logicData.LoadFile(-1);
+                if (data == null)
+                {
+                    MessageBox.Show(Resource.DownloadErrorMessage, "MideZa");
+                    return;
+                }
+                blocks[DownloadData.DOWNLOAD_KIND_SRCFILE] = DownloadData.Make(DownloadData.DOWNLOAD_KIND_SRCFILE, data);
+            }
+
+            // Old firmware takes each file in one block, so each must fit one.
+            int nBlockSize = GetBlockSize();
+            foreach (byte[] block in blocks)
+            {
+                if (block != null && nBlockSize == MAX_BLOCK_SIZE && block.Length > MAX_BLOCK_SIZE)
+                {
+                    MessageBox.Show(Resource.ExceedDownloadSizeMessage1 + " (" + block.Length + " > " + MAX_BLOCK_SIZE + ")\n" + Resource.ExceedDownloadSizeMessage2, "MideZa");
+                    return;
+                }
+            }
+
+            threadComm.PauseBasicComm(true);
+            EnumProtocolReturnCode ret = myProtocol.DownloadStart(Config.nStation);
+            for (int nKind = 0; nKind < blocks.Length && ret == EnumProtocolReturnCode.Success; nKind++)
+            {
+                if (blocks[nKind] != null)
+                    ret = myProtocol.DownloadFile(Config.nStation, nKind, blocks[nKind], nBlockSize);
+            }
+            if (ret == EnumProtocolReturnCode.Success)
+                ret = myProtocol.DownloadEnd(Config.nStation);
+            threadComm.PauseBasicComm(false);
+
+            if (ret == EnumProtocolReturnCode.Success)
+                MessageBox.Show(Resource.DownloadOkMessage, "MideZa");
+            else
+                MessageBox.Show(Resource.DownloadErrorMessage1 + "\n" + myProtocol.sErrorMessage, "MideZa");
+        }
+
+        /// <summary>
+        /// Local memory of the user functions a task calls, which the compile places after the
+        /// task's own (LogicData.CompileUserFunction); each function counts once.
+        /// </summary>
+        uint GetUserFunctionMemSize(DrawObjList drawObjList)
+        {
+            ArrayList used = new ArrayList();
+            int nSize = 0;
+            for (int j = 0; j < drawObjList.Count; j++)
+            {
+                DrawObj drawObj = drawObjList.Get(j);
+                if (drawObj.drawKind != DrawKind.UserFunction)
+                    continue;
+                DrawObjList userFunction = logicData.GetUserFunction(drawObj.Name);
+                if (userFunction == null || used.Contains(userFunction))
+                    continue;
+                used.Add(userFunction);
+                nSize += userFunction.varData.GetMemSize();
+            }
+            return (uint)nSize;
+        }
+
+        /// <summary>
+        /// Reads the project file that a download with its source left in the controller, saves it
+        /// as project strProjectName in folder strPath and opens it.
+        /// </summary>
+        public void Upload(string strProjectName, string strPath)
+        {
+            threadComm.PauseBasicComm(true);
+            EnumProtocolReturnCode ret = myProtocol.UploadFile(Config.nStation, DownloadData.DOWNLOAD_KIND_SRCFILE, GetBlockSize());
+            threadComm.PauseBasicComm(false);
+            if (ret == EnumProtocolReturnCode.NoData)
+            {
+                MessageBox.Show(Resource.NotExistUploadDataMessage, "MideZa");
+                return;
+            }
+            // The source went down as DownloadData.Make(DOWNLOAD_KIND_SRCFILE, file): a 4-byte kind, then the file.
+            byte[] data = (byte[])myProtocol.ReturnData;
+            if (ret != EnumProtocolReturnCode.Success || data.Length < 4)
+            {
+                MessageBox.Show(Resource.UploadErrorMessage + "\n" + myProtocol.sErrorMessage, "MideZa");
+                return;
+            }
+
+            LogicData uploaded = new LogicData();
+            uploaded.SetProjectPath(strPath, strProjectName);
+            uploaded.strProjectName = strProjectName;
+            string strPathFile = uploaded.GetPathFile(null, true);
+            if (!FileEx.SaveFile(strPathFile, BytesData.GetData(data, 4, data.Length - 4)))
+            {
+                MessageBox.Show(Resource.UploadFileSaveError, "MideZa");
+                return;
+            }
+            if (!uploaded.Load(strPathFile))
+                return;
+
+            CloseAllFiles();
+            logicData = uploaded;
+            IsModified = false;
+            ProjectPaneViewModel.SetProjectTree(logicData);
+            if (logicData.Count > 0)
+                OpenViewAndSetInfo(logicData.GetTaskName(0, false));
+            MessageBox.Show(Resource.UploadOkMessage, "MideZa");
+        }
 
         #endregion
     }

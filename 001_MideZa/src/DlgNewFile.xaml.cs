@@ -94,12 +94,17 @@ namespace MideZa
 
 			// This LogicData is built only to work out the target file path for the overwrite
 			// check.
+			// SetProjectPath sets the open project's folder (App.strProjectPath), so it is put back
+			// after the check.
+			string strOpenProjectPath = App.strProjectPath;
 			LogicData logicData = new LogicData();
 			logicData.SetProjectPath(textBoxPath.Text, strProjectName);
 			logicData.strProjectName = strProjectName;
+			bool bExist = File.Exists(logicData.GetPathFile());
+			App.strProjectPath = strOpenProjectPath;
 
 			// 同じ名前のファイルがあったら、上書きしてよいか確認する
-			if (File.Exists(logicData.GetPathFile())) {
+			if (bExist) {
 				if (MessageBox.Show(strProjectName + Resource.ProjectOverwriteMessage, "ALRATRA Studio", MessageBoxButton.OKCancel) == MessageBoxResult.Cancel)
 					return;
 			}

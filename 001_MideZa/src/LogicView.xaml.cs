@@ -433,6 +433,9 @@ namespace MideZa
         private void scrollViewer_Loaded(object sender, RoutedEventArgs e)
         {
             scrollViewer.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
+            // The sheet is drawn by OnRender, not by child elements, so an empty canvas the size of
+            // the drawing area gives the scroll bars their range.
+            scrollViewer.Content = new Canvas { Width = DrawObj.SCREEN_WIDTH, Height = DrawObj.SCREEN_HEIGHT };
             scrollViewer.AddHandler(UIElement.MouseLeftButtonDownEvent,
                 new MouseButtonEventHandler(scrollViewer_MouseLeftButtonDown),
                 true);

@@ -416,6 +416,12 @@ namespace MideZa
 
         public void SetObjList(bool bUserFunction)
         {
+            // After undo or redo the project is a new copy, so the sheet is looked up again by its
+            // name; it is null when the restored project has no sheet of that name.
+            if (bUserFunction)
+                objList = App.MainModel.logicData.GetUserFunction(objList.strLogicName);
+            else
+                objList = App.MainModel.logicData.Get(objList.strLogicName);
         }
 
         public void ExecuteFind(string strFind, bool bWordOnly)

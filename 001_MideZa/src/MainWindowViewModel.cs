@@ -89,46 +89,596 @@ namespace MideZa
         public FormLocalVarData formLocalVariable;
         public FormResult formResult;
 
+        // The program and kind whose local variables formLocalVariable shows.
+        private string strLocalVarProgram = "";
+        private bool bLocalVarUserFunction = false;
+
+        /// <summary>
+        /// Name of the first program of a new project.
+        /// </summary>
+        private static readonly string FIRST_PROGRAM_NAME = "Main";
+
+        /// <summary>
+        /// Kept in Config's view-number setting, so it is saved with the other settings.
+        /// </summary>
         public bool IsNumberVisible
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return Config.bViewNumber; }
+            set
+            {
+                Config.bViewNumber = value;
+                if (ActiveViewModel != null && ActiveViewModel.View != null)
+                    ActiveViewModel.View.InvalidateVisual();
+            }
         }
 
-        public void NewFile(string strProjectName, string strPath, string strPassword, EnumModel deviceKind) { throw new NotImplementedException(); }
-        public string GetBasePath(bool bMakePath) { throw new NotImplementedException(); }
-        public void OpenFile() { throw new NotImplementedException(); }
-        public void SaveFile() { throw new NotImplementedException(); }
-        public void SaveFileAs() { throw new NotImplementedException(); }
-        public string GetPathFile(string strFile, bool bMakePath) { throw new NotImplementedException(); }
-        public void CloseFile() { throw new NotImplementedException(); }
-        public void CloseFile(string strName) { throw new NotImplementedException(); }
-        public void CloseAllFiles() { throw new NotImplementedException(); }
-        public bool QueryCanCloseFile(LogicViewModel document) { throw new NotImplementedException(); }
-        public bool OnApplicationClosing() { throw new NotImplementedException(); }
-        public bool CheckPassword(string strPassword, bool bShowMessage) { throw new NotImplementedException(); }
-        public bool CheckEnableModify(bool bShowMessage = false, string strCommand = "") { throw new NotImplementedException(); }
-        public string AppendProgram(string strName, string strDescription, int nKind, uint nPeriod, bool bUserFunction) { throw new NotImplementedException(); }
-        public bool ModifyProgram(string strOldName, string strNewName, string strDescription, int nKind, uint nPeriod, bool bUserFunction) { throw new NotImplementedException(); }
-        public bool DeleteProgram(string strName, bool bUserFunction) { throw new NotImplementedException(); }
-        public void OpenViewAndSetInfo(string strName, bool bUserFunction = false) { throw new NotImplementedException(); }
-        public void OpenViewAndSelectObj(int nLogicPos, int nObjPos, bool bUserFunction, int nPos) { throw new NotImplementedException(); }
-        public void SetTreeInfo(string strName, bool bUserFunction) { throw new NotImplementedException(); }
-        public int GetLogicPos() { throw new NotImplementedException(); }
-        public void CommandGlobalVariable() { throw new NotImplementedException(); }
-        public void CommandLocalVariable() { throw new NotImplementedException(); }
-        public void CommandLocalVariable(string strProgram, bool bUserFunction = false) { throw new NotImplementedException(); }
-        public void CommandMemoryData() { throw new NotImplementedException(); }
-        public LocalVarData GetActiveLocalVarData() { throw new NotImplementedException(); }
-        public DataKind GetDataAndUnitKind(string strName, LocalVarData localVarData, ref UnitKind unitKind) { throw new NotImplementedException(); }
-        public bool IsUsedVarName(string strName, bool bGlobal = true, string strProgram = "", bool bUserFunction = false) { throw new NotImplementedException(); }
-        public bool IsVarDuplication(string strName, LocalVarData localVarData, bool bShowMessage) { throw new NotImplementedException(); }
-        public void ModifyVarName(string strNewName, string strOldName, bool bGlobal = true, bool bUserFunction = false, LocalVarData localVarData = null) { throw new NotImplementedException(); }
-        public void ShowAllPanes() { throw new NotImplementedException(); }
-        public void HideAllPanes() { throw new NotImplementedException(); }
-        public void ExecuteSizeChange(int nViewX, int nViewY) { throw new NotImplementedException(); }
-        public void CommandHelp() { throw new NotImplementedException(); }
-        public void Compile() { throw new NotImplementedException(); }
+        /// <summary>
+        /// A new project for the model, with its first program, saved at once in strPath\strProjectName.
+        /// </summary>
+        public void NewFile(string strProjectName, string strPath, string strPassword, EnumModel deviceKind)
+        {
+            if (!QuerySaveProject()) return;
+
+            LogicData logicDataNew = new LogicData();
+            // The constructor filled the variables and memory for the default model.
+            logicDataNew.deviceKind = deviceKind;
+            logicDataNew.InitData();
+            logicDataNew.strProjectName = strProjectName;
+            logicDataNew.strPassword = strPassword;
+            logicDataNew.SetProjectPath(strPath, strProjectName);
+
+            DrawObjList drawObjList = new DrawObjList();
+            drawObjList.strLogicName = FIRST_PROGRAM_NAME;
+            drawObjList.nPeriod = 100;
+            logicDataNew.logicList.Add(drawObjList);
+            logicDataNew.SetLogicPos();
+
+            SetProject(logicDataNew);
+            SaveFile();
+        }
+
+        /// <summary>
+        /// The folder new projects go in: the one last chosen, else the program's project folder.
+        /// </summary>
+        public string GetBasePath(bool bMakePath)
+        {
+            string strPath = Config.strOpendPath;
+            if (string.IsNullOrEmpty(strPath))
+                strPath = LogicData.GetBasePath();
+            if (bMakePath)
+                System.IO.Directory.CreateDirectory(strPath);
+            return strPath;
+        }
+
+        public void OpenFile()
+        {
+            if (!QuerySaveProject()) return;
+
+            string strPathFile = GetBasePath(true);
+            if (!mainWindow.UserSelectsFileToOpen(ref strPathFile)) return;
+
+            // Load reads the project folder (App.strProjectPath) to compare the file times, so the
+            // folder is set first and put back if the file cannot be opened.
+            string strOldProjectPath = App.strProjectPath;
+            LogicData logicDataNew = new LogicData();
+            logicDataNew.SetProjectPath(FileEx.GetPath(strPathFile));
+            if (!logicDataNew.Load(strPathFile) || !CheckPassword(logicDataNew.strPassword, true))
+            {
+                App.strProjectPath = strOldProjectPath;
+                return;
+            }
+            SetProject(logicDataNew);
+        }
+
+        public void SaveFile()
+        {
+            // Save shows its own message when it fails.
+            if (!logicData.Save()) return;
+            IsModified = false;
+        }
+
+        /// <summary>
+        /// Saves the project under the file the user chooses; its name becomes the project name.
+        /// </summary>
+        public void SaveFileAs()
+        {
+            string strPathFile = App.strProjectPath;
+            if (!mainWindow.UserSelectsFileToSave(ref strPathFile, logicData.strProjectName + ".logic", "Logic File|*.logic")) return;
+
+            logicData.SetProjectPath(FileEx.GetPath(strPathFile));
+            logicData.strProjectName = FileEx.GetFileName(strPathFile, false);
+            SaveFile();
+            projectPaneViewModel.SetProjectTree(logicData);
+        }
+
+        public string GetPathFile(string strFile, bool bMakePath)
+        {
+            return logicData.GetPathFile(strFile, bMakePath);
+        }
+
+        public void CloseFile()
+        {
+            projectPaneViewModel.CloseSelected();
+        }
+
+        /// <summary>
+        /// Closes the view of the named program or user function, if one is open.
+        /// </summary>
+        public void CloseFile(string strName)
+        {
+            for (int i = documents.Count - 1; i >= 0; i--)
+            {
+                if (documents[i].objList.strLogicName == strName)
+                    documents.RemoveAt(i);
+            }
+        }
+
+        public void CloseAllFiles()
+        {
+            documents.Clear();
+        }
+
+        /// <summary>
+        /// A view holds no data of its own (the project is saved as a whole), so a tab may always close.
+        /// </summary>
+        public bool QueryCanCloseFile(LogicViewModel document)
+        {
+            return mainWindow.QueryCloseModifiedDocument(document);
+        }
+
+        /// <summary>
+        /// False cancels the exit.
+        /// </summary>
+        public bool OnApplicationClosing()
+        {
+            return QuerySaveProject();
+        }
+
+        /// <summary>
+        /// True when no password is set or the user types the same one.
+        /// </summary>
+        public bool CheckPassword(string strPassword, bool bShowMessage)
+        {
+            if (string.IsNullOrEmpty(strPassword)) return true;
+
+            DlgCheckPassword dlg = new DlgCheckPassword(mainWindow);
+            if (dlg.ShowDialog() != true) return false;
+            if (dlg.strPassword == strPassword) return true;
+
+            if (bShowMessage)
+                MessageBox.Show(Resource.NotMatchPasswordMessage, "MideZa");
+            return false;
+        }
+
+        /// <summary>
+        /// The project cannot be changed while it is monitored.
+        /// </summary>
+        public bool CheckEnableModify(bool bShowMessage = false, string strCommand = "")
+        {
+            if (!IsDebugging) return true;
+
+            if (bShowMessage)
+                MessageBox.Show(Resource.CommDebugging, string.IsNullOrEmpty(strCommand) ? "MideZa" : strCommand);
+            return false;
+        }
+
+        /// <summary>
+        /// Returns the name of the program or user function added, or "" when one of that name exists.
+        /// </summary>
+        public string AppendProgram(string strName, string strDescription, int nKind, uint nPeriod, bool bUserFunction)
+        {
+            if (GetDrawObjList(strName, bUserFunction) != null) return "";
+
+            DrawObjList drawObjList = new DrawObjList();
+            drawObjList.strLogicName = strName;
+            drawObjList.strDescription = strDescription;
+            drawObjList.userFunctionKind = (UserFunctionKind)nKind;
+            drawObjList.nPeriod = nPeriod;
+            drawObjList.bUserFunction = bUserFunction;
+            if (bUserFunction)
+                logicData.userFunctionList.Add(drawObjList);
+            else
+            {
+                logicData.logicList.Add(drawObjList);
+                logicData.SetLogicPos();
+            }
+            AddChange();
+            return strName;
+        }
+
+        /// <summary>
+        /// A renamed user function is renamed in the blocks that call it too.
+        /// </summary>
+        public bool ModifyProgram(string strOldName, string strNewName, string strDescription, int nKind, uint nPeriod, bool bUserFunction)
+        {
+            DrawObjList drawObjList = GetDrawObjList(strOldName, bUserFunction);
+            if (drawObjList == null) return false;
+
+            drawObjList.strLogicName = strNewName;
+            drawObjList.strDescription = strDescription;
+            drawObjList.nPeriod = nPeriod;
+            if (bUserFunction)
+            {
+                drawObjList.userFunctionKind = (UserFunctionKind)nKind;
+                foreach (DrawObjList list in logicData.logicList)
+                {
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        DrawObj obj = list.Get(i);
+                        if (obj.drawKind == DrawKind.UserFunction && obj.Name == strOldName)
+                            obj.Name = strNewName;
+                    }
+                }
+            }
+            AddChange();
+            return true;
+        }
+
+        public bool DeleteProgram(string strName, bool bUserFunction)
+        {
+            ArrayList list = bUserFunction ? logicData.userFunctionList : logicData.logicList;
+            int nPos = list.IndexOf(GetDrawObjList(strName, bUserFunction));
+            if (!logicData.Delete(nPos, bUserFunction)) return false;
+
+            if (!bUserFunction)
+                logicData.SetLogicPos();
+            AddChange();
+            return true;
+        }
+
+        /// <summary>
+        /// Makes the view of the program (or user function) the active document, opening it first
+        /// when it is not open.
+        /// </summary>
+        public void OpenViewAndSetInfo(string strName, bool bUserFunction = false)
+        {
+            DrawObjList drawObjList = GetDrawObjList(strName, bUserFunction);
+            if (drawObjList == null) return;
+
+            // The tree shows a program just added or renamed by its name alone (no entries under
+            // it); it is built again so that the program can be opened from it.
+            TreeData treeData = null;
+            if (projectPaneViewModel.TreeViewItems.Count > 0)
+                treeData = projectPaneViewModel.GetProgramTreeItem(bUserFunction);
+            if (treeData != null && treeData.Children != null)
+            {
+                foreach (TreeData item in treeData.Children)
+                {
+                    if (item.Children != null) continue;
+                    projectPaneViewModel.SetProjectTree(logicData);
+                    break;
+                }
+            }
+
+            foreach (LogicViewModel document in documents)
+            {
+                if (document.objList != drawObjList) continue;
+                ActiveDocument = document;
+                return;
+            }
+            LogicViewModel model = new LogicViewModel(drawObjList);
+            documents.Add(model);
+            ActiveDocument = model;
+        }
+
+        /// <summary>
+        /// Opens the program of a compile error and selects the element; a negative element is a
+        /// line of C text, whose caret the caller sets.
+        /// </summary>
+        public void OpenViewAndSelectObj(int nLogicPos, int nObjPos, bool bUserFunction, int nPos)
+        {
+            DrawObjList drawObjList = logicData.Get(nLogicPos, bUserFunction);
+            if (drawObjList == null) return;
+
+            OpenViewAndSetInfo(drawObjList.strLogicName, bUserFunction);
+            if (nObjPos < 0) return;
+            // A view not drawn yet selects the element on its first render.
+            if (ActiveViewModel.View == null)
+                ActiveViewModel.nErrorObj = nObjPos;
+            else
+                ActiveViewModel.View.SelectAndShowObj(nObjPos);
+        }
+
+        /// <summary>
+        /// After a rename: the tree gets the new name and its view becomes the active document.
+        /// </summary>
+        public void SetTreeInfo(string strName, bool bUserFunction)
+        {
+            OpenViewAndSetInfo(strName, bUserFunction);
+        }
+
+        /// <summary>
+        /// Position of the active program in the project (its local memory table while monitoring).
+        /// </summary>
+        public int GetLogicPos()
+        {
+            if (ActiveViewModel == null) return 0;
+            return Math.Max(0, logicData.logicList.IndexOf(ActiveViewModel.objList));
+        }
+
+        public void CommandGlobalVariable()
+        {
+            if (formGlobalVariable == null)
+                formGlobalVariable = new FormVarData(mainWindow, logicData.varData, "");
+            else formGlobalVariable.Activate();
+
+            formGlobalVariable.Show();
+        }
+
+        public void CommandLocalVariable()
+        {
+            if (ActiveViewModel == null) return;
+            CommandLocalVariable(ActiveViewModel.objList.strLogicName, ActiveViewModel.objList.bUserFunction);
+        }
+
+        /// <summary>
+        /// One local-variable window: it shows the named program, replacing another program's window.
+        /// </summary>
+        public void CommandLocalVariable(string strProgram, bool bUserFunction = false)
+        {
+            DrawObjList drawObjList = GetDrawObjList(strProgram, bUserFunction);
+            if (drawObjList == null) return;
+
+            if (formLocalVariable != null)
+            {
+                if (strLocalVarProgram == strProgram && bLocalVarUserFunction == bUserFunction)
+                {
+                    formLocalVariable.Reload(mainWindow, drawObjList.varData);
+                    formLocalVariable.Activate();
+                    return;
+                }
+                formLocalVariable.Close();
+            }
+            formLocalVariable = new FormLocalVarData(mainWindow, drawObjList.varData, strProgram, bUserFunction);
+            strLocalVarProgram = strProgram;
+            bLocalVarUserFunction = bUserFunction;
+            formLocalVariable.Show();
+        }
+
+        /// <summary>
+        /// The memory map is the Memory tab of the global-variable window.
+        /// </summary>
+        public void CommandMemoryData()
+        {
+            // A new window selects the saved tab once it has loaded, so the saved tab is set too.
+            Config.nVarTabPos = 1;
+            CommandGlobalVariable();
+            formGlobalVariable.tabControl.SelectedIndex = 1;
+        }
+
+        public LocalVarData GetActiveLocalVarData()
+        {
+            if (ActiveViewModel == null) return null;
+            return ActiveViewModel.objList.varData;
+        }
+
+        /// <summary>
+        /// Kind of an element name: a local or global variable (array elements by their array), a
+        /// system name, a memory address typed in, or a number; any other name is taken as a global
+        /// variable, which the check then reports. Variables and system names set the unit.
+        /// </summary>
+        public DataKind GetDataAndUnitKind(string strName, LocalVarData localVarData, ref UnitKind unitKind)
+        {
+            if (localVarData != null)
+            {
+                LocalVarObj localVarObj = localVarData.Get(strName, true);
+                if (localVarObj != null)
+                {
+                    unitKind = (UnitKind)localVarObj.nUnit;
+                    return DataKind.LOCAL;
+                }
+            }
+            VarObj varObj = logicData.varData.Get(strName, true);
+            if (varObj != null)
+            {
+                TagData tagData = ValueInfo.ParseMemory(0, varObj.strMemory);
+                if (tagData != null)
+                    unitKind = (UnitKind)tagData.nUnit;
+                return DataKind.GLOBAL;
+            }
+            if (SystemMemory.Get(strName) != null)
+            {
+                unitKind = UnitKind.Word;
+                return DataKind.SYSTEM;
+            }
+            if (Number.IsNumber(strName, true))
+                return DataKind.VALUE;
+            if (ValueInfo.ParseMemory(0, strName, unitKind) != null)
+                return DataKind.MANUALINPUT;
+            return DataKind.GLOBAL;
+        }
+
+        /// <summary>
+        /// True when an element uses the variable: a global one in any program or user function, a
+        /// local one in strProgram.
+        /// </summary>
+        public bool IsUsedVarName(string strName, bool bGlobal = true, string strProgram = "", bool bUserFunction = false)
+        {
+            foreach (DrawObjList drawObjList in GetVarDrawObjLists(bGlobal, GetDrawObjList(strProgram, bUserFunction)))
+            {
+                for (int i = 0; i < drawObjList.Count; i++)
+                {
+                    if (IsVarOfObj(drawObjList.Get(i), strName, bGlobal))
+                        return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// True when a global variable, or a local one of localVarData, already has the name.
+        /// </summary>
+        public bool IsVarDuplication(string strName, LocalVarData localVarData, bool bShowMessage)
+        {
+            bool bDuplication = logicData.varData.Get(strName) != null;
+            if (localVarData != null && localVarData.Get(strName) != null)
+                bDuplication = true;
+
+            if (bDuplication && bShowMessage)
+                MessageBox.Show(strName + " : " + Resource.ExistVariableMessage, "MideZa");
+            return bDuplication;
+        }
+
+        /// <summary>
+        /// Renames a variable in the elements that use it (array elements keep their index): a global
+        /// one everywhere, a local one in the program whose local variables are localVarData (the
+        /// active program's when null).
+        /// </summary>
+        public void ModifyVarName(string strNewName, string strOldName, bool bGlobal = true, bool bUserFunction = false, LocalVarData localVarData = null)
+        {
+            if (localVarData == null)
+                localVarData = GetActiveLocalVarData();
+            DrawObjList localList = null;
+            foreach (DrawObjList drawObjList in (bUserFunction ? logicData.userFunctionList : logicData.logicList))
+            {
+                if (drawObjList.varData == localVarData)
+                    localList = drawObjList;
+            }
+
+            foreach (DrawObjList drawObjList in GetVarDrawObjLists(bGlobal, localList))
+            {
+                for (int i = 0; i < drawObjList.Count; i++)
+                {
+                    DrawObj obj = drawObjList.Get(i);
+                    if (IsVarOfObj(obj, strOldName, bGlobal))
+                        obj.valueInfo.strName = strNewName + obj.valueInfo.strName.Substring(strOldName.Length);
+                }
+            }
+            if (ActiveViewModel != null && ActiveViewModel.View != null)
+                ActiveViewModel.View.InvalidateVisual();
+        }
+
+        public void ShowAllPanes()
+        {
+            foreach (AbstractPaneViewModel pane in panes)
+                pane.IsVisible = true;
+        }
+
+        public void HideAllPanes()
+        {
+            foreach (AbstractPaneViewModel pane in panes)
+                pane.IsVisible = false;
+        }
+
+        /// <summary>
+        /// The sheets' scroll viewers follow the new view area by themselves; the open sheets are
+        /// drawn again for it.
+        /// </summary>
+        public void ExecuteSizeChange(int nViewX, int nViewY)
+        {
+            foreach (LogicViewModel document in documents)
+            {
+                if (document.View != null)
+                    document.View.InvalidateVisual();
+            }
+        }
+
+        /// <summary>
+        /// No help file ships with the program: the About dialog is shown.
+        /// </summary>
+        public void CommandHelp()
+        {
+            DlgAbout dlg = new DlgAbout(mainWindow);
+            dlg.ShowDialog();
+        }
+
+        /// <summary>
+        /// Checks the project; errors are listed in the result window (a double-click opens the
+        /// element), otherwise the programs are compiled into the project folder.
+        /// </summary>
+        public void Compile()
+        {
+            if (formResult != null) formResult.Close();
+
+            logicData.SetDataMemorySize();
+            ArrayList errorList = new ArrayList();
+            if (!logicData.Check(ref errorList))
+            {
+                formResult = new FormResult(mainWindow, errorList);
+                formResult.Title = Resource.CompileResult;
+                formResult.Show();
+                MessageBox.Show(Resource.CompileErrorMessage, Resource.CompileResult);
+                return;
+            }
+            // Compile shows its own message when it fails.
+            if (!logicData.Compile()) return;
+            MessageBox.Show(Resource.CompileOkMessage, Resource.CompileResult);
+        }
+
+        /// <summary>
+        /// Asks to save a modified project; false when the user cancels or the save fails.
+        /// </summary>
+        private bool QuerySaveProject()
+        {
+            if (!IsModified) return true;
+
+            MessageBoxResult result = MessageBox.Show(Resource.AskSaveProject, "MideZa", MessageBoxButton.YesNoCancel);
+            if (result == MessageBoxResult.Cancel) return false;
+            if (result == MessageBoxResult.Yes)
+            {
+                SaveFile();
+                return !IsModified;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Puts a new or loaded project in place of the open one: its views and variable windows
+        /// are closed, the tree is built, the first program is opened and undo starts from here.
+        /// </summary>
+        private void SetProject(LogicData logicDataNew)
+        {
+            CloseAllFiles();
+            if (formGlobalVariable != null) formGlobalVariable.Close();
+            if (formLocalVariable != null) formLocalVariable.Close();
+            if (formResult != null) formResult.Close();
+
+            logicData = logicDataNew;
+            IsModified = false;
+            undoRedo.Init(logicData, new UndoRedo.RestoreData(RestoreLogicData));
+            projectPaneViewModel.SetProjectTree(logicData);
+            OpenViewAndSetInfo(logicData.GetTaskName(0, false));
+        }
+
+        /// <summary>
+        /// The program (or user function) of that name; null when there is none.
+        /// </summary>
+        private DrawObjList GetDrawObjList(string strName, bool bUserFunction)
+        {
+            if (bUserFunction)
+                return logicData.GetUserFunction(strName);
+            return logicData.Get(strName);
+        }
+
+        /// <summary>
+        /// Where a variable can be used: every program and user function for a global one, the
+        /// given one (if any) for a local one.
+        /// </summary>
+        private ArrayList GetVarDrawObjLists(bool bGlobal, DrawObjList localList)
+        {
+            ArrayList lists = new ArrayList();
+            if (bGlobal)
+            {
+                lists.AddRange(logicData.logicList);
+                lists.AddRange(logicData.userFunctionList);
+            }
+            else if (localList != null)
+                lists.Add(localList);
+            return lists;
+        }
+
+        /// <summary>
+        /// True when the element names the variable, or an element of it ("A[2]" for "A").
+        /// </summary>
+        private bool IsVarOfObj(DrawObj obj, string strName, bool bGlobal)
+        {
+            if (obj.valueInfo == null) return false;
+            if (obj.valueInfo.dataKind != (bGlobal ? DataKind.GLOBAL : DataKind.LOCAL)) return false;
+            if (obj.valueInfo.strName == strName) return true;
+
+            int nPos = 0;
+            return ValueInfo.CheckAndGetArrayVar(obj.valueInfo.strName, ref nPos) == strName;
+        }
 
         #endregion
 
@@ -137,26 +687,131 @@ namespace MideZa
         public DrawKind drawKind = DrawKind.Select;
         public Cursor[] drawCursors;
         public Cursor lineCursor;
-        public DrawObjList clipboard;
+        public DrawObjList clipboard = new DrawObjList();
         public UndoRedo undoRedo = new UndoRedo();
         public FormReplace formReplace;
         public string strExecutedFind = "";
         public string strExecutedReplace = "";
         public bool bFindWordOnly;
 
+        /// <summary>
+        /// The drawing tool; setting it updates the toolbar and the active sheet's cursor.
+        /// </summary>
         public DrawKind DrawKind
         {
-            get { throw new NotImplementedException(); }
-            set { throw new NotImplementedException(); }
+            get { return drawKind; }
+            set
+            {
+                // SetDrawToolbar stores the tool in drawKind.
+                mainWindow.SetDrawToolbar(value);
+                if (ActiveViewModel != null)
+                    ActiveViewModel.SetCursor();
+            }
         }
 
-        public void PrepareCursor() { throw new NotImplementedException(); }
-        public void AddChange() { throw new NotImplementedException(); }
-        public void ExecuteFind() { throw new NotImplementedException(); }
-        public void ExecuteReplace() { throw new NotImplementedException(); }
-        public void ExecuteFindReal() { throw new NotImplementedException(); }
-        public void ExecuteReplaceReal() { throw new NotImplementedException(); }
-        public void ExecuteReplaceAll() { throw new NotImplementedException(); }
+        /// <summary>
+        /// No cursor files ship with the program, so the tools use system cursors: the arrow to
+        /// select, a cross to place an element and a pen over a free connector port.
+        /// </summary>
+        public void PrepareCursor()
+        {
+            drawCursors = new Cursor[(int)DrawKind.Count];
+            for (int i = (int)DrawKind.Connector; i < (int)DrawKind.Count; i++)
+                drawCursors[i] = Cursors.Cross;
+            drawCursors[(int)DrawKind.Select] = Cursors.Arrow;
+            lineCursor = Cursors.Pen;
+        }
+
+        /// <summary>
+        /// Records a change of the project for undo.
+        /// </summary>
+        public void AddChange()
+        {
+            undoRedo.Add(logicData);
+        }
+
+        /// <summary>
+        /// Puts the project restored by undo or redo in place: the open views show its sheets (a
+        /// view whose sheet it lacks is closed) and the variable windows its variables.
+        /// </summary>
+        private void RestoreLogicData(object data)
+        {
+            logicData = (LogicData)data;
+            for (int i = documents.Count - 1; i >= 0; i--)
+            {
+                LogicViewModel document = documents[i];
+                document.SetObjList(document.objList.bUserFunction);
+                document.tagDatas = null;
+                if (document.objList == null)
+                {
+                    documents.RemoveAt(i);
+                    continue;
+                }
+                if (document.View == null) continue;
+                document.View.drawTool.selectedObjs.Clear();
+                if (document.View.bCLanguage)
+                    document.View.textEditor.Text = document.objList.strCLanguage;
+                document.View.InvalidateVisual();
+            }
+
+            if (formGlobalVariable != null)
+                formGlobalVariable.Reload(mainWindow, logicData.varData);
+            if (formLocalVariable != null)
+            {
+                DrawObjList drawObjList = GetDrawObjList(strLocalVarProgram, bLocalVarUserFunction);
+                if (drawObjList == null)
+                    formLocalVariable.Close();
+                else
+                    formLocalVariable.Reload(mainWindow, drawObjList.varData);
+            }
+            IsModified = true;
+        }
+
+        /// <summary>
+        /// Find and Replace share one window.
+        /// </summary>
+        public void ExecuteFind()
+        {
+            if (formReplace == null)
+                formReplace = new FormReplace(mainWindow);
+            else formReplace.Activate();
+
+            formReplace.Show();
+        }
+
+        public void ExecuteReplace()
+        {
+            ExecuteFind();
+        }
+
+        /// <summary>
+        /// Finds the next element (or text) after the selection in the active sheet; with nothing
+        /// searched for yet, the find window opens.
+        /// </summary>
+        public void ExecuteFindReal()
+        {
+            if (ActiveViewModel == null) return;
+            if (string.IsNullOrEmpty(strExecutedFind))
+            {
+                ExecuteFind();
+                return;
+            }
+            ActiveViewModel.ExecuteFind(strExecutedFind, bFindWordOnly);
+        }
+
+        public void ExecuteReplaceReal()
+        {
+            if (ActiveViewModel == null) return;
+            if (!CheckEnableModify(true, "")) return;
+            ActiveViewModel.ExecuteReplace(strExecutedFind, strExecutedReplace, bFindWordOnly);
+        }
+
+        public void ExecuteReplaceAll()
+        {
+            if (ActiveViewModel == null) return;
+            if (!CheckEnableModify(true, "")) return;
+            ActiveViewModel.ExecuteReplaceAll(strExecutedFind, strExecutedReplace, bFindWordOnly);
+        }
 
         #endregion
 

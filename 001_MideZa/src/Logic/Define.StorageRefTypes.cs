@@ -25,6 +25,6 @@ namespace MideZa.Logic {
         /// <summary>
         /// Flag in a variable position that marks an array variable, and the mask of the position itself.
         /// </summary>
-        IsArray = 0x40000000, IsValueMask = 0x3FFFFFFF
+        IsArray = 0x70000000, IsValueMask = 0x0FFFFFFF
     }
 }

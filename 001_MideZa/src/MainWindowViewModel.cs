@@ -393,7 +393,7 @@ namespace MideZa
         public int GetLogicPos()
         {
             if (ActiveViewModel == null) return 0;
-            return Math.Max(0, logicData.logicList.IndexOf(ActiveViewModel.objList));
+            return ActiveViewModel.objList.nPos;
         }
 
         public void CommandGlobalVariable()
@@ -737,6 +737,9 @@ namespace MideZa
         private void RestoreLogicData(object data)
         {
             logicData = (LogicData)data;
+            // The links between elements are not copied; they are rebuilt as when a file is read.
+            foreach (DrawObjList drawObjList in GetVarDrawObjLists(true, null))
+                drawObjList.ConnectChain(new Point(0, 0), false);
             for (int i = documents.Count - 1; i >= 0; i--)
             {
                 LogicViewModel document = documents[i];

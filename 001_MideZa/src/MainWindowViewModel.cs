@@ -758,7 +758,12 @@ namespace MideZa
             }
 
             if (formGlobalVariable != null)
-                formGlobalVariable.Reload(mainWindow, logicData.varData);
+            {
+                // FormVarData.Reload keeps the variables it had for import and export, so the
+                // window is opened again on the restored ones.
+                formGlobalVariable.Close();
+                CommandGlobalVariable();
+            }
             if (formLocalVariable != null)
             {
                 DrawObjList drawObjList = GetDrawObjList(strLocalVarProgram, bLocalVarUserFunction);

@@ -1,0 +1,117 @@
+using System.Linq;
+using MideZa;
+using MideZa.Logic;
+using Xunit;
+
+namespace MideZa.Tests
+{
+    /// <summary>C user function bodies through ExpParser and CCompiler, called as a sheet compile calls them.</summary>
+    public class CCompilerTests
+    {
+        const int START = 100;
+
+        /// <summary>Compiles code with globals IN1 (int at 100) and OUT1 (int at 108); the code starts at line START.</summary>
+        static CCompiler Compile(string code, out FuncDef fdef, out int result)
+        {
+            CCompiler cc = new CCompiler();
+            cc.CreateDefaultVariable();
+            cc.AddVarDef("IN1", 0, 0, "int", 1, 100);
+            cc.AddVarDef("OUT1", 0, 0, "int", 1, 108);
+            fdef = new FuncDef();
+            result = cc.CompileCFunction(code, fdef, 0, START, 3);
+            return cc;
+        }
+
+        static LogicObj[] Code(string code)
+        {
+            FuncDef fdef;
+            int result;
+            CCompiler cc = Compile(code, out fdef, out result);
+            Assert.Equal(0, result);
+            Assert.Empty(cc.arrayErrors);
+            return fdef.FuncCode.Cast<LogicObj>().ToArray();
+        }
+
+        static Opcode[] Ops(LogicObj[] code)
+        {
+            return code.Select(o => o.opcode).ToArray();
+        }
+
+        static readonly Opcode[] Epilogue = { Opcode.Sub, Opcode.Pop, Opcode.Return };
+
+        [Fact]
+        public void DeclarationsArithmeticAndIfElse()
+        {
+            LogicObj[] code = Code("int a, b = 3;\na = IN1 + b * 2;\nif (a > 10) OUT1 = a;\nelse OUT1 = -a;");
+            Assert.Equal(new[] { Opcode.Add, Opcode.Move, Opcode.Mul, Opcode.Add, Opcode.Move, Opcode.CmpGT, Opcode.BRF,
+                Opcode.Move, Opcode.BR, Opcode.Mul, Opcode.Move }.Concat(Epilogue).ToArray(), Ops(code));
+            Assert.Equal(8u, code[0].opr2.i);                   // frame: two ints
+            Assert.Equal(3u, code[1].opr1.i);                   // b = 3 into b's frame slot 4
+            Assert.Equal(4u, code[1].opr2.i);
+            Assert.Equal(2u, code[2].opr2.i);                   // b * 2 before IN1 + ...
+            Assert.Equal(100u, code[3].opr1.i);
+            Assert.Equal(START + 9u, code[6].opr2.i);           // BRF to the else branch
+            Assert.Equal(START + 11u, code[8].opr1.i);          // BR past it
+            Assert.Equal(108u, code[10].opr2.i);
+        }
+
+        [Fact]
+        public void LoopsBreakAndContinue()
+        {
+            LogicObj[] code = Code("int i, s;\nfor (i = 0; i < 10; i = i + 1) { if (i == 3) continue; if (i == 7) break; s = s + i; }\n" +
+                "while (s > 0) { s = s - 1; if (s == 2) break; }\ndo s = s + 1; while (s < 5);");
+            // for: the condition at 2, continue to the step at 12, break and the failed test to 15
+            Assert.Equal(Opcode.BRF, code[3].opcode);
+            Assert.Equal(START + 15u, code[3].opr2.i);
+            Assert.Equal(START + 12u, code[6].opr1.i);
+            Assert.Equal(START + 15u, code[9].opr1.i);
+            Assert.Equal(Opcode.BR, code[14].opcode);
+            Assert.Equal(START + 2u, code[14].opr1.i);
+            // while: the test at 15, break and exit at 23, the loop back to 15
+            Assert.Equal(START + 23u, code[16].opr2.i);
+            Assert.Equal(START + 23u, code[21].opr1.i);
+            Assert.Equal(START + 15u, code[22].opr1.i);
+            // do: BRT back to the body at 23
+            Assert.Equal(Opcode.BRT, code[26].opcode);
+            Assert.Equal(START + 23u, code[26].opr2.i);
+            Assert.Equal(Epilogue, Ops(code).Skip(27).ToArray());
+        }
+
+        [Fact]
+        public void BuiltInCallAndReturn()
+        {
+            LogicObj[] code = Code("return Max(IN1, 3);");
+            Assert.Equal(new[] { Opcode.Add, Opcode.PCPush, Opcode.Push, Opcode.Push, Opcode.Push, Opcode.Sub, Opcode.Call,
+                Opcode.Move }.Concat(Epilogue).ToArray(), Ops(code).Take(11).ToArray());
+            Assert.Equal(START + 7u, code[1].opr1.i);           // return point after the call
+            Assert.Equal(100u, code[3].opr1.i);                 // arguments left to right
+            Assert.Equal(3u, code[4].opr1.i);
+            Assert.Equal((uint)FunctionCode.callMax, code[6].opr1.i);
+            Assert.Equal((byte)0x77, code[6].opt1);             // external function
+        }
+
+        [Fact]
+        public void SyntaxErrorReportsItsLine()
+        {
+            FuncDef fdef;
+            int result;
+            CCompiler cc = Compile("int a;\na = 1\nOUT1 = a;", out fdef, out result);
+            Assert.Equal(-1, result);
+            ResultData error = Assert.Single(cc.arrayErrors.Cast<ResultData>());
+            Assert.Equal(2, error.nLinePos);
+            Assert.Equal(3, error.nLogicPos);
+            Assert.True(error.bUserFunction);
+            Assert.EndsWith("(line : 3)", error.strError);
+        }
+
+        [Fact]
+        public void EmptyBodyReportsNoCode()
+        {
+            FuncDef fdef;
+            int result;
+            CCompiler cc = Compile(" // nothing yet\n", out fdef, out result);
+            Assert.Equal(Resource.ErrNotExistCompileCode, Assert.Single(cc.arrayErrors.Cast<ResultData>()).strError);
+            Assert.Equal(new[] { Opcode.Add }.Concat(Epilogue).ToArray(), Ops(fdef.FuncCode.Cast<LogicObj>().ToArray()));
+        }
+    }
+}

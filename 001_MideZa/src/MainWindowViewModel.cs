@@ -1069,8 +1069,10 @@ namespace MideZa
                     return;
                 }
                 DrawObjList drawObjList = logicData.Get(i, false);
-                uint nLocalMemSize = (uint)drawObjList.varData.GetMemSize();
-                blocks[DOWNLOAD_KIND_TASK + i] = DownloadData.Make(nLocalMemSize, nLocalMemSize + GetUserFunctionMemSize(drawObjList), drawObjList.strLogicName, drawObjList.nPeriod, data);
+                // Local memory: the task's own, then that of the user functions it calls. The
+                // variable slots lie in LogicInfo's data area, with the stack after it.
+                uint nLocalMemSize = (uint)drawObjList.varData.GetMemSize() + GetUserFunctionMemSize(drawObjList);
+                blocks[DOWNLOAD_KIND_TASK + i] = DownloadData.Make(nLocalMemSize, LogicInfo.DATA_MEMORY_SIZE, drawObjList.strLogicName, drawObjList.nPeriod, data);
             }
             data = FileEx.LoadFile(logicData.GetPathFile(logicData.strProjectName + (bOldVersion ? "_old.dat" : ".dat")), true);
             if (data == null)
@@ -1120,7 +1122,7 @@ namespace MideZa
 
         /// <summary>
         /// Local memory of the user functions a task calls, which the compile places after the
-        /// task's own (LogicData.CompileUserFunction); each function counts once.
+        /// task's own (from nOrgMemorySize); each function counts once.
         /// </summary>
         uint GetUserFunctionMemSize(DrawObjList drawObjList)
         {
@@ -1146,6 +1148,8 @@ namespace MideZa
         /// </summary>
         public void Upload(string strProjectName, string strPath)
         {
+            if (!QuerySaveProject()) return;
+
             threadComm.PauseBasicComm(true);
             EnumProtocolReturnCode ret = myProtocol.UploadFile(Config.nStation, DownloadData.DOWNLOAD_KIND_SRCFILE, GetBlockSize());
             threadComm.PauseBasicComm(false);
@@ -1162,24 +1166,25 @@ namespace MideZa
                 return;
             }
 
+            // As OpenFile: the project folder is set for the save and the load, and put back when
+            // the uploaded project cannot be opened.
+            string strOldProjectPath = App.strProjectPath;
             LogicData uploaded = new LogicData();
             uploaded.SetProjectPath(strPath, strProjectName);
             uploaded.strProjectName = strProjectName;
             string strPathFile = uploaded.GetPathFile(null, true);
             if (!FileEx.SaveFile(strPathFile, BytesData.GetData(data, 4, data.Length - 4)))
             {
+                App.strProjectPath = strOldProjectPath;
                 MessageBox.Show(Resource.UploadFileSaveError, "MideZa");
                 return;
             }
-            if (!uploaded.Load(strPathFile))
+            if (!uploaded.Load(strPathFile) || !CheckPassword(uploaded.strPassword, true))
+            {
+                App.strProjectPath = strOldProjectPath;
                 return;
-
-            CloseAllFiles();
-            logicData = uploaded;
-            IsModified = false;
-            ProjectPaneViewModel.SetProjectTree(logicData);
-            if (logicData.Count > 0)
-                OpenViewAndSetInfo(logicData.GetTaskName(0, false));
+            }
+            SetProject(uploaded);
             MessageBox.Show(Resource.UploadOkMessage, "MideZa");
         }
 

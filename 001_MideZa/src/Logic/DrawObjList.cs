@@ -91,6 +91,16 @@ namespace MideZa.Logic
         {
         }
 
+        /// <summary>
+        /// Links are not serialized (undo keeps serialized copies of the project), so they are
+        /// built again from the positions.
+        /// </summary>
+        [System.Runtime.Serialization.OnDeserialized]
+        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
+        {
+            ConnectChain(new Point(0, 0), false);
+        }
+
         #region List
 
         public void Add(DrawObj obj)
@@ -325,14 +335,14 @@ namespace MideZa.Logic
 
         /// <summary>
         /// Adds a placed object and wires it up: a straight wire it was put on is cut at its pins,
-        /// each free input is joined to the nearest free output on its left (or to the left rail
-        /// when nothing is there), each free output to the nearest free input on its right, and a
-        /// coil with nothing on its right to the right rail.
+        /// each free input is joined to the nearest free output on its left (to the left rail when
+        /// nothing is there and the block stands in the first column), each free output to the
+        /// nearest free input on its right, and a coil with nothing on its right to the right rail.
         /// </summary>
         public void MakeConnectorAndInsert(DrawObj obj, Point scrollPos)
         {
             Point ptOrg = new Point(0, 0);
-            if (obj.drawKind != DrawKind.Comment && obj.nInputCount > 0 && obj.nOutputCount > 0)
+            if (obj.drawKind != DrawKind.Comment && obj.drawKind != DrawKind.Connector && obj.nInputCount > 0 && obj.nOutputCount > 0)
             {
                 Point ptLeft = obj.GetLeftPos(0, ptOrg);
                 Point ptRight = obj.GetRightPos(0, ptOrg);
@@ -352,7 +362,7 @@ namespace MideZa.Logic
 
             objList.Add(obj);
             obj.valueInfo.nLogicPos = nPos;
-            if (obj.drawKind != DrawKind.Comment)
+            if (obj.drawKind != DrawKind.Comment && obj.drawKind != DrawKind.Connector)
             {
                 for (int i = 0; i < obj.nInputCount; i++)
                     ConnectToLeft(obj, i);
@@ -388,7 +398,7 @@ namespace MideZa.Logic
                 if (!HasConnectorAt(ptLeft, true))
                     AddConnector(ptLeft, pt, ptOrg);
             }
-            else if (nPin == 0 || !obj.IsFunction())
+            else if (pt.X <= DrawObj.UnitWidth && (nPin == 0 || !obj.IsFunction()))
                 AddConnector(new Point(0, pt.Y), pt, ptOrg);
         }
 
@@ -571,11 +581,14 @@ namespace MideZa.Logic
 
         public Rect GetRectPos(Point scrollPos)
         {
-            Rect rect = Rect.Empty;
-            foreach (DrawObj obj in objList)
-                rect.Union(obj.GetRectPos(scrollPos));
-            if (rect.IsEmpty)
-                return new Rect(0, 0, 0, 0);
+            Rect rect = new Rect(0, 0, 0, 0);
+            for (int i = 0; i < Count; i++)
+            {
+                if (i == 0)
+                    rect = Get(i).GetRectPos(scrollPos);
+                else
+                    rect.Union(Get(i).GetRectPos(scrollPos));
+            }
             return rect;
         }
 
@@ -584,16 +597,16 @@ namespace MideZa.Logic
         /// </summary>
         public Rect GetRelativeRect(Point scrollPos)
         {
-            Rect rect = Rect.Empty;
-            foreach (DrawObj obj in objList)
+            Rect rect = new Rect(0, 0, 0, 0);
+            for (int i = 0; i < Count; i++)
             {
-                if (obj.drawKind == DrawKind.Connector)
-                    rect.Union(obj.GetRectPos(scrollPos));
+                DrawObj obj = Get(i);
+                Rect rectObj = obj.drawKind == DrawKind.Connector ? obj.GetRectPos(scrollPos) : obj.GetRelativeRect(this, scrollPos);
+                if (i == 0)
+                    rect = rectObj;
                 else
-                    rect.Union(obj.GetRelativeRect(this, scrollPos));
+                    rect.Union(rectObj);
             }
-            if (rect.IsEmpty)
-                return new Rect(0, 0, 0, 0);
             return rect;
         }
 

@@ -462,12 +462,12 @@ namespace MideZa.Logic
 
 				if (drawKind == DrawKind.ContactNC)
 				{
-                    // The NOT instruction built here is never written out, and the method returns
-                    // before the final move.
+                    // The negated value goes straight into the variable, so no final move follows.
                     if (bExtFunction)
                         codeObj = LogicObj.MakeNot(RefMode.DataMemory, valueVarType, nEdgeMem, RefMode.DataMemory, objList.varMap.GetVarType(nVarPos), objList.GetVarAddr(this, nVarPos, VarAddrType.Var, true));
                     else
                         codeObj = LogicObj.MakeNot(RefMode.DataMemory, resultVarType, nEdgeMem, RefMode.DataMemory, objList.varMap.GetVarType(nVarPos), objList.GetVarAddr(this, nVarPos, VarAddrType.Var, true));
+                    codeObj.Write(fileDat, fileAsm, "");
 
                     return true;
 				}

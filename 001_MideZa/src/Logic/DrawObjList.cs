@@ -70,6 +70,11 @@ namespace MideZa.Logic
         /// Line where this user function's code starts in each task's output, by task number.
         /// </summary>
         public int[] userFunctionStartLinePos = new int[LogicData.MAX_LOGIC_DATA_COUNT];
+        /// <summary>
+        /// Bytes of data memory a compiled task uses, the user functions placed after it included;
+        /// the task's stack has to start above it (LogicInfo.SetDataSize).
+        /// </summary>
+        public int nDataMemorySize = 0;
 
         // Data memory layout from nStartDataPos: variable slots, function pin slots, extra data
         // (edge memory, function state) and array elements, VAR_SIZE bytes each.
@@ -739,17 +744,18 @@ namespace MideZa.Logic
         /// </summary>
         public void MoveObjects(DrawObjList objs, DrawObj objDest, bool bAfter, bool bConnect, Point scrollPos)
         {
+            ArrayList moved = new ArrayList();
             foreach (DrawObj obj in objs.objList)
             {
-                if (obj != objDest)
-                    objList.Remove(obj);
+                if (obj == objDest || !objList.Contains(obj)) continue;
+                objList.Remove(obj);
+                moved.Add(obj);
             }
             int nInsertPos = objDest == null ? -1 : GetPos(objDest);
             if (nInsertPos >= 0 && bAfter)
                 nInsertPos++;
-            foreach (DrawObj obj in objs.objList)
+            foreach (DrawObj obj in moved)
             {
-                if (obj == objDest) continue;
                 if (Insert(nInsertPos, obj))
                     nInsertPos++;
             }
@@ -1503,6 +1509,7 @@ namespace MideZa.Logic
         /// </summary>
         private void SetUserFunctionStartLinePos(int nLogicPos)
         {
+            nDataMemorySize = nDataEndPos;
             if (App.MainModel == null) return;
             ArrayList userFunctionList = App.MainModel.logicData.GetUserFunctionList();
             BinaryWriter fileNull = new BinaryWriter(Stream.Null);
@@ -1531,6 +1538,7 @@ namespace MideZa.Logic
                     nMemoryPos += function.varData.GetMemSize();
                     nDataPos = function.nDataEndPos;
                 }
+                nDataMemorySize = nDataPos;
                 if (nCount == nUsedCount) break;
                 nUsedCount = nCount;
             }

@@ -887,7 +887,6 @@ namespace MideZa.Logic
             }
             else if (dataKind == DataKind.LOCAL)
             {
-                if (App.MainModel.ActiveViewModel == null) return null;
                 // The local address is the running offset of the variable within the table, which
                 // Get fills in.
                 LocalVarObj localVarObj = varData.Get(strName, ref tagData.nAddress);

@@ -1,4 +1,7 @@
+using System.Collections;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using MideZa;
 using MideZa.Logic;
 using Xunit;
@@ -6,6 +9,7 @@ using Xunit;
 namespace MideZa.Tests
 {
     /// <summary>C user function bodies through ExpParser and CCompiler, called as a sheet compile calls them.</summary>
+    [Collection("LogicObj.linePos")]    // with the other tests that write instructions, which number them
     public class CCompilerTests
     {
         const int START = 100;
@@ -112,6 +116,58 @@ namespace MideZa.Tests
             CCompiler cc = Compile(" // nothing yet\n", out fdef, out result);
             Assert.Equal(Resource.ErrNotExistCompileCode, Assert.Single(cc.arrayErrors.Cast<ResultData>()).strError);
             Assert.Equal(new[] { Opcode.Add }.Concat(Epilogue).ToArray(), Ops(fdef.FuncCode.Cast<LogicObj>().ToArray()));
+        }
+
+        /// <summary>
+        /// A C user function (position 2 in the user function list) with input IN (int) and output OUT (word).
+        /// DrawObjList's layout pass touches WPF types, so the slots it gives a C function's variables
+        /// (2 and 3, data addresses 92 and 96) are set here, and its private CompileCLanguage is called.
+        /// </summary>
+        static bool CompileC(string code, BinaryWriter dat, TextWriter asm, ArrayList errors, string inName = "IN")
+        {
+            DrawObjList list = new DrawObjList { bUserFunction = true, userFunctionKind = UserFunctionKind.C, strCLanguage = code };
+            list.varData.Add(new LocalVarObj { strName = inName, nUnit = (byte)UnitKind.Int, nVarKind = (byte)VarKind.Input, nVarPos = 2 });
+            list.varData.Add(new LocalVarObj { strName = "OUT", nUnit = (byte)UnitKind.Word, nVarKind = (byte)VarKind.Output, nVarPos = 3 });
+            list.varMap = new VarMap(list.varData);
+            list.varMap.AddVarTypeMap(2, UnitKind.Int);
+            list.varMap.AddVarTypeMap(3, UnitKind.Word);
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(DrawObjList).GetField("inputVarPos", flags).SetValue(list, new[] { 2 });
+            typeof(DrawObjList).GetField("outputVarPos", flags).SetValue(list, new[] { 3 });
+            return (bool)typeof(DrawObjList).GetMethod("CompileCLanguage", flags).Invoke(list, new object[] { dat, asm, 2, errors });
+        }
+
+        [Fact]
+        public void UserFunctionRunsInItsOwnFrameBetweenTheLadderEntryAndEnd()
+        {
+            StringWriter asm = new StringWriter();
+            LogicObj.linePos = START;
+            Assert.True(CompileC("if (IN > 5) return;\nOUT = IN * 2;", new BinaryWriter(Stream.Null), asm, null));
+            string[] lines = asm.ToString().Split(new[] { '\n' }, System.StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()).ToArray();
+            Assert.Equal(START + lines.Length, LogicObj.linePos);
+            // The entry pops the call into slot 0, the input's slot, RBP and slot 1, with no copy to local memory.
+            Assert.Equal("000101 : POP  (int,D)92;", lines[1]);
+            Assert.Equal("000104 : POP  (int,D)84;", lines[4]);
+            // The code's frame: its returns (113, 118) lead to the end, at 119, where OUT goes to address 0 for the caller.
+            Assert.Equal(new[] { "000105 : PUSH  (int,I)119;", "000106 : PUSH  (byte,R)BP;", "000107 : ADD  (byte,R)SP, (int,I)4, (byte,R)BP;" }, lines.Skip(5).Take(3));
+            Assert.StartsWith("000109 : CMPGT  (int,D)92", lines[9]);
+            Assert.Equal("000110 : BRF  (bit,S)0, (int,I)114;", lines[10]);
+            Assert.Equal("000115 : MOVE  (int,S)0, (word,D)96;", lines[15]);
+            Assert.Equal(new[] { "000119 : MOVE  (word,D)96, (word,D)0;", "000120 : PUSH  (int,D)84;", "000121 : RETURN;" }, lines.Skip(19));
+        }
+
+        [Fact]
+        public void UserFunctionCheckHandsErrorsOnWithTheirLine()
+        {
+            ArrayList errors = new ArrayList();
+            LogicObj.linePos = START;
+            Assert.False(CompileC("OUT = 1;\nOUT = Active", null, null, errors, "Active"));
+            Assert.Equal(START, LogicObj.linePos);
+            ResultData[] results = errors.Cast<ResultData>().ToArray();
+            Assert.Equal(2, results.Length);
+            Assert.All(results, r => Assert.True(r.nLogicPos == 2 && r.nObjPos == -1 && r.bUserFunction));
+            Assert.Contains("Active", results[0].strError);     // a variable named like a constant
+            Assert.Equal(1, results[1].nLinePos);               // the missing ';' on the second line
         }
     }
 }

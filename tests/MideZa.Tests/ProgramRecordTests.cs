@@ -8,6 +8,7 @@ namespace MideZa.Tests
 {
 	// The WPF-free records of the program: instruction records, download blocks and the CSV file of
 	// the global variables (MemoryData's CSV path shows a WPF MessageBox, which Mono cannot load).
+	[Collection("LogicObj.linePos")]
 	public class ProgramRecordTests
 	{
 		[Fact]

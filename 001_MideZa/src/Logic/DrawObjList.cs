@@ -1328,8 +1328,10 @@ namespace MideZa.Logic
         /// contacts, coils and labels get variable slots from the VarMap, functions their pin slots,
         /// edge contacts and functions with extra data their extra slots. A user function keeps
         /// slot 0 for its return line and slot 1 for its local memory start, followed by slots for
-        /// its inputs and outputs. Given writers, a user function's code that takes the passed
-        /// values is written too.
+        /// its inputs and outputs; a C function's code reads and writes data memory only, so each
+        /// of its local variables gets slots there instead (nVarPos) and its inputs and outputs are
+        /// those slots. Given writers, a user function's code that takes the passed values is
+        /// written too.
         /// </summary>
         public void SetVarDataInfo(BinaryWriter fileDat, TextWriter fileAsm)
         {
@@ -1352,6 +1354,9 @@ namespace MideZa.Logic
             if (bUserFunction)
             {
                 varMap.nVarPos = 2;
+                if (userFunctionKind == UserFunctionKind.C)
+                    for (int i = 0; i < varData.Count; i++)
+                        varData.Get(i).nVarPos = AddVarSlot(varData.Get(i));
                 inputVarPos = AddParamVar(true);
                 outputVarPos = AddParamVar(false);
             }
@@ -1402,11 +1407,17 @@ namespace MideZa.Logic
             for (int i = 0; i < varPos.Length; i++)
             {
                 LocalVarObj localVarObj = GetParamVar(i, bInput);
-                varPos[i] = varMap.nVarPos;
-                varMap.AddVarTypeMap(varPos[i], (UnitKind)localVarObj.nUnit);
-                varMap.nVarPos += Math.Max(1, (int)localVarObj.nCount);
+                varPos[i] = userFunctionKind == UserFunctionKind.C ? localVarObj.nVarPos : AddVarSlot(localVarObj);
             }
             return varPos;
+        }
+
+        private int AddVarSlot(LocalVarObj localVarObj)
+        {
+            int nVarPos = varMap.nVarPos;
+            varMap.AddVarTypeMap(nVarPos, (UnitKind)localVarObj.nUnit);
+            varMap.nVarPos += Math.Max(1, (int)localVarObj.nCount);
+            return nVarPos;
         }
 
         /// <summary>
@@ -1494,11 +1505,40 @@ namespace MideZa.Logic
 
         /// <summary>
         /// The one place where a C user function goes through CCompiler: for Compile (writers
-        /// given, code from LogicObj.linePos) and for Check (errorList given).
+        /// given, code from LogicObj.linePos) and for Check (errorList given). The local variables
+        /// are the code's globals at their data slots. The entry and the end are the ladder
+        /// function's; between them the code gets a frame of its own (the line of the end and RBP
+        /// pushed, RBP set just above them), so its epilogue, at its end or at any return, comes
+        /// back to the end.
         /// </summary>
         private bool CompileCLanguage(BinaryWriter fileDat, TextWriter fileAsm, int nLogicPos, ArrayList errorList)
         {
-            throw new NotImplementedException();
+            CCompiler cCompiler = new CCompiler();
+            cCompiler.nLogicPos = nLogicPos;
+            cCompiler.CreateDefaultVariable();
+            for (int i = 0; i < varData.Count; i++)
+            {
+                LocalVarObj localVarObj = varData.Get(i);
+                string strType = cCompiler.Type2String((int)VarMap.ConvertUnitKind((UnitKind)localVarObj.nUnit));
+                cCompiler.AddVarDef(localVarObj.strName, localVarObj.nCount, 0, strType, 0, GetVarAddr(localVarObj.nVarPos, VarAddrType.Var));
+            }
+            if (fileDat != null)
+                CompileParameter(fileDat, fileAsm);
+            int nCodeLinePos = LogicObj.linePos + 3;
+            FuncDef funcDef = new FuncDef();
+            cCompiler.CompileCFunction(strCLanguage, funcDef, 0, nCodeLinePos, nLogicPos);
+            if (errorList != null)
+                errorList.AddRange(cCompiler.arrayErrors);
+            if (fileDat == null)
+                return cCompiler.arrayErrors.Count == 0;
+
+            LogicObj.MakePush(RefMode.Immediate, VarType.IntType, nCodeLinePos + funcDef.FuncCodeCount).Write(fileDat, fileAsm, "");
+            LogicObj.MakePush(RefMode.REG, VarType.ByteType, (float)RegisterID.RBP).Write(fileDat, fileAsm, "");
+            LogicObj.MakeAdd(RefMode.REG, VarType.ByteType, (float)RegisterID.RSP, RefMode.Immediate, VarType.IntType, 4, RefMode.REG, VarType.ByteType, (float)RegisterID.RBP).Write(fileDat, fileAsm, "");
+            foreach (LogicObj logicObj in funcDef.FuncCode)
+                logicObj.Write(fileDat, fileAsm, "");
+            CompileReturn(fileDat, fileAsm);
+            return cCompiler.arrayErrors.Count == 0;
         }
 
         /// <summary>
@@ -1804,7 +1844,8 @@ namespace MideZa.Logic
         /// <summary>
         /// Start of a user function. The calling block (DrawFunction.Compile) pushed the return
         /// line, the local memory start, its base pointer, the inputs and the return line again;
-        /// they are taken off the stack in reverse and each input is stored in its local variable.
+        /// they are taken off the stack in reverse and each input is stored in its local variable
+        /// (a C function's input slots are its variables).
         /// </summary>
         private void CompileParameter(BinaryWriter fileDat, TextWriter fileAsm)
         {
@@ -1814,18 +1855,18 @@ namespace MideZa.Logic
             LogicObj.MakeCommand(Opcode.Pop, RefMode.REG, VarType.ByteType, (float)RegisterID.RBP).Write(fileDat, fileAsm, "");
             LogicObj.MakeCommand(Opcode.Pop, RefMode.DataMemory, VarType.IntType, GetVarAddr(1, VarAddrType.Var)).Write(fileDat, fileAsm, "");
             LogicObj.MakeCommand(Opcode.Pop, RefMode.DataMemory, VarType.IntType, GetVarAddr(0, VarAddrType.Var)).Write(fileDat, fileAsm, "");
-            for (int i = 0; i < inputVarPos.Length; i++)
+            for (int i = 0; i < inputVarPos.Length && userFunctionKind == UserFunctionKind.LD; i++)
                 GetParamVar(i, true).GetValueInfo().Compile(this, fileDat, fileAsm, inputVarPos[i], -1, false, DrawKind.Coil, false);
         }
 
         /// <summary>
-        /// End of a user function: the outputs are read from their local variables and left from
-        /// data address 0 on, where the calling block takes them, then it returns to the line the
-        /// caller pushed.
+        /// End of a user function: the outputs are read from their local variables (a C function's
+        /// are in their slots already) and left from data address 0 on, where the calling block
+        /// takes them, then it returns to the line the caller pushed.
         /// </summary>
         private void CompileReturn(BinaryWriter fileDat, TextWriter fileAsm)
         {
-            for (int i = 0; i < outputVarPos.Length; i++)
+            for (int i = 0; i < outputVarPos.Length && userFunctionKind == UserFunctionKind.LD; i++)
                 GetParamVar(i, false).GetValueInfo().Compile(this, fileDat, fileAsm, outputVarPos[i], -1, true, DrawKind.LabelIn, false);
             int nAddr = 0;
             for (int i = 0; i < outputVarPos.Length; i++)

@@ -8,22 +8,20 @@ namespace NetTools
 	public class FloatingTool
 	{
 		/// <summary>
-		/// Writes the 4 bytes of fData into pData[0..3]. A missing or shorter array is replaced.
+		/// Writes the 4 bytes of fData into pData[0..3].
 		/// </summary>
 		public static void FloatDataToByte(ref byte[] pData, float fData)
 		{
-			if (pData == null || pData.Length < 4) pData = new byte[4];
 			uint nBits = BitConverter.ToUInt32(BitConverter.GetBytes(fData), 0);
 			for (int i = 0; i < 4; i++)
 				pData[i] = (byte)((nBits >> (i * 8)) & 0xFF);
 		}
 
 		/// <summary>
-		/// Writes the 8 bytes of dData into pData[0..7]. A missing or shorter array is replaced.
+		/// Writes the 8 bytes of dData into pData[0..7].
 		/// </summary>
 		public static void DoubleDataToByte(ref byte[] pData, double dData)
 		{
-			if (pData == null || pData.Length < 8) pData = new byte[8];
 			ulong nBits = (ulong)BitConverter.DoubleToInt64Bits(dData);
 			for (int i = 0; i < 8; i++)
 				pData[i] = (byte)((nBits >> (i * 8)) & 0xFF);

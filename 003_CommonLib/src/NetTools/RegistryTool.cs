@@ -42,15 +42,12 @@ namespace NetTools
 			return (int)dValue;
 		}
 		/// <summary>
-		/// Reads "True"/"False" as saved, and a number set by hand as true when it is not 0.
+		/// Reads "True"/"False" as saved.
 		/// </summary>
 		public static bool LoadConfig(string strApp, string strSection, string strKey, bool bDefault)
 		{
-			string strValue = LoadConfig(strApp, strSection, strKey, null);
 			bool bValue;
-			if (bool.TryParse(strValue, out bValue))
-				return bValue;
-			return LoadConfig(strApp, strSection, strKey, bDefault ? 1 : 0) != 0;
+			return bool.TryParse(LoadConfig(strApp, strSection, strKey, null), out bValue) ? bValue : bDefault;
 		}
 
 		/// <summary>

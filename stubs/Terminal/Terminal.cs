@@ -1,6 +1,5 @@
 // Stand-in for the terminal text control of the console and communication-debugging windows:
 // a read-only text box that appends the strings it is given, unless it is stopped.
-using System;
 using System.Windows.Controls;
 using System.Windows.Media;
 
@@ -19,14 +18,9 @@ namespace TerminalNS
         /// <summary>While true, added strings are dropped.</summary>
         public bool IsStop { get; set; }
 
-        /// <summary>Appends the text and scrolls to it; callable from any thread.</summary>
+        /// <summary>Appends the text and scrolls to it.</summary>
         public void AddString(string strData)
         {
-            if (!Dispatcher.CheckAccess())
-            {
-                Dispatcher.BeginInvoke(new Action<string>(AddString), strData);
-                return;
-            }
             if (IsStop) return;
             AppendText(strData);
             ScrollToEnd();

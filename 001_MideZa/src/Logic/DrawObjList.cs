@@ -980,7 +980,7 @@ namespace MideZa.Logic
             }
             connectors.Sort(delegate (DrawConnector a, DrawConnector b)
             {
-                return ComparePoint(GetEndPoint(a), GetEndPoint(b));
+                return a.ComparePos(GetEndPoint(a), GetEndPoint(b), ptOrg);
             });
 
             foreach (DrawConnector connector in connectors)
@@ -1031,18 +1031,6 @@ namespace MideZa.Logic
         }
 
         /// <summary>
-        /// Sheet order of two points: by row, then from the left.
-        /// </summary>
-        private static int ComparePoint(Point point1, Point point2)
-        {
-            if (point1.Y != point2.Y)
-                return point1.Y < point2.Y ? -1 : 1;
-            if (point1.X != point2.X)
-                return point1.X < point2.X ? -1 : 1;
-            return 0;
-        }
-
-        /// <summary>
         /// Evaluation order. Starting from the blocks that feed no other block (and the comments),
         /// taken from the top of the sheet, each block is placed after the blocks feeding its
         /// inputs, input by input; among the sources of one input those holding an OR join come
@@ -1060,7 +1048,7 @@ namespace MideZa.Logic
             }
             roots.Sort(delegate (DrawObj a, DrawObj b)
             {
-                return ComparePoint(a.drawPos, b.drawPos);
+                return a.ComparePos(a.drawPos, b.drawPos, new Point(0, 0));
             });
 
             ArrayList result = new ArrayList(objList.Count);
@@ -1094,7 +1082,7 @@ namespace MideZa.Logic
                         bool bJoinB = HasJoin(b.GetBeforeObj(0));
                         if (bJoinA != bJoinB)
                             return bJoinA ? -1 : 1;
-                        return ComparePoint(((DrawConnector)a).GetDrawPoint(0, new Point(0, 0)), ((DrawConnector)b).GetDrawPoint(0, new Point(0, 0)));
+                        return a.ComparePos(((DrawConnector)a).GetDrawPoint(0, new Point(0, 0)), ((DrawConnector)b).GetDrawPoint(0, new Point(0, 0)), new Point(0, 0));
                     });
                     foreach (DrawObj connector in connectors)
                     {

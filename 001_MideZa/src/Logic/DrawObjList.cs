@@ -70,11 +70,6 @@ namespace MideZa.Logic
         /// Line where this user function's code starts in each task's output, by task number.
         /// </summary>
         public int[] userFunctionStartLinePos = new int[LogicData.MAX_LOGIC_DATA_COUNT];
-        /// <summary>
-        /// Bytes of data memory a compiled task uses, the user functions placed after it included;
-        /// the task's stack has to start above it (LogicInfo.SetDataSize).
-        /// </summary>
-        public int nDataMemorySize = 0;
 
         // Data memory layout from nStartDataPos: variable slots, function pin slots, extra data
         // (edge memory, function state) and array elements, VAR_SIZE bytes each.
@@ -1537,7 +1532,6 @@ namespace MideZa.Logic
         /// </summary>
         private void SetUserFunctionStartLinePos(int nLogicPos)
         {
-            nDataMemorySize = nDataEndPos;
             if (App.MainModel == null) return;
             ArrayList userFunctionList = App.MainModel.logicData.GetUserFunctionList();
             BinaryWriter fileNull = new BinaryWriter(Stream.Null);
@@ -1566,7 +1560,6 @@ namespace MideZa.Logic
                     nMemoryPos += function.varData.GetMemSize();
                     nDataPos = function.nDataEndPos;
                 }
-                nDataMemorySize = nDataPos;
                 if (nCount == nUsedCount) break;
                 nUsedCount = nCount;
             }

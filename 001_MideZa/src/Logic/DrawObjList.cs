@@ -91,16 +91,6 @@ namespace MideZa.Logic
         {
         }
 
-        /// <summary>
-        /// Links are not serialized (undo keeps serialized copies of the project), so they are
-        /// built again from the positions.
-        /// </summary>
-        [System.Runtime.Serialization.OnDeserialized]
-        private void OnDeserialized(System.Runtime.Serialization.StreamingContext context)
-        {
-            ConnectChain(new Point(0, 0), false);
-        }
-
         #region List
 
         public void Add(DrawObj obj)

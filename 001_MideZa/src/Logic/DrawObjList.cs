@@ -1311,14 +1311,6 @@ namespace MideZa.Logic
             nStartLocalMemPos = bUserFunction ? nStartMemoryPos : 0;
             nStartUserFunctionDebugLocalMemPos = nStartLocalMemPos;
             nOrgMemorySize = varData.GetMemSize();
-            for (int i = 0; i < varData.Count; i++)
-            {
-                LocalVarObj localVarObj = varData.Get(i);
-                short nAddress = 0;
-                varData.Get(localVarObj.strName, ref nAddress);
-                localVarObj.nVarPos = nStartLocalMemPos + nAddress;
-            }
-
             if (varMap == null)
                 varMap = new VarMap(varData);
             varMap.Clear();

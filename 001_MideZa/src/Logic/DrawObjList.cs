@@ -1531,8 +1531,6 @@ namespace MideZa.Logic
                 {
                     if (!function.bUserFunctionUsed) continue;
                     nCount++;
-                    if (function.userFunctionStartLinePos == null)
-                        function.InitUserFunctionInfo();
                     function.userFunctionStartLinePos[nLogicPos] = nStartLinePos;
                     function.nStartMemoryPos = nMemoryPos;
                     function.nStartDataPos = nDataPos;

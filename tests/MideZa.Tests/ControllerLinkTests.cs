@@ -6,6 +6,7 @@ using System.Text;
 using CommonLib;
 using ControllerStandIn;
 using Galvefen.Comm;
+using MideZa.Logic;
 using Xunit;
 
 namespace MideZa.Tests
@@ -29,20 +30,6 @@ namespace MideZa.Tests
         {
             device.Close();
             server.Stop();
-        }
-
-        /// <summary>The 8 bytes of a monitoring tag, laid out as TagData.GetBytes writes them.</summary>
-        class Tag
-        {
-            public ushort nLogicPos = 0; public byte nTableNo; public short nAddress; public byte nUnit;
-            public void GetBytes(byte[] data, int nPos)
-            {
-                BytesData.SetData(data, BytesData.Get(nLogicPos, true), ref nPos);
-                data[nPos++] = nTableNo;
-                BytesData.SetData(data, BytesData.Get((ushort)0, true), ref nPos);
-                BytesData.SetData(data, BytesData.Get(nAddress, true), ref nPos);
-                data[nPos] = nUnit;
-            }
         }
 
         ushort[] Status()
@@ -133,11 +120,7 @@ namespace MideZa.Tests
             Assert.Equal(EnumProtocolReturnCode.NoData, client.UploadFile(STATION, 0, 100));
             Assert.Equal("no data", client.sErrorMessage);
 
-            // As DownloadData.Make(DOWNLOAD_KIND_SRCFILE, data) builds it: a 4-byte kind, then the data.
-            byte[] source = Encoding.ASCII.GetBytes(new string('x', 250) + "end");
-            byte[] block = new byte[4 + source.Length];
-            BytesData.Get(0, true).CopyTo(block, 0);
-            source.CopyTo(block, 4);
+            byte[] block = DownloadData.Make(DownloadData.DOWNLOAD_KIND_SRCFILE, Encoding.ASCII.GetBytes(new string('x', 250) + "end"));
             Assert.Equal(EnumProtocolReturnCode.Success, client.DownloadStart(STATION));
             Assert.Equal(EnumProtocolReturnCode.Success, client.DownloadFile(STATION, 1, new byte[] { 1, 2, 3 }, 100));
             Assert.Equal(EnumProtocolReturnCode.Success, client.DownloadFile(STATION, 0, block, 100));
@@ -163,12 +146,12 @@ namespace MideZa.Tests
             Assert.Equal(EnumProtocolReturnCode.Success, client.ReadBlock(STATION, 6, 30, 1, "RF"));
             Assert.Equal(new float[] { 2.5f }, client.ReturnData);
 
-            Tag[] tags = {
+            TagData[] tags = {
                 null,
-                new Tag { nTableNo = 6, nAddress = 10, nUnit = 3 },
-                new Tag { nTableNo = 2, nAddress = 19, nUnit = 1 },
-                new Tag { nTableNo = 6, nAddress = 20, nUnit = 5 },
-                new Tag { nTableNo = 6, nAddress = 30, nUnit = 7 },
+                new TagData(0) { nTableNo = 6, nAddress = 10, nUnit = 3 },
+                new TagData(0) { nTableNo = 2, nAddress = 19, nUnit = 1 },
+                new TagData(0) { nTableNo = 6, nAddress = 20, nUnit = 5 },
+                new TagData(0) { nTableNo = 6, nAddress = 30, nUnit = 7 },
             };
             Assert.Equal(EnumProtocolReturnCode.OK, client.ReadSpecificData(STATION, tags, 1, 4));
             byte[] r = (byte[])client.ReturnData;

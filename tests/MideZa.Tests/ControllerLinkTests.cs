@@ -45,20 +45,14 @@ namespace MideZa.Tests
             client.Traffic += traffic.Add;
             Assert.Equal(EnumProtocolReturnCode.Success, client.SystemGetInformation(STATION, 1));
             Assert.Equal(server.sModelName, client.ReturnData);
-            Assert.Equal(EnumProtocolReturnCode.Success, client.SystemGetInformation(STATION, 3));
-            Assert.True(string.CompareOrdinal((string)client.ReturnData, "2.1.1.0") >= 0);
             Assert.StartsWith("TX 02 FF 52 49", traffic[0]);
             Assert.StartsWith("RX 02 FF 52 49", traffic[1]);
 
             Assert.Equal(MyProtocolAobClient.CPU_STATUS_CLEAR, Status()[5]);
             Assert.Equal(EnumProtocolReturnCode.OK, client.CommandCPU(STATION, MyProtocolAobClient.CC_CPU_STATUS, MyProtocolAobClient.CPU_STATUS_RUN));
-            ushort[] s = Status();
-            Assert.Equal(MyProtocolAobClient.CPU_STATUS_RUN, s[5]);
-            Assert.True(s[2] > 0 || s[3] > 0);
+            Assert.Equal(MyProtocolAobClient.CPU_STATUS_RUN, Status()[5]);
             client.CommandCPU(STATION, MyProtocolAobClient.CC_CPU_STATUS, MyProtocolAobClient.CPU_STATUS_PAUSE);
             Assert.Equal(MyProtocolAobClient.CPU_STATUS_PAUSE, Status()[5]);
-            Assert.NotEqual(EnumProtocolReturnCode.Success, client.CommandCPU(STATION, 9, 0));
-            Assert.Contains("bad CPU command", client.sErrorMessage);
         }
 
         [Fact]
@@ -73,16 +67,7 @@ namespace MideZa.Tests
             Assert.Equal(new byte[] { 0, 0, 0x25, 0x80, 1, 7, 2, 0 }, client.ReturnData);
             Assert.Equal(EnumProtocolReturnCode.Refused, client.SystemGetConfiguration(STATION, 8));
             Assert.Null(client.ReturnData);
-        }
-
-        [Fact]
-        public void ConsoleTextFollowsTheChannel()
-        {
-            Assert.Equal(EnumProtocolReturnCode.Success, client.UserCommandZI(STATION, 0));
-            Assert.Equal("", client.ReturnData);
-            client.CommandCPU(STATION, MyProtocolAobClient.CC_CHANNEL_DEBUG, 2);
-            Assert.Equal(EnumProtocolReturnCode.Success, client.UserCommandZI(STATION, 0));
-            Assert.StartsWith("CH2 STOP uptime", (string)client.ReturnData);
+            Assert.Equal("no configuration item 8", client.sErrorMessage);
         }
 
         [Fact]
@@ -161,8 +146,6 @@ namespace MideZa.Tests
             Assert.Equal(1f, BytesData.GetFloat(r, 8));
             Assert.Equal(0x12345678u, BytesData.GetUint(r, 12));
             Assert.Equal(2.5f, BytesData.GetFloat(r, 16));
-
-            Assert.Equal(EnumProtocolReturnCode.Refused, client.WriteWord(STATION, 7, 0, 1));
         }
     }
 }

@@ -111,13 +111,16 @@ namespace MideZa.Tests
 		[Fact]
 		public void NumberStringsRgbAndByteHelpers()
 		{
-			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 			Assert.True(Number.IsNumber("-12", false));
 			Assert.False(Number.IsNumber("1.5", false));
 			Assert.True(Number.IsNumber("1.5", true));
 			Assert.False(Number.IsNumber("1e5", true));
 			Assert.Equal(new[] { 42, 0, 0 }, new[] { Number.StringToInt(" 42 "), Number.StringToInt("4x"), Number.StringToInt("1.5") });
-			Assert.Equal(new[] { 2.5, 0 }, new[] { Number.StringToDouble("2.5"), Number.StringToDouble("abc") });
+			// The culture is the thread's, which later tests on this thread share: put it back.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+			try { Assert.Equal(new[] { 2.5, 0 }, new[] { Number.StringToDouble("2.5"), Number.StringToDouble("abc") }); }
+			finally { Thread.CurrentThread.CurrentCulture = culture; }
 
 			Assert.Equal(new[] { 1, -1 }, new[] { StringsData.GetIndex("b", new[] { "a", "b" }), StringsData.GetIndex("z", new[] { "a" }) });
 			Assert.Equal(new[] { 4, 3, 0 }, new[] { StringsData.GetCaretPos("ab\ncd\nef", 1, 1), StringsData.GetCaretPos("ab\ncd", 1, 9), StringsData.GetCaretPos("ab", 3, 0) });

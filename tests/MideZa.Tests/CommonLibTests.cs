@@ -162,7 +162,7 @@ namespace MideZa.Tests
 					peer.Send(new byte[20]);
 					byte[] buf = new byte[8];
 					int n = 0;
-					for (int i = 0; i < 100 && n == 0; i++) { Thread.Sleep(10); n = sock.Receive(buf); }
+					for (int i = 0; i < 500 && n == 0; i++) { Thread.Sleep(10); n = sock.Receive(buf); }   // up to 5 s on a busy machine
 					Assert.Equal(8, n);   // what was read into buf, not the 20 waiting
 				}
 				Assert.True(sock.Close());

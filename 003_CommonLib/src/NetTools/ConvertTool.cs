@@ -15,9 +15,7 @@ namespace NetTools
 		}
 		public static int ToInt32(string strData)
 		{
-			int nValue;
-			int.TryParse(strData, out nValue);
-			return nValue;
+			return CommonLib.Number.StringToInt(strData);
 		}
 		/// <summary>
 		/// The value itself; callers split it into bytes, high byte first.

@@ -179,7 +179,7 @@ namespace ControllerStandIn
                     case ProtocolFrame.CMD_SET_CONFIG:
                         if (!config.ContainsKey(d[0]))
                             return Error(EnumProtocolReturnCode.Refused, "no configuration item " + d[0]);
-                        config[d[0]] = Slice(d, 1, d.Length - 1);
+                        config[d[0]] = CommonLib.BytesData.GetData(d, 1, d.Length - 1);
                         return Ok(null);
                     case ProtocolFrame.CMD_READ_WORD:
                     case ProtocolFrame.CMD_READ_DWORD:
@@ -282,13 +282,6 @@ namespace ControllerStandIn
         {
             t[nAddress] = (ushort)nValue;
             t[nAddress + 1] = (ushort)(nValue >> 16);
-        }
-
-        static byte[] Slice(byte[] d, int nPos, int nCount)
-        {
-            byte[] b = new byte[nCount];
-            Buffer.BlockCopy(d, nPos, b, 0, nCount);
-            return b;
         }
 
         /// <summary>
@@ -421,7 +414,7 @@ namespace ControllerStandIn
             int nOffset = (int)ProtocolFrame.GetU32(d, 1);
             if (nOffset != file.Count)
                 return Error(EnumProtocolReturnCode.Refused, "block at " + nOffset + ", expected " + file.Count);
-            file.AddRange(Slice(d, 5, d.Length - 5));
+            file.AddRange(CommonLib.BytesData.GetData(d, 5, d.Length - 5));
             return Ok(null);
         }
     }

@@ -38,6 +38,7 @@ namespace MideZa
             panes.Add(new CommStatusPaneViewModel());
             myDevice = new CommDevice();
             myProtocol = new MyProtocolAobClient(myDevice);
+            myProtocol.Traffic += ShowTraffic;
             threadComm = new ThreadComm();
             threadComm.InitThread();
         }
@@ -841,9 +842,6 @@ namespace MideZa
         /// </summary>
         public void Connect()
         {
-            // The traffic log is hooked here, once, because the polling thread connects first.
-            myProtocol.Traffic -= ShowTraffic;
-            myProtocol.Traffic += ShowTraffic;
             try
             {
                 if (Config.nDeviceType == Config.DEVICE_TYPE_SERIAL)

@@ -1119,16 +1119,18 @@ namespace MideZa
         }
 
         /// <summary>
-        /// Local memory of the user functions a task calls, which the compile places after the
-        /// task's own (from nOrgMemorySize); each function counts once.
+        /// Local memory of the user functions a task calls and those they call, which the compile
+        /// places after the task's own (from nOrgMemorySize); each function counts once.
         /// </summary>
         uint GetUserFunctionMemSize(DrawObjList drawObjList)
         {
             ArrayList used = new ArrayList();
+            used.Add(drawObjList);
             int nSize = 0;
-            for (int j = 0; j < drawObjList.Count; j++)
+            for (int i = 0; i < used.Count; i++)
+            for (int j = 0; j < ((DrawObjList)used[i]).Count; j++)
             {
-                DrawObj drawObj = drawObjList.Get(j);
+                DrawObj drawObj = ((DrawObjList)used[i]).Get(j);
                 if (drawObj.drawKind != DrawKind.UserFunction)
                     continue;
                 DrawObjList userFunction = logicData.GetUserFunction(drawObj.Name);

@@ -12,8 +12,6 @@ namespace MideZa
     /// </summary>
     public partial class DlgCommSetting : Window
     {
-        static readonly int[] szBaudForm = { 9600, 19200, 38400, 57600, 115200, 230400, 460800, 921600 };
-
         public DlgCommSetting(Window parent)
         {
             InitializeComponent();
@@ -44,7 +42,7 @@ namespace MideZa
             comboBoxComPort.Text = Config.sComPort;
 
             List<string> bauds = new List<string>();
-            foreach (int n in szBaudForm)
+            foreach (int n in FormControllerSettingSerial.szBaudForm)
                 bauds.Add(n.ToString());
             comboBoxBaud.ItemsSource = bauds;
             comboBoxBaud.Text = Config.nComBaud.ToString();

@@ -21,7 +21,7 @@ namespace MideZa
         /// Combo indexes for baud, data bits and stop bits follow these arrays; parity is sent as
         /// its combo index, so the order NONE, EVEN, ODD is the wire encoding.
         /// </summary>
-        static readonly int[] szBaudForm = { 110, 300, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200, 230400, 460800, 921600};
+        internal static readonly int[] szBaudForm = { 110, 300, 1200, 2400, 4800, 9600, 19200, 38400, 57600, 115200, 230400, 460800, 921600};
         static readonly int[] szDataBitForm = { 8, 7 };
         static readonly int[] szStopBitForm = { 1, 2 };
         static readonly string[] szParityForm = { "NONE", "EVEN", "ODD"};

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using MideZa.Logic;
 using Xunit;
 
@@ -72,6 +73,18 @@ namespace MideZa.Tests
 			Assert.NotEqual(0, nArraySlot & (int)VarType.IsArray);
 			Assert.Equal(5, nArraySlot & (int)VarType.IsValueMask);
 			Assert.Equal(0, 5 & (int)VarType.IsArray);
+		}
+
+		[Fact]
+		public void ArrayInputOfALadderUserFunctionIsAddressedWhereItWasPopped()
+		{
+			// The entry pops each input into its variable slot (VarAddrType.Var) and ValueInfo hands an
+			// array input to setTags by VarAddrType.ArrayVar: an unmarked slot must give one address.
+			DrawObjList list = new DrawObjList();
+			typeof(DrawObjList).GetField("nVarCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(list, 5);
+			Assert.Equal(list.GetVarAddr(2, VarAddrType.Var), list.GetVarAddr(2, VarAddrType.ArrayVar));
+			// A slot VarMap marks as an array lies among the array elements, after the five variable slots.
+			Assert.Equal(list.GetVarAddr(5, VarAddrType.Var), list.GetVarAddr(0x70000000, VarAddrType.Var));
 		}
 	}
 }

@@ -1387,14 +1387,15 @@ namespace MideZa.Logic
 
         /// <summary>
         /// Data memory address of a slot. A slot marked as an array is placed among the array
-        /// elements whatever the kind asked for.
+        /// elements whatever the kind asked for; an unmarked one asked for as ArrayVar (an array
+        /// input of a user function, in the slots it was popped into) is a variable slot.
         /// </summary>
         public int GetVarAddr(int nVarPos, VarAddrType varAddrType)
         {
             int nFunctionStart = nStartDataPos + nVarCount * VAR_SIZE;
             int nExtStart = nFunctionStart + nFunctionVarCount * VAR_SIZE;
             int nArrayStart = nExtStart + nExtVarCount * VAR_SIZE;
-            if ((nVarPos & (int)VarType.IsArray) != 0 || varAddrType == VarAddrType.ArrayVar)
+            if ((nVarPos & (int)VarType.IsArray) != 0)
                 return nArrayStart + (nVarPos & (int)VarType.IsValueMask) * VAR_SIZE;
             if (varAddrType == VarAddrType.FunctionVar)
                 return nFunctionStart + nVarPos * VAR_SIZE;

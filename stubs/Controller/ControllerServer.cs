@@ -286,7 +286,7 @@ namespace ControllerStandIn
 
         /// <summary>
         /// Status block (table 255): w0 temperature x 100, w1..w3 uptime in ms (high word first),
-        /// w4 scans (low word), w5 CPU state, w6..w9 0.
+        /// w5 CPU state, the other words 0.
         /// </summary>
         ushort[] StatusBlock()
         {
@@ -296,7 +296,6 @@ namespace ControllerStandIn
             s[1] = (ushort)(ms >> 32);
             s[2] = (ushort)(ms >> 16);
             s[3] = (ushort)ms;
-            s[4] = (ushort)nScanCount;
             s[5] = (ushort)nCpuState;
             return s;
         }

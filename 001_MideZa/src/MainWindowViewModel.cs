@@ -301,7 +301,7 @@ namespace MideZa
             if (bUserFunction)
             {
                 drawObjList.userFunctionKind = (UserFunctionKind)nKind;
-                foreach (DrawObjList list in logicData.logicList)
+                foreach (DrawObjList list in GetVarDrawObjLists(true, null))
                 {
                     for (int i = 0; i < list.Count; i++)
                     {

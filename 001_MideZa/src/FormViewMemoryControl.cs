@@ -58,8 +58,8 @@ namespace MideZa
         }
 
         /// <summary>
-        /// Words in a table (FormViewMemory's tables 0-6), from the point counts of Config: table 0
-        /// holds all I/O channels, DI, DO, AI and AO words in turn.
+        /// Words in a table (FormViewMemory's tables 0-6), as MemoryInfo counts them: table 0 holds
+        /// all I/O channels, DI, DO, AI and AO words in turn.
         /// </summary>
         static int GetWordCount(int nTableNo)
         {

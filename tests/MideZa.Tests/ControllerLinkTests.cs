@@ -73,6 +73,8 @@ namespace MideZa.Tests
         [Fact]
         public void RequestWithoutControllerFailsWithMessage()
         {
+            // One reply first: the server has then taken the link on, so Stop is sure to close it.
+            Assert.Equal(EnumProtocolReturnCode.Success, client.SystemGetInformation(STATION, 1));
             server.Stop();
             Assert.Equal(EnumProtocolReturnCode.Timeout, client.SystemGetInformation(STATION, 1));
             Assert.Null(client.ReturnData);

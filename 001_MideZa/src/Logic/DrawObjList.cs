@@ -444,7 +444,7 @@ namespace MideZa.Logic
         /// A wire from ptFrom (left) to ptTo (right): straight on one row, otherwise bent in the
         /// horizontal middle as DrawObj.AutoPlaceConnector does.
         /// </summary>
-        private DrawConnector AddConnector(Point ptFrom, Point ptTo, Point scrollPos)
+        private void AddConnector(Point ptFrom, Point ptTo, Point scrollPos)
         {
             DrawConnector connector = (DrawConnector)NewObj(DrawKind.Connector);
             connector.drawPoints = new Point[ptFrom.Y == ptTo.Y ? 2 : 4];
@@ -457,7 +457,6 @@ namespace MideZa.Logic
                 connector.drawPoints[2] = new Point(dMiddleX, connector.drawPoints[3].Y);
             }
             objList.Add(connector);
-            return connector;
         }
 
         /// <summary>

@@ -1514,7 +1514,6 @@ namespace MideZa.Logic
         /// </summary>
         private void SetUserFunctionStartLinePos(int nLogicPos)
         {
-            if (App.MainModel == null) return;
             ArrayList userFunctionList = App.MainModel.logicData.GetUserFunctionList();
             BinaryWriter fileNull = new BinaryWriter(Stream.Null);
             int nLinePos = LogicObj.linePos;
@@ -1775,7 +1774,7 @@ namespace MideZa.Logic
             }
 
             int nStartLocalMemPos = 0;
-            if (function.drawKind == DrawKind.UserFunction && App.MainModel != null)
+            if (function.drawKind == DrawKind.UserFunction)
             {
                 DrawObjList userFunction = App.MainModel.logicData.GetUserFunction(function.Name);
                 if (userFunction != null)

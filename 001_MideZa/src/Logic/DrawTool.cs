@@ -445,7 +445,7 @@ namespace MideZa.Logic
 			else
 			{	// word Value로 표시
 				EnumMemoryType memoryType = EnumMemoryType.WORD;
-				if (tagData.nUnit == 5)
+				if (tagData.nUnit == 5 || tagData.nUnit == 6)
 					memoryType = EnumMemoryType.DWORD;
 				else if (tagData.nUnit == 7)
 					memoryType = EnumMemoryType.FLOAT;

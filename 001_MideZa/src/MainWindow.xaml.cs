@@ -50,6 +50,7 @@ namespace MideZa
             this.DataContext = new MainWindowViewModel(this);
 
             SetDrawToolbar(DrawKind.Select);
+            SetDebuggingMenu();
 
             // When Config.bUseViewNumber is off, numbering is forced off and the menu item is
             // hidden, so the model never shows numbers that the user cannot toggle.

@@ -635,6 +635,11 @@ namespace MideZa
             if (formResult != null) formResult.Close();
 
             logicData = logicDataNew;
+            // The blocks that call a user function took their pins while the project was read, from
+            // the project open then; they take them again from this project's functions.
+            foreach (DrawObjList function in logicData.userFunctionList)
+                foreach (DrawObjList drawObjList in GetVarDrawObjLists(true, null))
+                    drawObjList.ModifyFunctionTmpl(function.strLogicName, function.varData);
             IsModified = false;
             undoRedo.Init(logicData, new UndoRedo.RestoreData(RestoreLogicData));
             projectPaneViewModel.SetProjectTree(logicData);

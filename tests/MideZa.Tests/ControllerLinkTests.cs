@@ -39,7 +39,7 @@ namespace MideZa.Tests
         }
 
         [Fact]
-        public void InformationStatusAndCpuCommands()
+        public void InformationStatusCpuCommandsAndConsole()
         {
             List<string> traffic = new List<string>();
             client.Traffic += traffic.Add;
@@ -53,6 +53,11 @@ namespace MideZa.Tests
             Assert.Equal(MyProtocolAobClient.CPU_STATUS_RUN, Status()[5]);
             client.CommandCPU(STATION, MyProtocolAobClient.CC_CPU_STATUS, MyProtocolAobClient.CPU_STATUS_PAUSE);
             Assert.Equal(MyProtocolAobClient.CPU_STATUS_PAUSE, Status()[5]);
+
+            // The console channel chosen with a CPU command decides the text the poll reads.
+            client.CommandCPU(STATION, MyProtocolAobClient.CC_CHANNEL_DEBUG, 2);
+            Assert.Equal(EnumProtocolReturnCode.Success, client.UserCommandZI(STATION, 0));
+            Assert.StartsWith("CH2 ", (string)client.ReturnData);
         }
 
         [Fact]

@@ -842,25 +842,17 @@ namespace MideZa
 
         /// <summary>
         /// Opens myDevice as Config.nDeviceType says: the serial port or the TCP link (any other
-        /// type leaves it closed). Runs on the polling thread, which has no try/catch, so nothing
-        /// may escape: a failure leaves myDevice closed with the reason in its sErrorMessage.
+        /// type leaves it closed). Runs on the polling thread; the device never throws, and a
+        /// failure leaves it closed with the reason in its sErrorMessage.
         /// </summary>
         public void Connect()
         {
-            try
-            {
-                if (Config.nDeviceType == Config.DEVICE_TYPE_SERIAL)
-                    myDevice.OpenSerial(Config.sComPort, Config.nComBaud);
-                else if (Config.nDeviceType == Config.DEVICE_TYPE_LAN)
-                    myDevice.OpenTcp(Config.sTcpIP, Config.nTcpPort);
-                else
-                    myDevice.Close();
-            }
-            catch (Exception e)
-            {   // e.g. a port name or speed the serial port refuses before it opens
+            if (Config.nDeviceType == Config.DEVICE_TYPE_SERIAL)
+                myDevice.OpenSerial(Config.sComPort, Config.nComBaud);
+            else if (Config.nDeviceType == Config.DEVICE_TYPE_LAN)
+                myDevice.OpenTcp(Config.sTcpIP, Config.nTcpPort);
+            else
                 myDevice.Close();
-                myDevice.sErrorMessage = e.Message;
-            }
         }
 
         public void UnInitDevice()

@@ -76,9 +76,10 @@ namespace Galvefen.Comm
         bool OpenSerialLocked(string sPortName, int nBaud)
         {
             Close();
-            SerialPort port = new SerialPort(sPortName, nBaud, Parity.None, 8, StopBits.One);
+            SerialPort port = null;
             try
             {
+                port = new SerialPort(sPortName, nBaud, Parity.None, 8, StopBits.One);
                 port.ReadTimeout = nReceiveTimeout;
                 port.WriteTimeout = nReceiveTimeout;
                 port.Open();
@@ -89,7 +90,7 @@ namespace Galvefen.Comm
             }
             catch (Exception e)
             {
-                port.Dispose();
+                if (port != null) port.Dispose();
                 sErrorMessage = sPortName + ": " + e.Message;
                 return false;
             }

@@ -95,17 +95,39 @@ namespace MideZa.Tests
         }
 
         [Fact]
-        public void SyntaxErrorReportsItsLine()
+        public void SwitchComparesTheValueWithEachCase()
+        {
+            LogicObj[] code = Code("switch (IN1) {\ncase 1: OUT1 = 10; break;\ncase 2: OUT1 = 20; break;\ndefault: OUT1 = 0;\n}");
+            LogicObj[] compares = code.Where(o => o.opcode == Opcode.CmpEQ).ToArray();
+            Assert.Equal(new[] { 100u, 100u }, compares.Select(o => o.opr1.i));
+            Assert.Equal(new[] { 1u, 2u }, compares.Select(o => o.opr2.i));
+        }
+
+        [Fact]
+        public void ConditionalLeavesEitherBranchOnTheStack()
+        {
+            LogicObj[] code = Code("int m;\nOUT1 = m > 0 ? m : -m;");
+            // CmpGT, CmpNE, BRF, the true branch moved to the stack, BR, then the false branch's Mul onto the stack
+            Assert.Equal(new[] { Opcode.Move, Opcode.BR, Opcode.Mul, Opcode.Move }, Ops(code).Skip(4).Take(4).ToArray());
+            Assert.Equal(code[4].opt2, code[6].opt3);
+            Assert.Equal(code[6].opt3, code[7].opt1);           // OUT1 reads where both branches left their value
+            Assert.Equal(108u, code[7].opr2.i);
+        }
+
+        [Theory]
+        [InlineData("int a;\na = 1\nOUT1 = a;", 1)]                                 // ';' missing where line 2 ends
+        [InlineData("int a; /* one\n two\n three */\na = (IN1 + 2;\nOUT1 = a;", 3)]  // after a comment of three lines
+        public void SyntaxErrorReportsItsLine(string text, int line)
         {
             FuncDef fdef;
             int result;
-            CCompiler cc = Compile("int a;\na = 1\nOUT1 = a;", out fdef, out result);
+            CCompiler cc = Compile(text, out fdef, out result);
             Assert.Equal(-1, result);
             ResultData error = Assert.Single(cc.arrayErrors.Cast<ResultData>());
-            Assert.Equal(2, error.nLinePos);
+            Assert.Equal(line, error.nLinePos);
             Assert.Equal(3, error.nLogicPos);
             Assert.True(error.bUserFunction);
-            Assert.EndsWith("(line : 3)", error.strError);
+            Assert.EndsWith("(line : " + (line + 1) + ")", error.strError);
         }
 
         [Fact]

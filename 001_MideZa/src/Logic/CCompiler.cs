@@ -567,7 +567,7 @@ namespace MideZa.Logic
 
                 tmps2 = "";
                 for (i = 0; i < tmps.Length; i++)
-                    tmps2 += " ";
+                    tmps2 += tmps[i] == '\r' || tmps[i] == '\n' ? tmps[i] : ' ';
 
                 strCCode = strCCode.Replace(tmps, tmps2);
                 pos1 = pos2;
@@ -769,10 +769,10 @@ namespace MideZa.Logic
 
                 MIClearInst(Inst);
                 Inst.opcode = Opcode.CmpEQ;
-                // opr2 is not set, so the second operand is only described by its operand byte.
                 Inst.opt1 = MIopmake((byte)varStack[VarStackCount - 2].type, (byte)varStack[VarStackCount - 2].nBase);
                 Inst.opr1 = varStack[VarStackCount - 2].val;
                 Inst.opt2 = MIopmake((byte)varStack[VarStackCount - 1].type, (byte)varStack[VarStackCount - 1].nBase);
+                Inst.opr2 = varStack[VarStackCount - 1].val;
                 Inst.opt3 = MIopmake(1, 4);
                 Inst.opr3.i = 0;
                 AddFuncDefFuncCode(funcDef, Inst);
@@ -6202,7 +6202,7 @@ namespace MideZa.Logic
             ptn = ptn.next;
 
             out1 = PTNexpression((ExpParseTreeNode)ptn.e_val);
-            if (out1 < 0)
+            if (out1 < 0 || ValueToStack(myP) < 0)
                 return -1;
 
             MinusVarStackCount(1);
@@ -6221,10 +6221,34 @@ namespace MideZa.Logic
             ptn = ptn.next;
 
             out1 = PTNconditionalexpression((ExpParseTreeNode)ptn.e_val);
-            if (out1 < 0)
+            if (out1 < 0 || ValueToStack(myP) < 0)
                 return -1;
 
             ((LogicObj)funcDef.FuncCode[pct1 - this.startLinePos]).opr1.i = (uint)pc;
+            return 0;
+        }
+        /// <summary>
+        /// Moves the top entry's value onto the value stack unless it is there already, so that
+        /// both branches of ?: leave their value in the same place.
+        /// </summary>
+        private int ValueToStack(ExpParseTreeNode myP)
+        {
+            if (IdentifierToVar(myP, VarStackCount - 1) < 0)
+                return -1;
+            if (varStack[VarStackCount - 1].nBase == 4)
+                return 0;
+
+            MIClearInst(Inst);
+            Inst.opcode = Opcode.Move;
+            Inst.opt1 = MIopmake((byte)varStack[VarStackCount - 1].type, (byte)varStack[VarStackCount - 1].nBase);
+            Inst.opr1 = varStack[VarStackCount - 1].val;
+            Inst.opt2 = MIopmake((byte)varStack[VarStackCount - 1].type, 4);
+            Inst.opr2.i = 0;
+            AddFuncDefFuncCode(funcDef, Inst);
+            pc++;
+
+            varStack[VarStackCount - 1].nBase = 4;
+            varStack[VarStackCount - 1].val.i = 0;
             return 0;
         }
         /// <summary>

@@ -288,12 +288,13 @@ namespace MideZa.Logic
 
         /// <summary>
         /// Reports the current token as unexpected, or a missing single-character token before
-        /// it. At the end of the code the line of the last token is given.
+        /// it. A missing token and the end of the code are given the line of the token before,
+        /// where the unfinished part ends.
         /// </summary>
         private void SyntaxError(int expected = 0)
         {
             string strFound = Peek(0) == 0 ? "the end of the code" : "'" + (string)tokenTexts[pos] + "'";
-            int line = (int)tokenLines[Peek(0) == 0 ? pos - 1 : pos];
+            int line = (int)tokenLines[Peek(0) == 0 || expected > 0 && expected < 256 ? pos - 1 : pos];
             if (expected > 0 && expected < 256)
                 SyntaxError(line, "Syntax error : '" + (char)expected + "' expected before " + strFound + " ");
             SyntaxError(line, "Syntax error : unexpected " + strFound + " ");

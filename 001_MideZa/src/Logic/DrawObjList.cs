@@ -1017,9 +1017,7 @@ namespace MideZa.Logic
         /// <summary>
         /// Evaluation order. Starting from the blocks that feed no other block (and the comments),
         /// taken from the top of the sheet, each block is placed after the blocks feeding its
-        /// inputs, input by input; among the sources of one input those holding an OR join come
-        /// first, then from the top, so every OR join is complete before a source of an outer join
-        /// is kept waiting. This is the order LogicalOperation walks with GetNextObj.
+        /// inputs, input by input, the sources of one input from the top.
         /// </summary>
         private void SortByChain()
         {
@@ -1062,10 +1060,6 @@ namespace MideZa.Logic
                         connectors.Add(connector);
                     connectors.Sort(delegate (DrawObj a, DrawObj b)
                     {
-                        bool bJoinA = HasJoin(a.GetBeforeObj(0));
-                        bool bJoinB = HasJoin(b.GetBeforeObj(0));
-                        if (bJoinA != bJoinB)
-                            return bJoinA ? -1 : 1;
                         return a.ComparePos(((DrawConnector)a).GetDrawPoint(0, new Point(0, 0)), ((DrawConnector)b).GetDrawPoint(0, new Point(0, 0)), new Point(0, 0));
                     });
                     foreach (DrawObj connector in connectors)
@@ -1104,19 +1098,17 @@ namespace MideZa.Logic
         }
 
         /// <summary>
-        /// True when obj or a block feeding it has an OR join on its left.
+        /// True when the power leaving obj is read after other blocks: its output has several
+        /// wires, or a wire to an input that other wires join too.
         /// </summary>
-        private bool HasJoin(DrawObj obj)
+        private bool KeepsPower(DrawObj obj)
         {
-            if (obj == null) return false;
-            if (obj.bMultiConnectLeft) return true;
-            for (int i = 0; i < obj.nInputCount; i++)
+            if (obj.bMultiConnectRight) return true;
+            foreach (DrawConnector connector in GetConnectors(obj, 0, false))
             {
-                foreach (DrawObj connector in GetConnectors(obj, i, true))
-                {
-                    if (HasJoin(connector.GetBeforeObj(0)))
-                        return true;
-                }
+                DrawObj objNext = connector.GetNextObj(0);
+                if (objNext != null && GetConnectors(objNext, connector.nNextPos, true).Count > 1)
+                    return true;
             }
             return false;
         }
@@ -1339,10 +1331,10 @@ namespace MideZa.Logic
                     bool bArray = (obj.nVarPos & (int)VarType.IsArray) != 0;
                     if (bArray)
                         nArrayVarCount = Math.Max(nArrayVarCount, (obj.nVarPos & (int)VarType.IsValueMask) + obj.GetResultDataCount(varData));
-                    // The slot that keeps the power leaving a block with several wires on its
-                    // right; VarMap reserves it next to a newly added scalar.
-                    if (obj.bMultiConnectRight)
-                        obj.nMultiConnectVarPos = (bAdded && !bArray) ? obj.nVarPos + 1 : varMap.nVarPos++;
+                    // The slot that keeps the power leaving the block; VarMap reserves it next to
+                    // a newly added scalar with several wires on its right.
+                    if (KeepsPower(obj))
+                        obj.nMultiConnectVarPos = (bAdded && !bArray && obj.bMultiConnectRight) ? obj.nVarPos + 1 : varMap.nVarPos++;
                     if (obj.drawKind == DrawKind.ContactPTS || obj.drawKind == DrawKind.ContactNTS)
                         obj.SetDataPos(nExtVarCount++);
                 }
@@ -1547,16 +1539,14 @@ namespace MideZa.Logic
 
         /// <summary>
         /// Walks the sheet in evaluation order. The power of the rung being worked on is kept at
-        /// LogicalOperation.GetResultPos(); a block with several wires on its right keeps its power
-        /// in nMultiConnectVarPos for the later branches, and OR joins go through
-        /// LogicalOperation.MakeOr.
+        /// LogicalOperation.GetResultPos(); a block whose power is read later (KeepsPower) keeps it
+        /// in nMultiConnectVarPos, and an OR join is computed at the input where its wires meet.
         /// </summary>
         private void CompileObjects(BinaryWriter fileDat, TextWriter fileC, TextWriter fileAsm, int nLogicPos)
         {
             LogicalOperation logicalOperation = new LogicalOperation(this);
             functionVarTypes = new Dictionary<int, VarType>();
             nLastUseArrayCount = 0;
-            bStartedAnd = false;
 
             DrawObj objBefore = null;
             for (int i = 0; i < Count; i++)
@@ -1630,7 +1620,7 @@ namespace MideZa.Logic
                 obj.valueInfo.Compile(this, fileDat, fileAsm, obj, false, obj.drawKind, false);
             }
 
-            if (obj.bMultiConnectRight)
+            if (KeepsPower(obj))
                 MakeMove(RefMode.DataMemory, varType, nResultPos, RefMode.DataMemory, varType,
                     GetVarAddr(obj.nMultiConnectVarPos, VarAddrType.Var)).Write(fileDat, fileAsm, "");
             PassPower(obj, varType, logicalOperation, fileDat, fileAsm);
@@ -1650,73 +1640,71 @@ namespace MideZa.Logic
         /// <summary>
         /// Puts the power reaching input 0 of obj at nResultPos. False when it comes straight from
         /// the left rail (or nothing), so the caller starts the rung. Otherwise the power is already
-        /// there when the single source is the block just compiled (or the wires are an OR join,
-        /// folded by MakeOr at its last source), or it is loaded from the source's kept power.
+        /// there when the single source is the block just compiled, or it is loaded (LoadJoin).
         /// </summary>
         private bool LoadPower(DrawObj obj, DrawObj objBefore, int nResultPos, BinaryWriter fileDat, TextWriter fileAsm)
         {
             ArrayList connectors = GetConnectors(obj, 0, true);
             if (connectors.Count == 0)
                 return false;
-            if (connectors.Count > 1)
-            {
-                foreach (DrawObj o in connectors)
-                {
-                    if (o.GetBeforeObj(0) != null) continue;
-                    LogicObj.MakeMove(RefMode.Immediate, VarType.DWordType, 1, RefMode.DataMemory, VarType.DWordType, nResultPos).Write(fileDat, fileAsm, "");
-                    break;
-                }
-                return true;
-            }
-
             DrawConnector connector = (DrawConnector)connectors[0];
-            DrawObj objSource = connector.GetBeforeObj(0);
-            if (objSource == null)
+            if (connectors.Count == 1 && connector.GetBeforeObj(0) == null)
                 return false;
-            if (objSource == objBefore && connector.nBeforePos == 0)
-                return true;
-            if (objSource.IsFunction())
-            {
-                int nFunctionVarPos = ((DrawFunction)objSource).GetFunctionVarPos(objSource.nInputCount + connector.nBeforePos);
-                VarType varType = GetFunctionVarType(nFunctionVarPos);
-                MakeMove(RefMode.DataMemory, varType, GetVarAddr(nFunctionVarPos, VarAddrType.FunctionVar),
-                    RefMode.DataMemory, varType, nResultPos).Write(fileDat, fileAsm, "");
-            }
-            else if (objSource.bMultiConnectRight)
-            {
-                VarType varType = varMap.GetVarType(objSource.nVarPos);
-                MakeMove(RefMode.DataMemory, varType, GetVarAddr(objSource.nMultiConnectVarPos, VarAddrType.Var),
-                    RefMode.DataMemory, varType, nResultPos).Write(fileDat, fileAsm, "");
-            }
+            if (connectors.Count > 1 || connector.GetBeforeObj(0) != objBefore || connector.nBeforePos != 0)
+                LoadJoin(connectors, nResultPos, fileDat, fileAsm);
             return true;
         }
 
         /// <summary>
-        /// Hands the power leaving obj (at the result position) on: to an OR join through
-        /// LogicalOperation.MakeOr, which keeps it in an OR slot or, at the join's last source,
-        /// folds the kept ones in; and to the function inputs it is wired to.
+        /// Puts at nDestAddr the power of the wires that meet at one input, ORed: the power a
+        /// source block kept, or a function's output. A wire from the left rail makes it on.
+        /// Returns the type it is left in.
+        /// </summary>
+        private VarType LoadJoin(ArrayList connectors, int nDestAddr, BinaryWriter fileDat, TextWriter fileAsm)
+        {
+            foreach (DrawObj o in connectors)
+            {
+                if (o.GetBeforeObj(0) != null) continue;
+                LogicObj.MakeMove(RefMode.Immediate, VarType.DWordType, 1, RefMode.DataMemory, VarType.DWordType, nDestAddr).Write(fileDat, fileAsm, "");
+                return VarType.DWordType;
+            }
+            VarType resultType = VarType.DWordType;
+            for (int i = 0; i < connectors.Count; i++)
+            {
+                DrawConnector connector = (DrawConnector)connectors[i];
+                DrawObj objSource = connector.GetBeforeObj(0);
+                VarType varType;
+                int nAddr;
+                if (objSource.IsFunction())
+                {
+                    int nFunctionVarPos = ((DrawFunction)objSource).GetFunctionVarPos(objSource.nInputCount + connector.nBeforePos);
+                    varType = GetFunctionVarType(nFunctionVarPos);
+                    nAddr = GetVarAddr(nFunctionVarPos, VarAddrType.FunctionVar);
+                }
+                else
+                {
+                    varType = varMap.GetVarType(objSource.nVarPos);
+                    nAddr = GetVarAddr(objSource.nMultiConnectVarPos, VarAddrType.Var);
+                }
+                if (i == 0)
+                {
+                    resultType = varType;
+                    MakeMove(RefMode.DataMemory, varType, nAddr, RefMode.DataMemory, varType, nDestAddr).Write(fileDat, fileAsm, "");
+                }
+                else
+                    LogicObj.MakeOr(RefMode.DataMemory, resultType, nDestAddr, RefMode.DataMemory, varType, nAddr,
+                        RefMode.DataMemory, resultType, nDestAddr).Write(fileDat, fileAsm, "");
+            }
+            return resultType;
+        }
+
+        /// <summary>
+        /// Hands the power leaving obj (at the result position) on to the function inputs it is
+        /// wired to.
         /// </summary>
         private void PassPower(DrawObj obj, VarType varType, LogicalOperation logicalOperation, BinaryWriter fileDat, TextWriter fileAsm)
         {
             ArrayList connectors = GetConnectors(obj, 0, false);
-            foreach (DrawObj o in connectors)
-            {
-                DrawConnector connector = (DrawConnector)o;
-                DrawObj objNext = connector.GetNextObj(0);
-                if (objNext == null) continue;
-                ArrayList sources = GetConnectors(objNext, connector.nNextPos, true);
-                if (sources.Count < 2) continue;
-                bool bLast = true;
-                foreach (DrawObj source in sources)
-                {
-                    DrawObj objSource = source.GetBeforeObj(0);
-                    if (objSource != null && objSource.nNumber > obj.nNumber)
-                        bLast = false;
-                }
-                logicalOperation.MakeOr(obj, fileDat, fileAsm, bLast);
-                break;
-            }
-
             int nResultPos = logicalOperation.GetResultPos();
             foreach (DrawObj o in connectors)
             {
@@ -1743,24 +1731,22 @@ namespace MideZa.Logic
         }
 
         /// <summary>
-        /// Pins wired straight from the left rail are set on; the other inputs were filled by the
-        /// blocks that feed them. DrawFunction.Compile writes the call; its Je skips a fixed number
-        /// of lines past its own code when EN is off (one per result output, two without one, and
-        /// one per extra wire on a branching output), which are filled here, and when ENO is wired
-        /// on, a jump over a line that clears ENO for the skipped case. ENO then becomes the rung's
-        /// power.
+        /// Pins wired straight from the left rail are set on, pins that several wires join get their
+        /// OR (LoadJoin); the other inputs were filled by the blocks that feed them.
+        /// DrawFunction.Compile writes the call; its Je skips a fixed number of lines past its own
+        /// code when EN is off (one per result output, two without one, and one per extra wire on a
+        /// branching output), which are filled here, and when ENO is wired on, a jump over a line
+        /// that clears ENO for the skipped case. ENO then becomes the rung's power.
         /// </summary>
         private void CompileFunction(DrawFunction function, LogicalOperation logicalOperation, BinaryWriter fileDat, TextWriter fileC, TextWriter fileAsm, int nLogicPos)
         {
             for (int i = 0; i < function.nInputCount; i++)
             {
-                foreach (DrawObj connector in GetConnectors(function, i, true))
+                ArrayList connectors = GetConnectors(function, i, true);
+                if (connectors.Count > 1 || connectors.Count == 1 && ((DrawObj)connectors[0]).GetBeforeObj(0) == null)
                 {
-                    if (connector.GetBeforeObj(0) != null) continue;
                     int nFunctionVarPos = function.GetFunctionVarPos(i);
-                    LogicObj.MakeMove(RefMode.Immediate, VarType.DWordType, 1, RefMode.DataMemory, VarType.DWordType,
-                        GetVarAddr(nFunctionVarPos, VarAddrType.FunctionVar)).Write(fileDat, fileAsm, "");
-                    SetFunctionVarType(nFunctionVarPos, VarType.DWordType);
+                    SetFunctionVarType(nFunctionVarPos, LoadJoin(connectors, GetVarAddr(nFunctionVarPos, VarAddrType.FunctionVar), fileDat, fileAsm));
                 }
             }
             for (int i = 1; i < function.nOutputCount; i++)

@@ -458,8 +458,6 @@ namespace MideZa
         /// </summary>
         private void ExecuteVarApply(int nModifyIndex = -1)
         {
-            SetModified();
-
             string strBeforeName = "";
             string strAfterName = "";
 
@@ -484,6 +482,7 @@ namespace MideZa
             {
                 App.MainModel.ModifyVarName(strAfterName, strBeforeName, true, bUserFunction, null);
             }
+            SetModified();
         }
 
         private VarObj GetVarObj(int nPos)
@@ -539,8 +538,6 @@ namespace MideZa
         /// </summary>
         private void ExecuteLocalVarApply(int nModifyIndex = -1)
         {
-            SetModified();
-
             string strBeforeName = "";
             string strAfterName = "";
 
@@ -563,6 +560,7 @@ namespace MideZa
             {
                 App.MainModel.ModifyVarName(strAfterName, strBeforeName, false, bUserFunction, localVarData);
             }
+            SetModified();
         }
 
         private void buttonAppend_Click(object sender, RoutedEventArgs e)

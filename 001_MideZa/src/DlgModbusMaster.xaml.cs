@@ -240,7 +240,8 @@ namespace MideZa
 
         private void ExecuteOK()
 		{
-			byte[] bBuf = new byte[512];
+			// Room for a full table: the header, then each station's header and blocks.
+			byte[] bBuf = new byte[4 + MAX_MODBUS_MASTER_COUNT * (4 + MAX_MODBUS_MASTER_COUNT * 8)];
 			ModbusMasterObj obj;
 			int nPos = 0;
 			int nCount = this.listViewData.Items.Count;
@@ -337,6 +338,7 @@ namespace MideZa
 			ModbusMasterData item = (ModbusMasterData)this.listViewData.Items[nPos];
 			
 			obj.nStation = (ushort)CommonLib.Number.StringToInt(item.Station);
+			obj.nCount = (ushort)CommonLib.Number.StringToInt(item.Count);
 			obj.data[0].bWrite = (byte)CommonLib.Number.StringToInt(item.Write0); obj.data[0].nPort = (byte)CommonLib.Number.StringToInt(item.Port0); 
 			obj.data[0].nStart = (ushort)CommonLib.Number.StringToInt(item.Start0); obj.data[0].nCount = (ushort)CommonLib.Number.StringToInt(item.Count0); obj.data[0].nAddress = (ushort)CommonLib.Number.StringToInt(item.Address0);
 			obj.data[1].bWrite = (byte)CommonLib.Number.StringToInt(item.Write1); obj.data[1].nPort = (byte)CommonLib.Number.StringToInt(item.Port1); 

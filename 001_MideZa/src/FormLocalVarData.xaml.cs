@@ -281,8 +281,6 @@ namespace MideZa
         {
             if (!App.MainModel.CheckEnableModify(true, "")) return;
 
-            SetModified();
-
             string strOldName = "";
             string strNewName = "";
 
@@ -319,6 +317,7 @@ namespace MideZa
             }
 
             SetFunctionInfo();
+            SetModified();
         }
 
         private void ExecuteAppend()

@@ -244,8 +244,6 @@ namespace MideZa {
 			if (!App.MainModel.CheckEnableModify(true)) return;
 			if (!CheckExceedSaveData()) return;
 
-			SetModified();
-
 			// The old name must be read before varData.Clear below, because Clear destroys the
 			// entry it came from.
 			string strVarNameOld = "";
@@ -271,6 +269,7 @@ namespace MideZa {
 			if (strVarNameNew != strVarNameOld && bModifyVarName) {
 				App.MainModel.ModifyVarName(strVarNameNew, strVarNameOld, true, false);
 			}
+			SetModified();
 		}
 
 		// 上下に移動

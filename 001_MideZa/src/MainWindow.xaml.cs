@@ -198,7 +198,7 @@ namespace MideZa
             DlgNewFile dlg = new DlgNewFile(this, "", "", 2);
             if (dlg.ShowDialog() == false) return;
 
-            App.MainModel.NewFile(dlg.strProjectName, dlg.strPath, dlg.strPassword, dlg.deviceKind);
+            App.MainModel.NewFile(dlg.strProjectName, dlg.strDescription, dlg.strPath, dlg.strPassword, dlg.deviceKind);
         }
 
         /// <summary>

@@ -116,7 +116,7 @@ namespace MideZa
         /// <summary>
         /// A new project for the model, with its first program, saved at once in strPath\strProjectName.
         /// </summary>
-        public void NewFile(string strProjectName, string strPath, string strPassword, EnumModel deviceKind)
+        public void NewFile(string strProjectName, string strDescription, string strPath, string strPassword, EnumModel deviceKind)
         {
             if (!QuerySaveProject()) return;
 
@@ -125,6 +125,7 @@ namespace MideZa
             logicDataNew.deviceKind = deviceKind;
             logicDataNew.InitData();
             logicDataNew.strProjectName = strProjectName;
+            logicDataNew.strDescription = strDescription;
             logicDataNew.strPassword = strPassword;
             logicDataNew.SetProjectPath(strPath, strProjectName);
 
@@ -173,6 +174,8 @@ namespace MideZa
 
         public void SaveFile()
         {
+            // With no project open (no program, as the Save command checks) there is nothing to save.
+            if (logicData.Count <= 0) return;
             // Save shows its own message when it fails.
             if (!logicData.Save()) return;
             IsModified = false;

@@ -34,10 +34,8 @@ namespace MideZa
         }
 
         /// <summary>
-        /// Records a change. Most editors call this just after they change the project, some just
-        /// before; the state of the last Add is what Undo goes back to, and Undo keeps the state it
-        /// leaves for Redo, so both orders undo the change. Two changes made with the "before" order
-        /// one after the other are undone as one.
+        /// Records a change; the editors call this just after they change the project. The state of
+        /// the last Add is what Undo goes back to, and Undo keeps the state it leaves for Redo.
         /// </summary>
         public void Add(object data)
         {

@@ -16,7 +16,7 @@ namespace MideZa.Tests
 		}
 
 		[Fact]
-		public void UndoAndRedoRestoreCopiesOfTheProjectWhetherTheChangeWasRecordedAfterOrBefore()
+		public void UndoAndRedoRestoreCopiesOfTheProjectOneChangeAtATime()
 		{
 			VarData project = new VarData();
 			VarData restored = null;
@@ -24,11 +24,11 @@ namespace MideZa.Tests
 			undoRedo.Init(project, data => restored = (VarData)data);
 			Assert.False(undoRedo.CanUndo());
 
-			// The sheet editors record a change after making it, the variable editors before.
+			// Every editor records a change just after making it: a variable edit, then a sheet edit.
 			project.Add(MakeVar("Pump"));
 			undoRedo.Add(project);
-			undoRedo.Add(project);
 			project.Add(MakeVar("Fan"));
+			undoRedo.Add(project);
 
 			undoRedo.Undo();
 			Assert.NotSame(project, restored);

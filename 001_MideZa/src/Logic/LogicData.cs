@@ -873,7 +873,7 @@ namespace MideZa.Logic
                 if (drawObjList.ModifyFunctionTmpl(strName, drawObjListUser.varData))
                     bMove = true;
             }
-            if (bMove)
+            if (bMove && App.MainModel.ActiveViewModel != null && App.MainModel.ActiveViewModel.View != null)
                 App.MainModel.ActiveViewModel.View.InvalidateVisual();
         }
         /// <summary>

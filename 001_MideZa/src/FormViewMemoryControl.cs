@@ -118,18 +118,7 @@ namespace MideZa
             int nStep = (type == EnumMemoryType.DWORD || type == EnumMemoryType.FLOAT) ? 2 : 1;
             for (int i = 0; i < values.Length; i++)
             {
-                object value = values.GetValue(i);
-                string strHex = "";
-                if (type == EnumMemoryType.FLOAT)
-                    strHex = BitConverter.ToUInt32(BitConverter.GetBytes((float)value), 0).ToString("X8");
-                else if (type == EnumMemoryType.DWORD)
-                    strHex = ((uint)value).ToString("X8");
-                else
-                    strHex = ((ushort)value).ToString("X4");
-                string strName = "";
-                if (nTable == 5 && SystemMemory.Get(i) != null)
-                    strName = SystemMemory.Get(i).info;
-                string[] row = new string[] { (i * nStep).ToString("D4"), value.ToString(), strHex, strName };
+                string[] row = new string[] { (i * nStep).ToString("D4"), values.GetValue(i).ToString() };
                 // Rows are replaced in place, so the list keeps its scroll position.
                 if (i < rows.Count)
                     rows[i] = row;

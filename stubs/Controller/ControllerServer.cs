@@ -263,14 +263,31 @@ namespace ControllerStandIn
             nLastTickMs = nNow;
         }
 
-        /// <summary>Word memory of a table: I 1, Q 2, AI 3, AO 4, SYSTEM 5, M 6, LOCAL 100 (and 0).</summary>
+        /// <summary>Word memory of a table: I 1, Q 2, AI 3, AO 4, SYSTEM 5, M 6, LOCAL 100.</summary>
         ushort[] Table(int nTable)
         {
-            if (nTable > 6 && nTable != 100)
+            if (nTable < 1 || nTable > 6 && nTable != 100)
                 throw new ArgumentException("table");
             if (!tables.ContainsKey(nTable))
                 tables[nTable] = new ushort[65536];
             return tables[nTable];
+        }
+
+        /// <summary>
+        /// Table 0, all channels: the DI, DO, AI and AO words in turn, as many of each as
+        /// configuration item 13 counts (DI and DO in points, 16 a word).
+        /// </summary>
+        ushort[] AllChannels()
+        {
+            List<ushort> all = new List<ushort>();
+            for (int i = 0; i < 4; i++)
+            {
+                int nWords = ProtocolFrame.GetU16(config[13], i * 2);
+                if (i < 2)
+                    nWords /= 16;
+                all.AddRange(new ArraySegment<ushort>(Table(i + 1), 0, nWords));
+            }
+            return all.ToArray();
         }
 
         static uint GetDWord(ushort[] t, int nAddress)
@@ -305,7 +322,7 @@ namespace ControllerStandIn
             int nSize = sKind == ProtocolFrame.CMD_READ_WORD ? 2 : 4;
             if (nTable == 255 && nSize != 2)
                 return Error(EnumProtocolReturnCode.Refused, "status block is read as words");
-            ushort[] t = nTable == 255 ? StatusBlock() : Table(nTable);
+            ushort[] t = nTable == 255 ? StatusBlock() : nTable == 0 ? AllChannels() : Table(nTable);
             byte[] data = new byte[nCount * nSize];
             for (int i = 0; i < nCount; i++)
             {

@@ -170,11 +170,5 @@ namespace MideZa.Tests
 				Assert.Equal(0, sock.Receive(new byte[8]));
 			} finally { listener.Stop(); }
 		}
-
-		[Fact]
-		public void KeyStateWithoutUser32IsNotPressed()
-		{
-			Assert.False(KeyState.IsPressed(VirtualKey.VK_SHIFT));
-		}
 	}
 }

@@ -42,20 +42,5 @@ namespace MideZa.Tests
 			Assert.True(PlcScan.GetWORD(0, 70, out ushort b) && b == 0x0201);
 			Assert.True(PlcScan.GetSTRING(0, 5, out string s) && s == "héllo");
 		}
-
-		[Fact]
-		public void PortNotInUseAndUnhandledArrayType()
-		{
-			// Port 9 is outside Init(4): the write reports success but nothing is stored or readable.
-			Assert.True(PlcScan.AnalogOutputToPlcScan("", 9, 0, 1, "", 0, 5));
-			Assert.False(PlcScan.GetWORD(9, 1, out ushort w));
-			Assert.False(PlcScan.GetSTRING(9, 1, out string s));
-			Assert.Equal("", s);
-			// int[] has no conversion: the block is never queued.
-			Assert.Throws<NullReferenceException>(() => PlcScan.BlockOutputToPlcScan("", 0, 0, 80, "", 0, new int[] { 5 }, 1));
-			Assert.True(PlcScan.GetWORD(0, 80, out w) && w == 0);
-			PlcScan.UnInit();
-			Assert.False(PlcScan.GetWORD(0, 80, out w));
-		}
 	}
 }

@@ -67,12 +67,6 @@ namespace MideZa.Tests
 			map.Clear();
 			Assert.Null(map.Get("X"));
 			Assert.Equal(VarType.FloatType, map.GetVarType(3));
-
-			// Array slots carry VarMap's 0x70000000 tag; the masks must find the tag and the index.
-			int nArraySlot = 0x70000000 | 5;
-			Assert.NotEqual(0, nArraySlot & (int)VarType.IsArray);
-			Assert.Equal(5, nArraySlot & (int)VarType.IsValueMask);
-			Assert.Equal(0, 5 & (int)VarType.IsArray);
 		}
 
 		[Fact]

@@ -118,7 +118,7 @@ namespace ControllerStandIn
             config[10] = new byte[] { 1 };                             // station
             config[11] = new byte[] { 0, 1, 0xC2, 0, 0, 8, 1, 0 };     // 115200 bps, no parity, 8 data, 1 stop
             config[12] = U16(0);                                       // serial protocol: AOB Auto
-            config[13] = new byte[] { 0, 16, 0, 16, 0, 2, 0, 2 };      // DI 16, DO 16, AI 2, AO 2
+            config[13] = new byte[] { 0, 32, 0, 32, 0, 16, 0, 8 };     // DI 32, DO 32, AI 16, AO 8
             config[14] = new byte[8];                                  // crypto off
             config[15] = new byte[16];                                 // crypto key
             config[16] = new byte[16];                                 // crypto IV

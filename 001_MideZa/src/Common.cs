@@ -157,10 +157,11 @@ namespace MideZa
 
                             // Position 7, or 8 for PL17, of the model name holds the sub-model
                             // letter; the name must be at least that long or Substring throws.
-                            // eSubModel is only ever set to Temperature here, so a value from an
-                            // earlier device is kept.
+                            // eSubModel is set to Temperature for "T" and to Normal otherwise.
                             if (sModeleName.Substring(num, 1) == "T")
                                 eSubModel = EnumSubModel.Temperature;
+                            else
+                                eSubModel = EnumSubModel.Normal;
 
                             // The last two characters pick the link type; any other suffix leaves
                             // the RS232 default set above.
@@ -339,7 +340,7 @@ namespace MideZa
             string sMajorVersion = sFirmwareVersion.Substring(0, 3);
             try
             {
-                double fValue = double.Parse(sMajorVersion);
+                double fValue = double.Parse(sMajorVersion, System.Globalization.CultureInfo.InvariantCulture);
                 if (fValue < 2.1)
                     bOldVersion = true;
 

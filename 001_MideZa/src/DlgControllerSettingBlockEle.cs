@@ -54,18 +54,18 @@ namespace MideZa
         }
 
         /// <summary>
-        /// Copies from the argument into the dialog's own block, the reverse of what the name
-        /// suggests; it throws if ethernetBlock is null.
+        /// Copies the dialog's own block values out into the argument; it throws if
+        /// ethernetBlock is null.
         /// </summary>
         public void GetValue(ref ETHERNET_BLOCK eb)
         {
-            ethernetBlock.block_mode = eb.block_mode;
-            ethernetBlock.ip_all = eb.ip_all;
-            ethernetBlock.ip0 = eb.ip0;
-            ethernetBlock.ip1 = eb.ip1;
-            ethernetBlock.ip2 = eb.ip2;
-            ethernetBlock.ip3 = eb.ip3;
-            ethernetBlock.ip3_to = eb.ip3_to;
+            eb.block_mode = ethernetBlock.block_mode;
+            eb.ip_all = ethernetBlock.ip_all;
+            eb.ip0 = ethernetBlock.ip0;
+            eb.ip1 = ethernetBlock.ip1;
+            eb.ip2 = ethernetBlock.ip2;
+            eb.ip3 = ethernetBlock.ip3;
+            eb.ip3_to = ethernetBlock.ip3_to;
         }
         private void buttonOK_Click(object sender, RoutedEventArgs e)
         {

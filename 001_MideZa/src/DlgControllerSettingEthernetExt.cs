@@ -56,7 +56,8 @@ namespace MideZa
             pMacAddr[3] = textBoxMac3.Text;
             pMacAddr[4] = textBoxMac4.Text;
             pMacAddr[5] = textBoxMac5.Text;
-            nMaxTcpConnection = ConvertTool.ToInt32(comboBoxMaxConnections.SelectedIndex);
+            if (comboBoxMaxConnections.SelectedIndex >= 0)
+                nMaxTcpConnection = ConvertTool.ToInt32(comboBoxMaxConnections.SelectedIndex);
 
             // Setting MAC address
             int idxStation = Config.nStation;

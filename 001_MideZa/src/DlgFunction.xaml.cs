@@ -16,7 +16,7 @@ namespace MideZa
         private static FunctionInfoData selectedfunctionInfo = null;
         public FunctionInfoData functionInfo;
         public int nExtDataCount = 0;
-        private string strUserFunctionClassfy = Resource.UserFunction;
+        private string strUserFunctionClassfy = Resource.UserFunctionClassfy;
 
         public DlgFunction(Window parent, FunctionInfoData functionInfo, int nExtDataCount)
         {

@@ -26,7 +26,7 @@ namespace MideZa
 		{
 			// Closing without setting DialogResult makes ShowDialog return false.
 			if (e.Key == Key.Escape)  Close();
-			else if (e.Key == Key.Return) ExecuteOK();
+			else if (e.Key == Key.Return && ExecuteOK()) DialogResult = true;
 		}
 
         public string strPassword = "";

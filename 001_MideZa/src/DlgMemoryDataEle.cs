@@ -140,7 +140,7 @@ namespace MideZa
         private void ExecuteOK()
         {
             // Parsed text is cast to ushort without a range check, so out-of-range input wraps.
-            memoryObj.nMAddr = (ushort)Number.StringToInt(textBoxMAddr.Text);
+            ushort nMAddr = (ushort)Number.StringToInt(textBoxMAddr.Text);
 
             TagData tagData = new TagData(0);
             if (comboBoxKind.SelectedIndex < 0) 
@@ -152,16 +152,18 @@ namespace MideZa
             tagData.nTableNo = (byte)(comboBoxKind.SelectedIndex + 1);
             tagData.nAddress = (short)comboBoxAddress.SelectedIndex;
             tagData.nUnit = (byte)(comboBoxUnit.SelectedIndex + 1);
-            memoryObj.strSrcAddr = ValueInfo.GetAddress(tagData);
-            memoryObj.bOutput = comboBoxOutput.SelectedIndex == 1 ? true : false;
-            memoryObj.nCount = (ushort)Number.StringToInt(textBoxCount.Text);
+            ushort nCount = (ushort)Number.StringToInt(textBoxCount.Text);
 
             // The ushort cast makes negative input wrap, so only 1 to 100 passes here.
-            if (memoryObj.nCount <= 0 || memoryObj.nCount > 100)    // 100が機能部品の制限
+            if (nCount <= 0 || nCount > 100)    // 100が機能部品の制限
             {
                 MessageBox.Show(Resource.OutOfRangeCount, "MideZa");
                 return;
             }
+            memoryObj.nMAddr = nMAddr;
+            memoryObj.strSrcAddr = ValueInfo.GetAddress(tagData);
+            memoryObj.bOutput = comboBoxOutput.SelectedIndex == 1 ? true : false;
+            memoryObj.nCount = nCount;
             // Remembered only after all checks pass, so a rejected or cancelled entry never
             // becomes the next default.
             staticMemoryObj.Copy(memoryObj);

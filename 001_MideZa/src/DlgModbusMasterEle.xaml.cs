@@ -78,18 +78,19 @@ void SetPortComboBox()
 }
 void SetAddressKind()
 {
-    if (comboBoxPort.Text == "1" || comboBoxPort.Text == "2") labelPointKind.Content = "DI";
-    else if (comboBoxPort.Text == "15") labelPointKind.Content = "DO";
-    else if (comboBoxPort.Text == "3" || comboBoxPort.Text == "4") labelPointKind.Content = "AI";
-    // Text shows the chosen port, so a port outside 1-4, 15 and 16 leaves the previous label in
+    string strPort = comboBoxPort.SelectedItem as string;
+    if (strPort == "1" || strPort == "2") labelPointKind.Content = "DI";
+    else if (strPort == "15") labelPointKind.Content = "DO";
+    else if (strPort == "3" || strPort == "4") labelPointKind.Content = "AI";
+    // The selected item is the chosen port, so a port outside 1-4, 15 and 16 leaves the previous label in
     // place.
-    if (comboBoxPort.Text == "16") labelPointKind.Content = "AO";
+    if (strPort == "16") labelPointKind.Content = "AO";
 }
 void HandleKeyDown(object sender, KeyEventArgs e)
 {
     if (e.Key == Key.Escape) Close();
     else if (e.Key == Key.Return) {
-        ExecuteOK();
+        if (ExecuteOK()) DialogResult = true;
     }
 }
 /// <summary>

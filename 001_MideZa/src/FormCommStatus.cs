@@ -70,6 +70,8 @@ namespace MideZa
         /// </summary>
         private void OnClosed(object sender, System.EventArgs e)
         {
+            Timer.Stop();
+            Timer.Tick -= Timer_Tick;
             App.MainModel.MainWindow.Focus();
             App.MainModel.formCommStatus = null;
         }

@@ -211,34 +211,46 @@ namespace MideZa
                 return;
             }
 
-            // With no rows and no loaded entries a fresh slot is added so arrayBlock[0] exists for
-            // the dialog.
-            if (iTotal == 0)
+            // The first unused slot is reused; when none exists a fresh slot is added for the
+            // dialog.
+            int iSlot = this.arrayBlock.FindIndex(b => b.block_mode == 0);
+            if (iSlot < 0)
             {
                 ETHERNET_BLOCK ee = new ETHERNET_BLOCK();
                 arrayBlock.Add(ee);
+                iSlot = arrayBlock.Count - 1;
             }
 
-            // When arrayBlock already holds device entries, arrayBlock[iTotal] is the device entry
-            // at the position of the next visible row, so list rows and arrayBlock entries line up
-            // by index only while no device entry has block_mode 0.
-            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iTotal]);
+            // The new row is placed among the visible rows in arrayBlock order, so list rows keep
+            // matching used arrayBlock entries in order.
+            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iSlot]);
 
             if (dCHCE.ShowDialog() != true)
                 return;
 
             // Both the dialog and GetValue receive the list element itself, so any change written
             // through ethernet is what GetBlockItem reads on the next line.
-            ETHERNET_BLOCK ethernet = this.arrayBlock[iTotal];
+            ETHERNET_BLOCK ethernet = this.arrayBlock[iSlot];
             dCHCE.GetValue(ref ethernet);
 
-            IPBlockListData fi = this.GetBlockItem(this.arrayBlock[iTotal]);
+            IPBlockListData fi = this.GetBlockItem(this.arrayBlock[iSlot]);
             // ItemsSource is reset to null and back because a plain List raises no change
             // notifications.
             listViewBlock.ItemsSource = null;
-            BlockListItems.Add(fi);
+            BlockListItems.Insert(this.arrayBlock.Take(iSlot).Count(b => b.block_mode != 0), fi);
             listViewBlock.ItemsSource = BlockListItems;
             listViewBlock.InvalidateVisual();
+        }
+
+        private int GetBlockIndex(int iRow)
+        {
+            for (int k = 0; k < this.arrayBlock.Count; k++)
+            {
+                if (this.arrayBlock[k].block_mode != 0 && iRow-- == 0)
+                    return k;
+            }
+
+            return -1;
         }
 
         private void ExecuteModify()
@@ -247,16 +259,20 @@ namespace MideZa
             if (i < 0)
                 return;
 
-            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[i]);
+            int iBlock = this.GetBlockIndex(i);
+            if (iBlock < 0)
+                return;
+
+            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iBlock]);
 
             if (dCHCE.ShowDialog() != true)
                 return;
 
-            ETHERNET_BLOCK ethernet = this.arrayBlock[i];
+            ETHERNET_BLOCK ethernet = this.arrayBlock[iBlock];
 
             dCHCE.GetValue(ref ethernet);
 
-            IPBlockListData fi = this.GetBlockItem(this.arrayBlock[i]);
+            IPBlockListData fi = this.GetBlockItem(this.arrayBlock[iBlock]);
         
             listViewBlock.ItemsSource = null;
 
@@ -281,20 +297,23 @@ namespace MideZa
             if (i >= this.BlockListItems.Count)
                 return;
 
+            int iBlock = this.GetBlockIndex(i);
+            if (iBlock < 0)
+                return;
+
             // The entry is zeroed rather than removed, so arrayBlock keeps its length and the
             // cleared slot is still sent to the device, with block_mode 0, on the next write.
-            this.arrayBlock[i].block_mode = 0;
-            this.arrayBlock[i].ip_all = 0;
-            this.arrayBlock[i].ip0 = 0;
-            this.arrayBlock[i].ip1 = 0;
-            this.arrayBlock[i].ip2 = 0;
-            this.arrayBlock[i].ip3 = 0;
-            this.arrayBlock[i].ip3_to = 0;
+            this.arrayBlock[iBlock].block_mode = 0;
+            this.arrayBlock[iBlock].ip_all = 0;
+            this.arrayBlock[iBlock].ip0 = 0;
+            this.arrayBlock[iBlock].ip1 = 0;
+            this.arrayBlock[iBlock].ip2 = 0;
+            this.arrayBlock[iBlock].ip3 = 0;
+            this.arrayBlock[iBlock].ip3_to = 0;
 
             listViewBlock.ItemsSource = null;
-            // The visible row is removed while arrayBlock is not, so after a delete the row
-            // indexes used by Modify and Delete no longer match arrayBlock indexes for entries
-            // after it.
+            // The visible row is removed while arrayBlock is not; row indexes are mapped to
+            // arrayBlock indexes by skipping unused slots.
             BlockListItems.RemoveAt(i);
             listViewBlock.ItemsSource = BlockListItems;
             listViewBlock.InvalidateVisual();

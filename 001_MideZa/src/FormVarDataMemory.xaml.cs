@@ -336,6 +336,7 @@ namespace MideZa
             // earlier edit.
             bShowMessage = true;
             bCellEditing = true;
+            bPressedEscape = false;
             strEditData = "";
             bModifyName = false;
             try
@@ -527,7 +528,11 @@ namespace MideZa
         private void dataGrid_PreviewKeyDown(object sender, KeyEventArgs e)
         {
             if (bCellEditing)
+            {
+                if (e.Key == Key.Escape)
+                    bPressedEscape = true;
                 return;
+            }
             // 削除キー
             if (e.Key == Key.Delete)
             {

@@ -351,6 +351,7 @@ namespace MideZa {
 			bShowMessage = true;
 
 			bCellEditing = true;
+			bPressedEscape = false;
 
 			strEditData = "";
 			try {
@@ -561,7 +562,10 @@ namespace MideZa {
 
 		private void dataGrid_PreviewKeyDown(object sender, KeyEventArgs e) {
 			// セル編集中は処理しない
-			if (bCellEditing) return;
+			if (bCellEditing) {
+				if (e.Key == Key.Escape) bPressedEscape = true;
+				return;
+			}
 
 			if (e.Key == Key.Delete) {
 				List<VarDataInfo> list = new List<VarDataInfo>();
@@ -614,8 +618,8 @@ namespace MideZa {
 					else bCellDeleted = true;
 
 					bCellDeleting = false;
-					// The Escape flag is cleared only on this path, so an Escape press stays
-					// recorded until a name is cleared.
+					// The Escape flag is cleared here and when an edit begins, so an Escape press
+					// made before an edit does not carry over into it.
 					bPressedEscape = false;
 				}
 				else e.Cancel = true;

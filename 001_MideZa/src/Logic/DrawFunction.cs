@@ -655,9 +655,9 @@ namespace MideZa.Logic
 
             for (int i = 0; i < nOutputCount; i++)
             {
-                // Only the last output's count is kept, so the result is the data count of the
-                // final output.
-                nCount = paramDataCount[(int)nInputCount + i];
+                // The counts of all outputs are summed, so the result is the total data count of
+                // the outputs.
+                nCount += paramDataCount[(int)nInputCount + i];
             }
             return nCount;
         }

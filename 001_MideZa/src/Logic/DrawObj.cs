@@ -440,10 +440,9 @@ namespace MideZa.Logic
 			{
 				if (obj == null) return null;
 				if (obj.beforeObjs == null) return null;
-				// The index is rejected only when it is past both nInputCount and the array
-				// length; past just one of them it still reaches beforeObjs[nPos], unlike
-				// GetNextObj which returns null if either bound is exceeded.
-				if (obj.nInputCount <= nPos && obj.beforeObjs.Length <= nPos) return null;
+				// The index is rejected when it is past either nInputCount or the array
+				// length, as in GetNextObj which returns null if either bound is exceeded.
+				if (obj.nInputCount <= nPos || obj.beforeObjs.Length <= nPos) return null;
 				
 				obj = obj.beforeObjs[nPos];
 				nPos = 0;
@@ -914,7 +913,7 @@ namespace MideZa.Logic
 			// column and comments at X 0, before testing.
 			if (obj.IsCoil())
 				rectCmp.X = GetCoilPosX();
-			else if (drawKind == DrawKind.Comment)
+			else if (obj.drawKind == DrawKind.Comment)
 				rectCmp.X = 0;
 			// Shrinking both rectangles by one pixel stops blocks that only share an edge from
 			// counting as overlapping.
@@ -1317,9 +1316,9 @@ namespace MideZa.Logic
 						continue;
 
 					if (objResult.drawKind != DrawKind.Connector)
-						GetMaxVertRect(ref rectPos);
+						objResult.GetMaxVertRect(ref rectPos);
 
-					objResult.GetRelativeRect(ref rectPos, bCheckNext, bCheckBefore, scrollPos);
+					objResult.GetRelativeRect(ref rectPos, true, false, scrollPos);
 				}
 
 				obj = this;
@@ -1334,9 +1333,9 @@ namespace MideZa.Logic
 						continue;
 					
 					if (objResult.drawKind != DrawKind.Connector)
-						GetMaxVertRect(ref rectPos);
+						objResult.GetMaxVertRect(ref rectPos);
 
-					objResult.GetRelativeRect(ref rectPos, bCheckNext, bCheckBefore, scrollPos);
+					objResult.GetRelativeRect(ref rectPos, false, true, scrollPos);
 				}
 			}
 		}
@@ -1470,7 +1469,7 @@ namespace MideZa.Logic
 			if (((DrawConnector)this).drawPoints.Count() < 2)
 				return;
 
-			Point pt = obj.GetLeftPos(0, scrollPos);
+			Point pt = obj.GetLeftPos(nPos, scrollPos);
 			((DrawConnector)this).drawPoints[1].X = pt.X;
 			((DrawConnector)this).drawPoints[1].Y = pt.Y;
 		}

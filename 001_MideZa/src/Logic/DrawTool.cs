@@ -115,6 +115,11 @@ namespace MideZa.Logic
 				checkKind = ConnectorCheckKind.Right;
 
 			DrawObj endObj = CheckPtInConnector(point, checkKind, scrollPos);
+			if (this.connectStartObj == endObj)
+			{
+				this.connectStartObj.nConnectorPos = nStartConnectorPos;
+				return null;
+			}
 			if (this.connectStartObj != endObj)
 			{
 				if (endObj != null)

@@ -312,7 +312,7 @@ namespace MideZa.Logic
             BinaryReader file = null;
             try
             {
-                stream = new FileStream(strInputFile, FileMode.Open);
+                stream = new FileStream(strInputFile, FileMode.Open, FileAccess.Read, FileShare.Read);
                 file = new BinaryReader(stream, Encoding.Default);
 
                 string strHead = file.ReadString();
@@ -790,6 +790,7 @@ namespace MideZa.Logic
             if (userFunctionList.Count > 0)
             {
                 MessageBox.Show(strVersion + Resource.UseUserFunctionError);
+                return true;
             }
 
             DrawObjList drawObjList;

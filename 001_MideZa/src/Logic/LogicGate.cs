@@ -51,19 +51,17 @@ namespace MideZa.Logic
         }
 
         /// <summary>
-        /// Depth-first search that follows nextAnd in preference to nextOr, so an OR chain hanging
-        /// off a node with an AND successor is never searched.
+        /// Depth-first search that follows nextAnd before nextOr, so an OR chain hanging
+        /// off a node with an AND successor is searched as well.
         /// </summary>
         public LogicGateObj Find(DrawObj obj)
         {
             if (drawObj == obj)
                 return this;
-            else if (nextAnd != null)
-                return nextAnd.Find(obj);
-            else if (nextOr != null)
-                return nextOr.Find(obj);
-            else
-                return null;
+            LogicGateObj found = nextAnd != null ? nextAnd.Find(obj) : null;
+            if (found == null && nextOr != null)
+                found = nextOr.Find(obj);
+            return found;
         }
 
         public static LogicGateObj New(DrawObj obj)

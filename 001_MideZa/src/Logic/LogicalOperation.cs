@@ -372,8 +372,9 @@ namespace MideZa.Logic
                                 RefMode.DataMemory, varType, nVarAddr,
                                 RefMode.DataMemory, varType, nAddr);
                         logicObj1.Write(fileDat, fileAsm, "");
+                        return true;
                     }
-                    return true;
+                    return false;
                 }
                 else return false;
             }

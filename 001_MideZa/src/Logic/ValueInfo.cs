@@ -448,6 +448,8 @@ namespace MideZa.Logic
 
                 nEdgeMem = MakeCommand(objList, fileDat, fileAsm, tagData, nVarPos, bInObj);
 			}
+            else
+                nEdgeMem = objList.GetVarAddr(this, nVarPos, VarAddrType.Var, true);
 
 			if (bInObj)
 			{

@@ -199,14 +199,14 @@ namespace MideZa.Logic
                     if (tagData.nArrayRefPos >= 0)
                     {
                         int n = 0;
-                        // The array-stripped key is replaced on the next line, so the map key
-                        // always comes from the full name and the contact kind.
+                        // The array-stripped key is used below, so all elements of the same
+                        // array share one map key for a given contact kind.
                         strKey = ValueInfo.CheckAndGetArrayVar(strKey, ref n);
                         obj.nArrayRefPos = tagData.nArrayRefPos;
                     }
                 }
 
-                strKey = GetKeyName(valueInfo.strName, obj.drawKind, bIgnoreNot);
+                strKey = GetKeyName(strKey, obj.drawKind, bIgnoreNot);
                 varMapData = varMap[strKey];
                 nVarPos = varMapData.nVarPos;
                 obj.nVarPos = varMapData.nVarPos;

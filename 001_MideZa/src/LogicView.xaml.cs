@@ -402,6 +402,7 @@ namespace MideZa
 
         private void Grid_Unloaded(object sender, RoutedEventArgs e)
         {
+            Timer.Stop();
             ThreadComm.procViewLogic = null;
         }
 
@@ -432,6 +433,7 @@ namespace MideZa
 
         private void scrollViewer_Loaded(object sender, RoutedEventArgs e)
         {
+            Timer.Start();
             scrollViewer.HorizontalScrollBarVisibility = ScrollBarVisibility.Auto;
             // The sheet is drawn by OnRender, not by child elements, so an empty canvas the size of
             // the drawing area gives the scroll bars their range.

@@ -338,7 +338,7 @@ namespace Galvefen.Scada
 		sCAN_WRITE_EXCHANGE_ITEM.array = new byte[512];
 		// Only the first 512 bytes are copied, because the marshalled array has a fixed size of
 		// 512. Longer blocks are cut off, and shorter ones leave the remaining bytes zero.
-		for (int i = 0; i < 512 && i < array_size; i++) {
+		for (int i = 0; array != null && i < 512 && i < array_size && i < array.Length; i++) {
 			sCAN_WRITE_EXCHANGE_ITEM.array[i] = array[i];
 		}
 		if (bVipScanFlag == 1) {

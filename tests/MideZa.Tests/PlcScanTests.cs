@@ -33,6 +33,8 @@ namespace MideZa.Tests
 			PlcScan.BlockOutputToPlcScan("", 0, 0, 60, "", 0, new ulong[] { 0x0102030405060708UL }, 1);
 			PlcScan.BlockOutputToPlcScan("", 0, 0, 70, "", 0, new byte[] { 0x01, 0x02 }, 2);
 			PlcScan.BlockOutputToPlcScan("", 0, 0, 5, "", 0, "héllo", 5);
+			// A byte block shorter than its size is sent with the rest left zero.
+			Assert.True(PlcScan.BlockOutputToPlcScan("", 0, 0, 80, "", 0, new byte[] { 0x03 }, 2));
 			Assert.True(PlcScan.GetWORD(0, 20, out ushort w0) && w0 == 0x1234);
 			Assert.True(PlcScan.GetWORD(0, 21, out ushort w1) && w1 == 7);
 			Assert.True(PlcScan.GetDWORD(0, 30, out uint u) && u == 0xCAFEBABE);
@@ -40,6 +42,7 @@ namespace MideZa.Tests
 			Assert.True(PlcScan.GetDOUBLE(0, 50, out double d) && d == Math.PI);
 			Assert.True(PlcScan.GetINT64(0, 60, out ulong l) && l == 0x0102030405060708UL);
 			Assert.True(PlcScan.GetWORD(0, 70, out ushort b) && b == 0x0201);
+			Assert.True(PlcScan.GetWORD(0, 80, out b) && b == 0x0003);
 			Assert.True(PlcScan.GetSTRING(0, 5, out string s) && s == "héllo");
 		}
 	}

@@ -21,16 +21,12 @@ namespace MideZa
             
         }
 
-        /// <summary>
-        /// Enter only stores and checks the password; it does not set DialogResult or close the
-        /// window.
-        /// </summary>
         void HandleKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)
                 this.Close();
-            else if(e.Key == Key.Enter)
-                ExecuteOK();            
+            else if(e.Key == Key.Enter && ExecuteOK())
+                DialogResult = true;
         }
 
         bool ExecuteOK()

@@ -432,6 +432,7 @@ namespace MideZa
         {
             bShowMessage = true;
             bCellEditing = true;
+            bPressedEscape = false;
 
             strEditData = "";
             try
@@ -657,7 +658,12 @@ namespace MideZa
         {
             if (e.Key == Key.Return) bPressedEnter = true;
 
-            if (bCellEditing) return;
+            if (bCellEditing)
+            {
+                if (e.Key == Key.Escape)
+                    bPressedEscape = true;
+                return;
+            }
 
             if (e.Key == Key.Delete)
             {

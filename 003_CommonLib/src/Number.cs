@@ -63,7 +63,7 @@ namespace CommonLib
 			{
 				if (!Number.IsNumber(strData, true))
 					return 0;
-				return double.Parse(strData);
+				return double.Parse(strData, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (System.Exception)
 			{

@@ -119,7 +119,13 @@ namespace MideZa.Tests
 			// The culture is the thread's, which later tests on this thread share: put it back.
 			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-			try { Assert.Equal(new[] { 2.5, 0 }, new[] { Number.StringToDouble("2.5"), Number.StringToDouble("abc") }); }
+			try
+			{
+				Assert.Equal(new[] { 2.5, 0 }, new[] { Number.StringToDouble("2.5"), Number.StringToDouble("abc") });
+				// Versions and literals are written with a point, also where the culture writes a comma.
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				Assert.Equal(2.5, Number.StringToDouble("2.5"));
+			}
 			finally { Thread.CurrentThread.CurrentCulture = culture; }
 
 			Assert.Equal(new[] { 1, -1 }, new[] { StringsData.GetIndex("b", new[] { "a", "b" }), StringsData.GetIndex("z", new[] { "a" }) });

@@ -3089,7 +3089,7 @@ namespace MideZa.Logic
         {
             try
             {
-                return float.Parse(strData);
+                return float.Parse(strData, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {

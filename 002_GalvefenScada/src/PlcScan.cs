@@ -203,29 +203,29 @@ namespace Galvefen.Scada
 			return true;
 		}
 		// Command 1 queues an analog value, command 2 a block, and command 0 a digital flag.
-		SCAN_WRITE_EXCHANGE_ITEM sCAN_WRITE_EXCHANGE_ITEM = new SCAN_WRITE_EXCHANGE_ITEM();
-		sCAN_WRITE_EXCHANGE_ITEM.command = 1;
-		sCAN_WRITE_EXCHANGE_ITEM.port = port;
-		sCAN_WRITE_EXCHANGE_ITEM.station = station;
-		sCAN_WRITE_EXCHANGE_ITEM.address = address;
-		sCAN_WRITE_EXCHANGE_ITEM.sExtraAddr = sExtraAddr;
-		sCAN_WRITE_EXCHANGE_ITEM.wExtraAddr = wExtraAddr;
-		sCAN_WRITE_EXCHANGE_ITEM.val = out_value;
+		SCAN_WRITE_EXCHANGE_ITEM item = new SCAN_WRITE_EXCHANGE_ITEM();
+		item.command = 1;
+		item.port = port;
+		item.station = station;
+		item.address = address;
+		item.sExtraAddr = sExtraAddr;
+		item.wExtraAddr = wExtraAddr;
+		item.val = out_value;
 		// The VIP scan settings apply to one write only. The flag is cleared here, so the next
 		// queued write gets zeros unless the flag is set again.
 		if (bVipScanFlag == 1) {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = bVipScanFlag;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = wVipScanMemoryPort;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = cVipScanMemoryType;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = nVipScanMemoryPos;
+			item.bVipScanFlag = bVipScanFlag;
+			item.wVipScanMemoryPort = wVipScanMemoryPort;
+			item.cVipScanMemoryType = cVipScanMemoryType;
+			item.nVipScanMemoryPos = nVipScanMemoryPos;
 			bVipScanFlag = 0;
 		} else {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = 0;
+			item.bVipScanFlag = 0;
+			item.wVipScanMemoryPort = 0;
+			item.cVipScanMemoryType = 0;
+			item.nVipScanMemoryPos = 0;
 		}
-		AddWriteList(sCAN_WRITE_EXCHANGE_ITEM);
+		AddWriteList(item);
 		return true;
 	}
 
@@ -244,62 +244,62 @@ namespace Galvefen.Scada
 			array_type = 1;
 		} else if (val.GetType() == typeof(ushort[])) {
 			result = new byte[array_size * 2];
-			ushort[] array = (ushort[])val;
+			ushort[] words = (ushort[])val;
 			// The loop stops at the shorter of array_size and the source length. If array_size is
 			// larger than the source, the extra bytes stay zero.
-			for (int i = 0; i < array_size && i < array.Length; i++) {
+			for (int i = 0; i < array_size && i < words.Length; i++) {
 				// Low byte first. For example, 0x1234 becomes 0x34, 0x12.
-				result[i * 2] = (byte)(array[i] & 0xFF);
-				result[i * 2 + 1] = (byte)((array[i] >> 8) & 0xFF);
+				result[i * 2] = (byte)(words[i] & 0xFF);
+				result[i * 2 + 1] = (byte)((words[i] >> 8) & 0xFF);
 			}
 			array_size *= 2;
 			array_type = 4;
 		} else if (val.GetType() == typeof(uint[])) {
 			result = new byte[array_size * 4];
-			uint[] array2 = (uint[])val;
-			for (int i = 0; i < array_size && i < array2.Length; i++) {
-				result[i * 4] = (byte)(array2[i] & 0xFF);
-				result[i * 4 + 1] = (byte)((array2[i] >> 8) & 0xFF);
-				result[i * 4 + 2] = (byte)((array2[i] >> 16) & 0xFF);
-				result[i * 4 + 3] = (byte)((array2[i] >> 24) & 0xFF);
+			uint[] dwords = (uint[])val;
+			for (int i = 0; i < array_size && i < dwords.Length; i++) {
+				result[i * 4] = (byte)(dwords[i] & 0xFF);
+				result[i * 4 + 1] = (byte)((dwords[i] >> 8) & 0xFF);
+				result[i * 4 + 2] = (byte)((dwords[i] >> 16) & 0xFF);
+				result[i * 4 + 3] = (byte)((dwords[i] >> 24) & 0xFF);
 			}
 			array_size *= 4;
 			array_type = 6;
 		} else if (val.GetType() == typeof(ulong[])) {
 			result = new byte[array_size * 8];
-			ulong[] array3 = (ulong[])val;
-			for (int i = 0; i < array_size && i < array3.Length; i++) {
-				result[i * 8] = (byte)(array3[i] & 0xFF);
-				result[i * 8 + 1] = (byte)((array3[i] >> 8) & 0xFF);
-				result[i * 8 + 2] = (byte)((array3[i] >> 16) & 0xFF);
-				result[i * 8 + 3] = (byte)((array3[i] >> 24) & 0xFF);
-				result[i * 8 + 4] = (byte)((array3[i] >> 32) & 0xFF);
-				result[i * 8 + 5] = (byte)((array3[i] >> 40) & 0xFF);
-				result[i * 8 + 6] = (byte)((array3[i] >> 48) & 0xFF);
-				result[i * 8 + 7] = (byte)((array3[i] >> 56) & 0xFF);
+			ulong[] qwords = (ulong[])val;
+			for (int i = 0; i < array_size && i < qwords.Length; i++) {
+				result[i * 8] = (byte)(qwords[i] & 0xFF);
+				result[i * 8 + 1] = (byte)((qwords[i] >> 8) & 0xFF);
+				result[i * 8 + 2] = (byte)((qwords[i] >> 16) & 0xFF);
+				result[i * 8 + 3] = (byte)((qwords[i] >> 24) & 0xFF);
+				result[i * 8 + 4] = (byte)((qwords[i] >> 32) & 0xFF);
+				result[i * 8 + 5] = (byte)((qwords[i] >> 40) & 0xFF);
+				result[i * 8 + 6] = (byte)((qwords[i] >> 48) & 0xFF);
+				result[i * 8 + 7] = (byte)((qwords[i] >> 56) & 0xFF);
 			}
 			array_size *= 8;
 			array_type = 8;
 		} else if (val.GetType() == typeof(float[])) {
 			result = new byte[array_size * 4];
-			float[] array4 = (float[])val;
-			byte[] array5 = new byte[4];
-			for (int i = 0; i < array_size && i < array4.Length; i++) {
-				NetTools.FloatingTool.FloatDataToByte(ref array5, array4[i]);
+			float[] floats = (float[])val;
+			byte[] floatBytes = new byte[4];
+			for (int i = 0; i < array_size && i < floats.Length; i++) {
+				NetTools.FloatingTool.FloatDataToByte(ref floatBytes, floats[i]);
 				for (int j = 0; j < 4; j++) {
-					result[i * 4 + j] = array5[j];
+					result[i * 4 + j] = floatBytes[j];
 				}
 			}
 			array_size *= 4;
 			array_type = 9;
 		} else if (val.GetType() == typeof(double[])) {
 			result = new byte[array_size * 8];
-			double[] array6 = (double[])val;
-			byte[] array7 = new byte[8];
-			for (int i = 0; i < array_size && i < array6.Length; i++) {
-				NetTools.FloatingTool.DoubleDataToByte(ref array7, array6[i]);
+			double[] doubles = (double[])val;
+			byte[] doubleBytes = new byte[8];
+			for (int i = 0; i < array_size && i < doubles.Length; i++) {
+				NetTools.FloatingTool.DoubleDataToByte(ref doubleBytes, doubles[i]);
 				for (int j = 0; j < 8; j++) {
-					result[i * 8 + j] = array7[j];
+					result[i * 8 + j] = doubleBytes[j];
 				}
 			}
 			array_size *= 8;
@@ -324,36 +324,36 @@ namespace Galvefen.Scada
 		if (!IsPortUsing(port)) {
 			return true;
 		}
-		SCAN_WRITE_EXCHANGE_ITEM sCAN_WRITE_EXCHANGE_ITEM = new SCAN_WRITE_EXCHANGE_ITEM();
-		sCAN_WRITE_EXCHANGE_ITEM.command = 2;
-		sCAN_WRITE_EXCHANGE_ITEM.port = port;
-		sCAN_WRITE_EXCHANGE_ITEM.station = station;
-		sCAN_WRITE_EXCHANGE_ITEM.address = address;
-		sCAN_WRITE_EXCHANGE_ITEM.sExtraAddr = sExtraAddr;
-		sCAN_WRITE_EXCHANGE_ITEM.wExtraAddr = wExtraAddr;
-		byte[] array = ConvertObjectToByteArray(out_value, ref array_size, out sCAN_WRITE_EXCHANGE_ITEM.array_type);
+		SCAN_WRITE_EXCHANGE_ITEM item = new SCAN_WRITE_EXCHANGE_ITEM();
+		item.command = 2;
+		item.port = port;
+		item.station = station;
+		item.address = address;
+		item.sExtraAddr = sExtraAddr;
+		item.wExtraAddr = wExtraAddr;
+		byte[] block = ConvertObjectToByteArray(out_value, ref array_size, out item.array_type);
 		// After the conversion, array_size holds a byte count, not an element count, so val
 		// carries the byte length of the block. For example, 3 ushorts give 6.
-		sCAN_WRITE_EXCHANGE_ITEM.val = array_size;
-		sCAN_WRITE_EXCHANGE_ITEM.array = new byte[512];
+		item.val = array_size;
+		item.array = new byte[512];
 		// Only the first 512 bytes are copied, because the marshalled array has a fixed size of
 		// 512. Longer blocks are cut off, and shorter ones leave the remaining bytes zero.
-		for (int i = 0; array != null && i < 512 && i < array_size && i < array.Length; i++) {
-			sCAN_WRITE_EXCHANGE_ITEM.array[i] = array[i];
+		for (int i = 0; block != null && i < 512 && i < array_size && i < block.Length; i++) {
+			item.array[i] = block[i];
 		}
 		if (bVipScanFlag == 1) {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = bVipScanFlag;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = wVipScanMemoryPort;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = cVipScanMemoryType;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = nVipScanMemoryPos;
+			item.bVipScanFlag = bVipScanFlag;
+			item.wVipScanMemoryPort = wVipScanMemoryPort;
+			item.cVipScanMemoryType = cVipScanMemoryType;
+			item.nVipScanMemoryPos = nVipScanMemoryPos;
 			bVipScanFlag = 0;
 		} else {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = 0;
+			item.bVipScanFlag = 0;
+			item.wVipScanMemoryPort = 0;
+			item.cVipScanMemoryType = 0;
+			item.nVipScanMemoryPos = 0;
 		}
-		AddWriteList(sCAN_WRITE_EXCHANGE_ITEM);
+		AddWriteList(item);
 		return true;
 	}
 
@@ -364,27 +364,27 @@ namespace Galvefen.Scada
 		if (port >= 0 && port <= 255 && !IsPortUsing(port)) {
 			return true;
 		}
-		SCAN_WRITE_EXCHANGE_ITEM sCAN_WRITE_EXCHANGE_ITEM = new SCAN_WRITE_EXCHANGE_ITEM();
-		sCAN_WRITE_EXCHANGE_ITEM.command = 0;
-		sCAN_WRITE_EXCHANGE_ITEM.port = port;
-		sCAN_WRITE_EXCHANGE_ITEM.station = station;
-		sCAN_WRITE_EXCHANGE_ITEM.address = address;
-		sCAN_WRITE_EXCHANGE_ITEM.sExtraAddr = sExtraAddr;
-		sCAN_WRITE_EXCHANGE_ITEM.wExtraAddr = wExtraAddr;
-		sCAN_WRITE_EXCHANGE_ITEM.val = flag;
+		SCAN_WRITE_EXCHANGE_ITEM item = new SCAN_WRITE_EXCHANGE_ITEM();
+		item.command = 0;
+		item.port = port;
+		item.station = station;
+		item.address = address;
+		item.sExtraAddr = sExtraAddr;
+		item.wExtraAddr = wExtraAddr;
+		item.val = flag;
 		if (bVipScanFlag == 1) {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = bVipScanFlag;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = wVipScanMemoryPort;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = cVipScanMemoryType;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = nVipScanMemoryPos;
+			item.bVipScanFlag = bVipScanFlag;
+			item.wVipScanMemoryPort = wVipScanMemoryPort;
+			item.cVipScanMemoryType = cVipScanMemoryType;
+			item.nVipScanMemoryPos = nVipScanMemoryPos;
 			bVipScanFlag = 0;
 		} else {
-			sCAN_WRITE_EXCHANGE_ITEM.bVipScanFlag = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.wVipScanMemoryPort = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.cVipScanMemoryType = 0;
-			sCAN_WRITE_EXCHANGE_ITEM.nVipScanMemoryPos = 0;
+			item.bVipScanFlag = 0;
+			item.wVipScanMemoryPort = 0;
+			item.cVipScanMemoryType = 0;
+			item.nVipScanMemoryPos = 0;
 		}
-		AddWriteList(sCAN_WRITE_EXCHANGE_ITEM);
+		AddWriteList(item);
 		return true;
 	}
 }

@@ -367,7 +367,7 @@ namespace Galvefen.Comm
                 sMessage = "reply does not match the request " + request.sCommand;
                 return EnumProtocolReturnCode.FrameError;
             }
-            if (reply.data[0] != 0)
+            if ((EnumProtocolReturnCode)reply.data[0] != EnumProtocolReturnCode.Success)
             {
                 sMessage = Encoding.UTF8.GetString(reply.data, 1, reply.data.Length - 1);
                 return (EnumProtocolReturnCode)reply.data[0];

@@ -419,15 +419,14 @@ namespace CommonLib
         /// 绘制三角形
         /// </summary>
         /// <param name="g">Graphics</param>
-        /// <param name="Rect">区域值</param>
+        /// <param name="rect">区域值</param>
         /// <param name="nType">TRIANGLE_TYPE类型值</param>
         /// <param name="lColor1">线段颜色</param>
         /// <param name="lColor2">填充颜色</param>
         /// <param name="nLineWidth">线宽</param>
-        public static void DrawTriangle(Graphics g, Rectangle Rect, TriangleType nType, int lColor1, int lColor2, int nLineWidth = 1)
+        public static void DrawTriangle(Graphics g, Rectangle rect, TriangleType nType, int lColor1, int lColor2, int nLineWidth = 1)
         {
             Point[] points = new Point[3];
-            Rectangle rect = Rect;
             Point ptCenter = new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
             switch (nType)
             {

@@ -45,8 +45,7 @@ namespace CommonLib
 				cStream = new CryptoStream(mStream, cryptoTransform, CryptoStreamMode.Write);
 				cStream.Write(data, 0, data.Length);
 				cStream.FlushFinalBlock();
-				byte[] ret = mStream.ToArray();
-				strEncrypt = Convert.ToBase64String(ret, 0, ret.Length);
+				strEncrypt = Convert.ToBase64String(mStream.ToArray());
 			}
 			catch (Exception exp)
 			{
@@ -82,9 +81,9 @@ namespace CommonLib
 		/// </summary>  
 		public static string DecryptData(string str)
 		{
-			string strDestrypt = string.Empty;
+			string strDecrypt = string.Empty;
 
-			byte[] enStream = null;
+			byte[] encryptedBytes = null;
 			MemoryStream mStream = null;
 			TripleDESCryptoServiceProvider tdsp = null;
 			CryptoStream cStream = null;
@@ -92,13 +91,13 @@ namespace CommonLib
 			StreamReader sReader = null;
 			try
 			{
-				enStream = Convert.FromBase64String(str);
-				mStream = new MemoryStream(enStream, 0, enStream.Length);
+				encryptedBytes = Convert.FromBase64String(str);
+				mStream = new MemoryStream(encryptedBytes, 0, encryptedBytes.Length);
 				tdsp = new TripleDESCryptoServiceProvider();
 				cryptoTransform = tdsp.CreateDecryptor(key, iv);
 				cStream = new CryptoStream(mStream, cryptoTransform, CryptoStreamMode.Read);
 				sReader = new StreamReader(cStream);
-				strDestrypt = sReader.ReadToEnd();
+				strDecrypt = sReader.ReadToEnd();
 			}
 			catch (Exception exp)
 			{
@@ -132,7 +131,7 @@ namespace CommonLib
 					mStream = null;
 				}
 			}
-			return strDestrypt;
+			return strDecrypt;
 		}
 	}
 }

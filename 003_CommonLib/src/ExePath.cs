@@ -13,8 +13,7 @@ namespace CommonLib
 		/// <returns></returns>
 		public static string GetExePath()
 		{
-            string strPath = AppDomain.CurrentDomain.BaseDirectory;
-            return strPath;
+            return AppDomain.CurrentDomain.BaseDirectory;
 		}
 		/// <summary>
 		/// 获得程序所在的Work目录

@@ -17,12 +17,10 @@ namespace CommonLib
 		/// <returns></returns>
 		public static string GetPath(string strPathFile)
 		{
-			string strPath = "";
 			int nIndex = strPathFile.LastIndexOf("\\");
 			if (nIndex < 0)
 				return "";
-			strPath = strPathFile.Substring(0, nIndex + 1);
-			return strPath;
+			return strPathFile.Substring(0, nIndex + 1);
 		}
 		/// <summary>
 		/// 获得文件路径后缀
@@ -161,13 +159,13 @@ namespace CommonLib
 		{
 			try
 			{
-				FileInfo outFile = new FileInfo(strFile1);
-				FileInfo inFile = new FileInfo(strFile2);
-				if (outFile.Exists == false || inFile.Exists == false)
+				FileInfo fileInfo1 = new FileInfo(strFile1);
+				FileInfo fileInfo2 = new FileInfo(strFile2);
+				if (fileInfo1.Exists == false || fileInfo2.Exists == false)
 					return -1;
-				if (outFile.LastWriteTime.Ticks > inFile.LastWriteTime.Ticks)
+				if (fileInfo1.LastWriteTime.Ticks > fileInfo2.LastWriteTime.Ticks)
 					return 1;
-				if (outFile.LastWriteTime.Ticks == inFile.LastWriteTime.Ticks)
+				if (fileInfo1.LastWriteTime.Ticks == fileInfo2.LastWriteTime.Ticks)
 					return 0;
 			}
 			catch (System.Exception)
@@ -216,19 +214,19 @@ namespace CommonLib
 					strExt = "." + strExt;
 				bExt = true;
 			}
-			bool bGoto;
+			bool bMatch;
 			System.Collections.ArrayList aName = new System.Collections.ArrayList();
 			DirectoryInfo d = new DirectoryInfo(strPath);
 			foreach (FileInfo Fi in d.GetFiles())
 			{
-				bGoto = true;
+				bMatch = true;
 				if (bExt)
 				{
 					// Both sides lower-cased, so an upper-case filter such as ".TXT" matches too.
 					if (Fi.Extension.ToLower().CompareTo(strExt.ToLower()) != 0)
-						bGoto = false;
+						bMatch = false;
 				}
-				if (!bGoto)
+				if (!bMatch)
 					continue;
 				if (Fi.FullName == "." || Fi.FullName == "..")
 				{

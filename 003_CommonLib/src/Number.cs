@@ -18,16 +18,16 @@ namespace CommonLib
 			if (string.IsNullOrEmpty(strData))
 				return false;
 			strData = strData.Trim();
-			char[] strArray = strData.ToCharArray();
-			for (int i = 0; i < strArray.Length; ++i)
+			char[] chars = strData.ToCharArray();
+			for (int i = 0; i < chars.Length; ++i)
 			{
-				if ((strArray[i] >= '0') && (strArray[i] <= '9'))
+				if ((chars[i] >= '0') && (chars[i] <= '9'))
 					continue;
-				if (strArray[i] == '-')
+				if (chars[i] == '-')
 					continue;//-只能作用在第一个字符前面，不作特殊处理了
 				if (!bFloat)
 					return false;
-				if (strArray[i] == '.')
+				if (chars[i] == '.')
 					continue;
 				return false;
 			}

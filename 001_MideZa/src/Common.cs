@@ -639,7 +639,7 @@ namespace MideZa
             }
 
             int numPoints = polygon.Length;
-            int nResult = 0;
+            int i = 0;
             Boolean oddNodes = false;
             double y = point.Y;
             double x = point.X;
@@ -652,11 +652,11 @@ namespace MideZa
             polyX = point1.X;
             polyY = point1.Y;
 
-            while (nResult < numPoints)
+            while (i < numPoints)
             {
                 polyYprev = polyY;
                 polyXprev = polyX;
-                point1 = polygon[nResult++];
+                point1 = polygon[i++];
                 polyX = point1.X;
                 polyY = point1.Y;
 

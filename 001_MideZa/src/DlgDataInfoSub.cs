@@ -34,12 +34,12 @@ namespace MideZa
             }
             nAddressCount = nCount;
             // Get Combo items
-            List<string> aConfig = new List<string>();
+            List<string> aAddress = new List<string>();
             for (int i = 0; i < nCount; i++)
             {
-                aConfig.Add(i.ToString());
+                aAddress.Add(i.ToString());
             }
-            comboBoxAddress.ItemsSource = aConfig;
+            comboBoxAddress.ItemsSource = aAddress;
             comboBoxAddress.SelectedIndex = 0;
             // An address outside 0 to nCount-1 falls back to "All", with index 0 shown in the
             // combo.

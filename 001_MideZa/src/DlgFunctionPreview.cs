@@ -18,16 +18,16 @@ namespace MideZa
             // With 4 inputs it sits at 4 × UnitHeight.
             if (drawFunction.nInputCount >= 4)
             {
-                System.Windows.Shapes.Line lineVertical = new System.Windows.Shapes.Line();
-                lineVertical.Stroke = System.Windows.Media.Brushes.LightSteelBlue;
-                lineVertical.X1 = 0;
-                lineVertical.X2 = this.Width;
-                lineVertical.Y1 = drawFunction.nInputCount * Logic.DrawObj.UnitHeight;
-                lineVertical.Y2 = drawFunction.nInputCount * Logic.DrawObj.UnitHeight;
-                lineVertical.HorizontalAlignment = HorizontalAlignment.Left;
-                lineVertical.VerticalAlignment = VerticalAlignment.Center;
-                lineVertical.StrokeThickness = 2;
-                myGrid.Children.Add(lineVertical);
+                System.Windows.Shapes.Line lineHorizontal = new System.Windows.Shapes.Line();
+                lineHorizontal.Stroke = System.Windows.Media.Brushes.LightSteelBlue;
+                lineHorizontal.X1 = 0;
+                lineHorizontal.X2 = this.Width;
+                lineHorizontal.Y1 = drawFunction.nInputCount * Logic.DrawObj.UnitHeight;
+                lineHorizontal.Y2 = drawFunction.nInputCount * Logic.DrawObj.UnitHeight;
+                lineHorizontal.HorizontalAlignment = HorizontalAlignment.Left;
+                lineHorizontal.VerticalAlignment = VerticalAlignment.Center;
+                lineHorizontal.StrokeThickness = 2;
+                myGrid.Children.Add(lineHorizontal);
             }
 		}
 

@@ -157,10 +157,10 @@ namespace MideZa
             int iByteCount = 0;
             // Two bytes for the count plus 8 per entry; 20 entries give 162 bytes, the same layout
             // Init reads.
-            byte[] sender = new byte[(this.arrayBlock.Count * 8) + 2];
+            byte[] buffer = new byte[(this.arrayBlock.Count * 8) + 2];
 
-            sender[iByteCount++] = (byte)(this.arrayBlock.Count / 256);
-            sender[iByteCount++] = (byte)(this.arrayBlock.Count % 256);
+            buffer[iByteCount++] = (byte)(this.arrayBlock.Count / 256);
+            buffer[iByteCount++] = (byte)(this.arrayBlock.Count % 256);
 
             ETHERNET_BLOCK eb;
 
@@ -168,21 +168,21 @@ namespace MideZa
             {
                 eb = this.arrayBlock[i];
 
-                sender[iByteCount++] = eb.block_mode;
-                sender[iByteCount++] = eb.reserved;
-                sender[iByteCount++] = eb.ip0;
-                sender[iByteCount++] = eb.ip1;
-                sender[iByteCount++] = eb.ip2;
-                sender[iByteCount++] = eb.ip3;
-                sender[iByteCount++] = eb.ip3_to;
-                sender[iByteCount++] = eb.ip_all;
+                buffer[iByteCount++] = eb.block_mode;
+                buffer[iByteCount++] = eb.reserved;
+                buffer[iByteCount++] = eb.ip0;
+                buffer[iByteCount++] = eb.ip1;
+                buffer[iByteCount++] = eb.ip2;
+                buffer[iByteCount++] = eb.ip3;
+                buffer[iByteCount++] = eb.ip3_to;
+                buffer[iByteCount++] = eb.ip_all;
             }
 
             // Background polling is paused around the write so it does not share the port with
             // this request; it is resumed even when the write fails, since no exception path skips
             // it.
             App.MainModel.threadComm.PauseBasicComm(true);
-            iResult = App.MainModel.myProtocol.SystemSetConfiguration(this.nStation, 7, iByteCount, sender);
+            iResult = App.MainModel.myProtocol.SystemSetConfiguration(this.nStation, 7, iByteCount, buffer);
             App.MainModel.threadComm.PauseBasicComm(false);
 
             if (iResult != EnumProtocolReturnCode.OK)
@@ -223,15 +223,15 @@ namespace MideZa
 
             // The new row is placed among the visible rows in arrayBlock order, so list rows keep
             // matching used arrayBlock entries in order.
-            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iSlot]);
+            DlgControllerSettingBlockEle dlg = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iSlot]);
 
-            if (dCHCE.ShowDialog() != true)
+            if (dlg.ShowDialog() != true)
                 return;
 
             // Both the dialog and GetValue receive the list element itself, so any change written
             // through ethernet is what GetBlockItem reads on the next line.
             ETHERNET_BLOCK ethernet = this.arrayBlock[iSlot];
-            dCHCE.GetValue(ref ethernet);
+            dlg.GetValue(ref ethernet);
 
             IPBlockListData fi = this.GetBlockItem(this.arrayBlock[iSlot]);
             // ItemsSource is reset to null and back because a plain List raises no change
@@ -263,14 +263,14 @@ namespace MideZa
             if (iBlock < 0)
                 return;
 
-            DlgControllerSettingBlockEle dCHCE = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iBlock]);
+            DlgControllerSettingBlockEle dlg = new DlgControllerSettingBlockEle(App.MainModel.MainWindow, arrayBlock[iBlock]);
 
-            if (dCHCE.ShowDialog() != true)
+            if (dlg.ShowDialog() != true)
                 return;
 
             ETHERNET_BLOCK ethernet = this.arrayBlock[iBlock];
 
-            dCHCE.GetValue(ref ethernet);
+            dlg.GetValue(ref ethernet);
 
             IPBlockListData fi = this.GetBlockItem(this.arrayBlock[iBlock]);
         

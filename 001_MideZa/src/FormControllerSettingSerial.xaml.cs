@@ -73,7 +73,7 @@ namespace MideZa
         /// <summary>
         /// Returns the index of a known baud rate; an unknown rate falls back to index 0 (110).
         /// </summary>
-        private int GetBaudSelectedInedx(int nValue)
+        private int GetBaudSelectedIndex(int nValue)
         {
             for (int i = 0; i < szBaudForm.Length; i++)
             {
@@ -83,7 +83,7 @@ namespace MideZa
             return 0;
         }
 
-        private int GetDataBitSelectedInedx(int nValue)
+        private int GetDataBitSelectedIndex(int nValue)
         {
             for (int i = 0; i < szDataBitForm.Length; i++)
             {
@@ -93,7 +93,7 @@ namespace MideZa
             return 0;
         }
 
-        private int GetStopBitSelectedInedx(int nValue)
+        private int GetStopBitSelectedIndex(int nValue)
         {
             for (int i = 0; i < szStopBitForm.Length; i++)
             {
@@ -120,11 +120,11 @@ namespace MideZa
 
                     // Example: bytes 00 01 C2 00 give 115200.
                     nValue = (((int)szReturnData[0]) << 24) + (((int)szReturnData[1]) << 16) + (((int)szReturnData[2]) << 8) + ((int)szReturnData[3]);
-                    comboBoxBaud.SelectedIndex = GetBaudSelectedInedx(nValue);
+                    comboBoxBaud.SelectedIndex = GetBaudSelectedIndex(nValue);
                     // Parity byte is used directly as an index, so it must be 0..2.
                     comboBoxParity.SelectedIndex = (int)szReturnData[4];
-                    comboBoxDataBit.SelectedIndex = GetDataBitSelectedInedx((int)szReturnData[5]);
-                    comboBoxStopBit.SelectedIndex = GetStopBitSelectedInedx((int)szReturnData[6]);
+                    comboBoxDataBit.SelectedIndex = GetDataBitSelectedIndex((int)szReturnData[5]);
+                    comboBoxStopBit.SelectedIndex = GetStopBitSelectedIndex((int)szReturnData[6]);
                     bResult = true;
                     break;
                 }

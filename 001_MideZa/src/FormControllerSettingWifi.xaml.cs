@@ -74,7 +74,7 @@ namespace MideZa
         {
             EnumProtocolReturnCode enumReturn;
             // IP
-            bool raised = false;
+            bool bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             { 
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 1);
@@ -89,16 +89,16 @@ namespace MideZa
                         textBoxIP1.Text = returnData[1].ToString();
                         textBoxIP2.Text = returnData[2].ToString();
                         textBoxIP3.Text = returnData[3].ToString();
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // 遮罩
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 2);
@@ -111,16 +111,16 @@ namespace MideZa
                         textBoxMask1.Text = returnData[1].ToString();
                         textBoxMask2.Text = returnData[2].ToString();
                         textBoxMask3.Text = returnData[3].ToString();
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // 閘道
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 3);
@@ -133,16 +133,16 @@ namespace MideZa
                         textBoxGateway1.Text = returnData[1].ToString();
                         textBoxGateway2.Text = returnData[2].ToString();
                         textBoxGateway3.Text = returnData[3].ToString();
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // TCP-1 Port
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 4);
@@ -154,16 +154,16 @@ namespace MideZa
                         // The port arrives high byte first: 29, 92 gives 29*256+92 = 7516. Item 20
                         // below overwrites this box again.
                         textBoxTcpPort1.Text = ((int)(returnData[0] * 256 + returnData[1])).ToString();
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // MAC
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 5);
@@ -176,16 +176,16 @@ namespace MideZa
                         // dialog.
                         for (int nCount = 0; nCount < 6; nCount++)
                             pMacAddr[nCount] = returnData[nCount].ToString("X02");
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // 通訊協定
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 6);
@@ -201,16 +201,16 @@ namespace MideZa
                             comboBoxProtocol.SelectedIndex = nData;
                         else
                             comboBoxProtocol.SelectedIndex = nData - 1;
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             // TCP-1 Setting
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 17);
@@ -222,18 +222,18 @@ namespace MideZa
                         // Only a value of exactly 1 turns the flag on.
                         bUseLANSetting = returnData[0] == 1 ? true : false;
                         nSettingPort = (int)(returnData[1] * 256 + returnData[2]);
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
             {
                 return false;
             }
 
             // TCP-1 MAX Connection
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 18);
@@ -247,19 +247,19 @@ namespace MideZa
                             nMaxTcpConnection = (int)returnData[0];
                         else
                             nMaxTcpConnection = 2;
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
             { 
                 return false;
             }
 
             // Wifi
             int nIndex;
-            raised = false;
+            bResult = false;
             for (int nLoopCount = 0; nLoopCount < 3; nLoopCount++)
             {
                 enumReturn = App.MainModel.myProtocol.SystemGetConfiguration(nStation, 20);
@@ -310,12 +310,12 @@ namespace MideZa
                             nIndex += 2;
 
                         }
-                        raised = true;
+                        bResult = true;
                         break;
                     }
                 }
             }
-            if (raised == false)
+            if (bResult == false)
                 return false;
 
             return true;

@@ -15,8 +15,6 @@ namespace MideZa
         /// </summary>
         public static byte[] Make(int nDlKind, byte[] data)
         {
-            Logic.LogicInfo logicInfo = new Logic.LogicInfo();
-
             int nDLDataLength = 4 + data.Length;
             byte[] btrData = new byte[nDLDataLength];
             int nOffset = 0;
@@ -38,8 +36,8 @@ namespace MideZa
         {
             Logic.LogicInfo logicInfo = new Logic.LogicInfo();
             
-            int nLogicenLength = 32 + logicInfo.Length + data.Length;
-            byte[] btrData = new byte[nLogicenLength];
+            int nLength = 32 + logicInfo.Length + data.Length;
+            byte[] btrData = new byte[nLength];
             int nOffset = 0;
 
             byte[] bAr = CommonLib.BytesData.Get(strTaskName, 32);

@@ -66,7 +66,7 @@ namespace MideZa
         #endregion
 
         #region Command
-        private void SetCliboardData()
+        private void SetClipboardData()
         {
             App.MainModel.clipboard.Clear();
 
@@ -106,7 +106,7 @@ namespace MideZa
 
         public void CommandCopy()
         {
-            SetCliboardData();
+            SetClipboardData();
         }
 
         public void CommandCut()
@@ -114,7 +114,7 @@ namespace MideZa
             // Cut copies and deletes only when modification is allowed; Copy has no such check
             // because it leaves the sheet unchanged.
             if (App.MainModel.CheckEnableModify() == false) return;
-            SetCliboardData();
+            SetClipboardData();
             DeleteSelectedObjs(View.scrollPos);
 
             SetModified();
@@ -355,20 +355,20 @@ namespace MideZa
         {
             if (App.MainModel.ActiveViewModel == null) return;
 
-            Galvefen.Comm.EnumProtocolReturnCode ert;
+            Galvefen.Comm.EnumProtocolReturnCode ret;
             try
             {
                 // Reads at most SPECIFIC_DATA_UNIT_COUNT tags per poll, starting at nCommReadPos;
                 // with 120 tags and a unit count of 50 the batches start at 0, 50 and 100 and are
                 // 50, 50 and 20 long.
                 int nSize = Math.Min(tagDatas.Length - nCommReadPos, SPECIFIC_DATA_UNIT_COUNT);
-                ert = App.MainModel.myProtocol.ReadSpecificData(Config.nStation, tagDatas, nCommReadPos, nSize);
+                ret = App.MainModel.myProtocol.ReadSpecificData(Config.nStation, tagDatas, nCommReadPos, nSize);
             }
             catch
             {
                 return;
             }
-            if (ert == Galvefen.Comm.EnumProtocolReturnCode.OK)
+            if (ret == Galvefen.Comm.EnumProtocolReturnCode.OK)
             {
                 if (App.MainModel.myProtocol.ReturnData != null)
                 {

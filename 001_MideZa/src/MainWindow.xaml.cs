@@ -941,7 +941,7 @@ namespace MideZa
         /// 2013.07.03
         /// 개체가 선택되어 있는지 확인한다.
         /// </summary>
-        private bool IsSelctedObj()
+        private bool IsSelectedObj()
         {
             if (ViewModel == null) return false;
             if (ViewModel.View == null) return false;
@@ -951,11 +951,11 @@ namespace MideZa
         }
         private void CommandCopy_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsSelctedObj();
+            e.CanExecute = IsSelectedObj();
         }
         private void CommandCut_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsSelctedObj();
+            e.CanExecute = IsSelectedObj();
         }
         private void CommandPaste_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
@@ -966,7 +966,7 @@ namespace MideZa
         }
         private void CommandDelete_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            e.CanExecute = IsSelctedObj();
+            e.CanExecute = IsSelectedObj();
         }
 
         private void CommandFind_CanExecute(object sender, CanExecuteRoutedEventArgs e)

@@ -164,8 +164,8 @@ namespace MideZa
 
 			// The returned string is the name of the new entry. An empty string means nothing was
 			// added.
-			string strError = App.MainModel.AppendProgram(strProgramName, strDescription, nKind, nPeriod, bUserFunction);
-			if (String.IsNullOrEmpty(strError))
+			string strAddedName = App.MainModel.AppendProgram(strProgramName, strDescription, nKind, nPeriod, bUserFunction);
+			if (String.IsNullOrEmpty(strAddedName))
 				return;
 
 			TreeData treeData = GetProgramTreeItem(bUserFunction);
@@ -173,9 +173,9 @@ namespace MideZa
 			if (list == null)
 				return;
 
-			list.Add(new TreeData() { Name = strError });
+			list.Add(new TreeData() { Name = strAddedName });
 
-			App.MainModel.OpenViewAndSetInfo(strError, bUserFunction);
+			App.MainModel.OpenViewAndSetInfo(strAddedName, bUserFunction);
 			App.MainModel.IsModified = true;
 		}
 	}

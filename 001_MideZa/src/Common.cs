@@ -128,8 +128,7 @@ namespace MideZa
                         sCommMessage = Resource.DebuggingStart;
                         if (App.MainModel.myProtocol.ReturnData.GetType() == typeof(string))
                         {
-                            string s = (string)App.MainModel.myProtocol.ReturnData;
-                            sModeleName = s;
+                            sModeleName = (string)App.MainModel.myProtocol.ReturnData;
                             eComm = EnumComm.RS232;
                             int num = 7;
                             // The Rev.0 test can never match on its own, because any name that
@@ -201,8 +200,7 @@ namespace MideZa
                         sCommMessage = Resource.DebuggingStart;
                         if (App.MainModel.myProtocol.ReturnData.GetType() == typeof(string))
                         {
-                            string s = (string)App.MainModel.myProtocol.ReturnData;
-                            sFirmwareVersion = s;
+                            sFirmwareVersion = (string)App.MainModel.myProtocol.ReturnData;
                         }
                         eCommOrder++;
                     }
@@ -220,8 +218,7 @@ namespace MideZa
                         sCommMessage = Resource.DebuggingStart;
                         if (App.MainModel.myProtocol.ReturnData.GetType() == typeof(string))
                         {
-                            string s = (string)App.MainModel.myProtocol.ReturnData;
-                            sFirmwareDate = s;
+                            sFirmwareDate = (string)App.MainModel.myProtocol.ReturnData;
                         }
                         eCommOrder++;
                     }

@@ -23,7 +23,6 @@ namespace MideZa
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             // Block mode
             List<string> aBlockMode = new List<string>();
-            aBlockMode = new List<string>();
             for (int bi=0; bi<szBlockForm.Length; bi++) aBlockMode.Add(szBlockForm[bi]);
             comboBoxBlockMode.ItemsSource = aBlockMode;
             // Block IP element values

@@ -227,10 +227,7 @@ namespace MideZa
                 strName = comboBoxName.Text;
             if(string.IsNullOrEmpty(strName))
                 return null;
-            FunctionInfoData info = FunctionInfo.GetFunction(strName);
-            if (info == null)
-                return null;
-            return info;
+            return FunctionInfo.GetFunction(strName);
         }
 
         private bool ExecuteOK()

@@ -33,7 +33,6 @@ namespace MideZa
             this.localVarData = localVarData;
 
             List<string> items = new List<string>();
-            items = new List<string>();
             for (int i = 0; i < ValueInfo.VarKind.Length; i++)
             {
                 items.Add(ValueInfo.VarKind[i]);

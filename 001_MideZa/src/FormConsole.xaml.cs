@@ -31,7 +31,7 @@ namespace MideZa
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
             List<string> newDatalist = new List<string>();
-            for (int i = 0; i < szDebugChannel.Length; i++) newDatalist.Add(szDebugChannel[i].ToString());
+            for (int i = 0; i < szDebugChannel.Length; i++) newDatalist.Add(szDebugChannel[i]);
             comboBoxDebugChannel.ItemsSource = newDatalist;
             // Setting index 0 raises SelectionChanged, so opening the window already sends the
             // no-debugging channel to the controller.

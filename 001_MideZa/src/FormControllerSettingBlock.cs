@@ -216,8 +216,7 @@ namespace MideZa
             int iSlot = this.arrayBlock.FindIndex(b => b.block_mode == 0);
             if (iSlot < 0)
             {
-                ETHERNET_BLOCK ee = new ETHERNET_BLOCK();
-                arrayBlock.Add(ee);
+                arrayBlock.Add(new ETHERNET_BLOCK());
                 iSlot = arrayBlock.Count - 1;
             }
 

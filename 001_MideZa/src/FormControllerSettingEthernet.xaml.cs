@@ -253,7 +253,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 0x1, 4, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;
@@ -267,7 +267,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 0x2, 4, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;
@@ -281,7 +281,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 0x3, 4, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;
@@ -296,7 +296,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 0x4, 2, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;
@@ -314,7 +314,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 0x6, 2, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;

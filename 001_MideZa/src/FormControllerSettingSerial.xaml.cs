@@ -192,7 +192,7 @@ namespace MideZa
 
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 11, 8, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;
@@ -207,7 +207,7 @@ namespace MideZa
             App.MainModel.threadComm.PauseBasicComm(true);
             enumProtocolReturnCode = App.MainModel.myProtocol.SystemSetConfiguration(nStation, 12, 2, szData);
             App.MainModel.threadComm.PauseBasicComm(false);
-            if ((int)enumProtocolReturnCode != (int)EnumProtocolReturnCode.SUCCESS)
+            if (enumProtocolReturnCode != EnumProtocolReturnCode.SUCCESS)
             {
                 MessageBox.Show(Resource.SettingErrorMessage);
                 return;

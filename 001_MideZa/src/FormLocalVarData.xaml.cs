@@ -171,8 +171,6 @@ namespace MideZa
                     LocalVarObj obj = varData.Get(n);
                     if (obj == null) continue;
 
-                    UnitKind unit = (UnitKind)obj.nUnit;
-
                     LocalVarDataInfo info = new LocalVarDataInfo();
                     this.SetVarDataInfo(info, n, obj);
 
@@ -208,9 +206,7 @@ namespace MideZa
 
         private bool ExecuteEnter()
         {
-            bool bEdited = false;
-
-            return bEdited;
+            return false;
         }
 
         private LocalVarObj GetObj(LocalVarDataInfo info)
@@ -293,7 +289,6 @@ namespace MideZa
 
             // varData is rebuilt entirely from the grid rows in display order. That is why the old
             // name is read above, before Clear discards it.
-            int nCount = dataGrid.Items.Count;
             varData.Clear();
 
 

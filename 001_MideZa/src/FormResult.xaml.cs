@@ -16,7 +16,7 @@ namespace MideZa
         {
             InitializeComponent();
 
-            Owner = (Window)main;
+            Owner = main;
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
             Logic.ResultData data;
 

@@ -137,8 +137,6 @@ namespace MideZa
             //　下記の条件は、CellEditEndingイベント時に、コードから「Enter」キーの押下を再現している場合に対応．
             if (e.Key != Key.Tab && e.Key != Key.Return)
                 return;
-            // nPos is not used further.
-            int nPos = dataGrid.SelectedIndex;
 
             if (e.Key == Key.Return)
                 return;

@@ -200,7 +200,6 @@ namespace MideZa
                 obj = App.MainModel.clipboard.Get(nIndex);
                 if (obj == null) continue;
 
-                moveObj = new DrawObj();
                 moveObj = (DrawObj)Tools.CopyObject(obj);
                 moveObj.Move(movePos);
 

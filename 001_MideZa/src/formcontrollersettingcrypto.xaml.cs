@@ -29,17 +29,17 @@ namespace MideZa
             
             list = new List<string>();
             for (int i = 0; i < szCryptoMode.Length; i++)
-                list.Add(szCryptoMode[i].ToString());
+                list.Add(szCryptoMode[i]);
             comboBoxCryptoMode.ItemsSource = list;
 
             list = new List<string>();
             for (int i = 0; i < szPaddingMode.Length; i++)
-                list.Add(szPaddingMode[i].ToString());
+                list.Add(szPaddingMode[i]);
             comboBoxPaddingMode.ItemsSource = list;
 
             list = new List<string>();
             for (int i = 0; i < szCommFrame.Length; i++)
-                list.Add(szCommFrame[i].ToString());
+                list.Add(szCommFrame[i]);
             comboBoxCommFrame.ItemsSource = list;
 
             SetKeyLength();

@@ -230,7 +230,7 @@ namespace MideZa
                 }
                 else if (eCommOrder == EnumCommOrder.Status)
                 {
-                    if (App.MainModel.myProtocol.ReadBlock(Config.nStation, 255, 0, 10, "RW") == Galvefen.Comm.EnumProtocolReturnCode.Success)
+                    if (App.MainModel.myProtocol.ReadBlock(Config.nStation, 255, 0, 10, Galvefen.Comm.ProtocolFrame.CMD_READ_WORD) == Galvefen.Comm.EnumProtocolReturnCode.Success)
                     {
                         dateTimeBack = DateTime.Now;
                         sCommMessage = Resource.DebuggingStart;

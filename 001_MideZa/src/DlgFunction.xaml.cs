@@ -158,7 +158,7 @@ namespace MideZa
             // User functions are listed only under "All" or the kind at index 2 (kind 1).
             if (comboFunctionKind.SelectedIndex != 0)
             {
-                if(1 != comboFunctionKind.SelectedIndex - 1)
+                if((int)FunctionKind.FunctionBlock != comboFunctionKind.SelectedIndex - 1)
                     bNeedUserFunction = false;
             }
             if (bNeedUserFunction)

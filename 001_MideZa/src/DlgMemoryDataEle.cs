@@ -101,7 +101,7 @@ namespace MideZa
         private void SetAddress(int nTableNo)
         {
             List<string> items = new List<string>();
-            if (nTableNo == 5)
+            if (nTableNo == (int)PointKind.SYSTEM)
             {
                 int count = SystemMemory.Count;
                 for (int i = 0; i < count; i++)

@@ -284,7 +284,7 @@ namespace MideZa
 			// nPos is now the number of bytes filled, so only that part of the buffer is sent.
 			nRet = App.MainModel.myProtocol.SystemSetConfiguration(nStation,21,nPos,bBuf);
 			App.MainModel.threadComm.PauseBasicComm(false);
-			if (nRet != 0) 
+			if (nRet != Galvefen.Comm.EnumProtocolReturnCode.OK) 
 			{
 				MessageBox.Show(Resource.SettingErrorMessage);
 			}

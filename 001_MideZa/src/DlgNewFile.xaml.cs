@@ -22,7 +22,7 @@ namespace MideZa
 		/// A negative deviceKind turns this into the upload dialog, which asks only for a name and
 		/// a folder. Values 0 to 3 preselect that controller model.
 		/// </summary>
-		public DlgNewFile(MainWindow main, string strProjectName = "", string strDescription = "", int deviceKind = 2)
+		public DlgNewFile(MainWindow main, string strProjectName = "", string strDescription = "", int deviceKind = (int)EnumModel.PL17)
 		{
 			InitializeComponent();
 
@@ -37,7 +37,7 @@ namespace MideZa
 				List<string> list = new List<string>();
 				// Models are listed in enum order from 0 to 3, so buttonOK_Click can cast
 				// SelectedIndex straight back to EnumModel.
-				for (int i = 0; i < 4; ++i)
+				for (int i = 0; i < (int)EnumModel.Count; ++i)
 				{
 					list.Add(DeviceModel.GetDeviceName((EnumModel)i));
 				}

@@ -99,7 +99,7 @@ namespace MideZa
             comboBoxKind.SelectedIndex = (tagObj.nTableNo - 1);
             // Table 6 takes a free address typed into the text box. Every other table picks its
             // address by position in the combo, so the address equals the combo index.
-            if (tagObj.nTableNo == 6) textBoxAddress.Text = tagObj.nAddress.ToString("0000"); // 정보 입력시 저장할 때 존재하지 않는 긴 숫자가 입력되어있어서 워닝이 뜸.
+            if (tagObj.nTableNo == (int)PointKind.M) textBoxAddress.Text = tagObj.nAddress.ToString("0000"); // 정보 입력시 저장할 때 존재하지 않는 긴 숫자가 입력되어있어서 워닝이 뜸.
             else comboBoxAddress.SelectedIndex = (tagObj.nAddress);
             
             checkBoxArray.IsChecked = (tagObj.nCount > 0);
@@ -123,7 +123,7 @@ namespace MideZa
         void SetAddress(int nTableNo)
         {
             comboBoxUnit.IsEnabled = true;
-            if (nTableNo != 6)
+            if (nTableNo != (int)PointKind.M)
             {
                 comboBoxAddress.Visibility = Visibility.Visible;
                 textBoxAddress.Visibility = Visibility.Hidden;
@@ -131,7 +131,7 @@ namespace MideZa
                 List<string> listArray = new List<string>();
 
                 // 시스테메모리의 문자열 출력을 위해
-                if (nTableNo == 5)
+                if (nTableNo == (int)PointKind.SYSTEM)
                 {
                     int x = SystemMemory.Count;
                     InfoStringItem itemS;
@@ -199,7 +199,7 @@ namespace MideZa
             else
                 tagObj.nTableNo = (byte)(comboBoxKind.SelectedIndex + 1);
 
-            if (tagObj.nTableNo == 6)
+            if (tagObj.nTableNo == (int)PointKind.M)
                 tagObj.nAddress = (short)Number.StringToInt(textBoxAddress.Text);
             else
                 tagObj.nAddress = (short)comboBoxAddress.SelectedIndex;

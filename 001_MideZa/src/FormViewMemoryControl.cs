@@ -99,11 +99,11 @@ namespace MideZa
             }
             if (nValues <= 0)
                 return;
-            string sKind = "RW";
+            string sKind = ProtocolFrame.CMD_READ_WORD;
             if (type == EnumMemoryType.DWORD)
-                sKind = "RD";
+                sKind = ProtocolFrame.CMD_READ_DWORD;
             else if (type == EnumMemoryType.FLOAT)
-                sKind = "RF";
+                sKind = ProtocolFrame.CMD_READ_FLOAT;
             if (App.MainModel.myProtocol.ReadBlock(Config.nStation, nTable, 0, nValues, sKind) != EnumProtocolReturnCode.Success)
                 return;
             Array values = (Array)App.MainModel.myProtocol.ReturnData;

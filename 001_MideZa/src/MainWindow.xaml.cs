@@ -195,7 +195,7 @@ namespace MideZa
             if (!App.MainModel.CheckEnableModify(true, Resource.NewFile)) return;
 
             // 2011.05.18
-            DlgNewFile dlg = new DlgNewFile(this, "", "", 2);
+            DlgNewFile dlg = new DlgNewFile(this, "", "", (int)EnumModel.PL17);
             if (dlg.ShowDialog() == false) return;
 
             App.MainModel.NewFile(dlg.strProjectName, dlg.strDescription, dlg.strPath, dlg.strPassword, dlg.deviceKind);

@@ -63,7 +63,7 @@ namespace MideZa.Logic
         /// identifier, a variable or a generated result. Entries are created lazily and reused, so
         /// stale fields remain from earlier uses.
         /// </summary>
-        private VarStack[] varStack = new VarStack[100];
+        private VarStack[] varStack = new VarStack[MaxVarStackSize];
         private int VarStackCount = 0;
         /// <summary>
         /// Set to 1 only while the declarator of an initialised declaration runs, so
@@ -587,7 +587,7 @@ namespace MideZa.Logic
             Inst.opt1 = MIopmake(2, 2);
             Inst.opr1.b = 2;
             Inst.opt2 = MIopmake(7, 1);
-            Inst.opr2.i = 4;
+            Inst.opr2.i = Stack_Element_Size;
             Inst.opt3 = MIopmake(2, 2);
             Inst.opr3.b = 1;
             AddFuncDefFuncCode(funcDef, this.Inst);
@@ -2606,7 +2606,7 @@ namespace MideZa.Logic
                 Inst.opt1 = MIopmake(2, 2);
                 Inst.opr1.b = 2;
                 Inst.opt2 = MIopmake(7, 1);
-                Inst.opr2.i = 4;
+                Inst.opr2.i = Stack_Element_Size;
                 Inst.opt3 = MIopmake(2, 2);
                 Inst.opr3.b = 1;
                 AddFuncDefFuncCode(funcDef, Inst);
@@ -2649,7 +2649,7 @@ namespace MideZa.Logic
                 Inst.opt1 = MIopmake(2, 2);
                 Inst.opr1.b = 2;
                 Inst.opt2 = MIopmake(7, 1);
-                Inst.opr2.i = 4;
+                Inst.opr2.i = Stack_Element_Size;
                 Inst.opt3 = MIopmake(2, 2);
                 Inst.opr3.b = 1;
                 AddFuncDefFuncCode(funcDef, Inst);
@@ -2756,9 +2756,9 @@ namespace MideZa.Logic
 
             varStack[VarStackCount].classify = classify1;
 
-            int aa = name1.IndexOf("\0");
-            if (aa >= 0)
-                name1 = name1.Substring(0, aa);
+            int nNulPos = name1.IndexOf("\0");
+            if (nNulPos >= 0)
+                name1 = name1.Substring(0, nNulPos);
 
             varStack[VarStackCount].name = name1;
             varStack[VarStackCount].type = type1;
@@ -3221,7 +3221,7 @@ namespace MideZa.Logic
                 {
                     // For a non-function callee the adjustment is derived from the argument count:
                     // 3 arguments give (3-1)*4 = 8.
-                    varStack[VarStackCount - 1].size = (parcnt - 1) * 4;
+                    varStack[VarStackCount - 1].size = (parcnt - 1) * Stack_Element_Size;
                 }
 
 
@@ -3810,7 +3810,7 @@ namespace MideZa.Logic
                         varStack[index].count = mTemp1.Param.Count;
                         varStack[index].nBase = 1;
                         varStack[index].val.i = (uint)FindFuncDefIndex(varStack[index].name);
-                        varStack[index].size = (mTemp1.Param.Count - 1) * 4;
+                        varStack[index].size = (mTemp1.Param.Count - 1) * Stack_Element_Size;
                         varStack[index].bigo = mTemp1.Flag;
                         varStack[index].ptype = FindTypeDef(mTemp1.Ret.mVType);
                         varStack[index].tsp = 0;
@@ -4918,21 +4918,21 @@ namespace MideZa.Logic
                 return -1;
             }
 
-            int lvl;
+            int resultType;
             if (stype[vs1.type * 2] > stype[vs2.type * 2])
-                lvl = vs1.type;
+                resultType = vs1.type;
             else
-                lvl = vs2.type;
+                resultType = vs2.type;
 
 
             if (force == 1)
             {
                 if (vs1.nBase == 1)
-                    ConvValTypeConsistency(vs1, lvl);
+                    ConvValTypeConsistency(vs1, resultType);
                 if (vs2.nBase == 1)
-                    ConvValTypeConsistency(vs2, lvl);
+                    ConvValTypeConsistency(vs2, resultType);
             }
-            return lvl;
+            return resultType;
         }
 
         private int MakeInstruction(VarStack vs1, VarStack vs2, VarStack vs3, int op, int lastType, ExpParseTreeNode myP)

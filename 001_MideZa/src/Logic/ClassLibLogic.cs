@@ -391,10 +391,10 @@ namespace MideZa.Logic
             {
                 // An array reference offsets the base address by element index times the word
                 // count of the unit, so element 3 of a two-word unit lands 6 words past nAddress.
-                int nResPos = ValueInfo.GetWordCount((UnitKind)nUnit);
+                int nWordCount = ValueInfo.GetWordCount((UnitKind)nUnit);
                 // The product is cast to short, so a large index times word count can wrap to a
                 // negative address without any error.
-                nIndex += (short)(nArrayRefPos * nResPos);
+                nIndex += (short)(nArrayRefPos * nWordCount);
             }
             temp = BytesData.Get(nIndex, true);
             Buffer.BlockCopy(temp, 0, data, nPos, temp.Length);

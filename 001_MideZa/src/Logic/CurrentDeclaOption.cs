@@ -10,6 +10,6 @@ namespace MideZa.Logic
 		public int typequalifier = 0;
 		public int pointerlevel = 0;
 		public int arraylevel = 0;
-		public int[] arrayindex = new int[10];
+		public int[] arrayindex = new int[CCompiler.Max_Array_Dimension];
 	}
 }

@@ -159,7 +159,6 @@ namespace MideZa.Logic
 
             Point pos1, pos2;
 
-            int nFont = FontSize;
             if (drawKind == DrawKind.LabelIn)
             {
                 pos1 = GetPoint(GetDrawPos(posX, posYUp, true, scrollPos), pointMove);
@@ -227,7 +226,6 @@ namespace MideZa.Logic
             // The name strip sits at the top of the cell, inset by the margin.
             Rect rectTitle = new Rect(tempPos.X + DRAW_MARGIN_SIZE, tempPos.Y + DRAW_MARGIN_SIZE, DRAW_UNIT_SIZE_X, DRAW_TITLE_HEIGHT);
 
-            int nFont = FontSize;
             DrawName(dc, rectTitle, lColor, false);
 
             base.Draw(dc, pointMove, lColor, scrollPos);

@@ -42,8 +42,7 @@ namespace MideZa.Logic
 
             rect = GetRect(rect, pointMove);
 
-            int nFont = FontSize;
-            WPFDrawTools.DrawText(dc, rect, strComment, lColor, nFont, TextAlignment.Left, false);
+            WPFDrawTools.DrawText(dc, rect, strComment, lColor, FontSize, TextAlignment.Left, false);
 
             DrawNumber(dc, scrollPos);		//배치 번호 그리기
         }

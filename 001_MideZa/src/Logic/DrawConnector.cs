@@ -267,9 +267,7 @@ namespace MideZa.Logic
                 maxY = Math.Max(pos.Y, maxY);
             }
 
-            Rect ret = new Rect(lX, lY, maxX - lX, maxY - lY);
-
-            return ret;
+            return new Rect(lX, lY, maxX - lX, maxY - lY);
         }
 
         /// <summary>

@@ -78,9 +78,9 @@ namespace MideZa.Logic
             // Each pin count is packed into one Int32: low 16 bits are the count, high 16 bits are
             // the array-pin bit mask. Example: 3 inputs with input 1 an array gives 3 | (1 << 16)
             // = 0x00010003. Read unpacks the same layout, so both must change together.
-            int temp = (int)nInputCount | (nInputArrayPos << 16);
+            int temp = nInputCount | (nInputArrayPos << 16);
             file.Write(temp);
-            temp = (int)nOutputCount | (nOutputArrayPos << 16);
+            temp = nOutputCount | (nOutputArrayPos << 16);
             file.Write(temp);
             base.Write(file);
         }
@@ -103,8 +103,8 @@ namespace MideZa.Logic
         public void SetInfo(FunctionInfoData functionInfo, int nExtDataCount)
         {
             nUnitCountX = 2;
-            nInputCount = (int)functionInfo.inputNum & 0xffff;
-            nOutputCount = (int)functionInfo.outputNum & 0xffff;
+            nInputCount = functionInfo.inputNum & 0xffff;
+            nOutputCount = functionInfo.outputNum & 0xffff;
             nInputArrayPos = (functionInfo.inputNum >> 16) & 0xffff;
             nOutputArrayPos = (functionInfo.outputNum >> 16) & 0xffff;
             strName = functionInfo.name;
@@ -185,7 +185,7 @@ namespace MideZa.Logic
             // Template layout: inputs at 0 to nInputCount - 1, then outputs from nInputCount. ENO
             // therefore sits at index nInputCount.
             functionTmplDatas
-                = new FunctionTmplData[Math.Max(1, nInputCount + (int)nOutputCount)];
+                = new FunctionTmplData[Math.Max(1, nInputCount + nOutputCount)];
             functionTmplDatas[0].strType = "BOOL";
             functionTmplDatas[0].strName = "EN";
             functionTmplDatas[nInputCount].strType = "BOOL";
@@ -347,7 +347,7 @@ namespace MideZa.Logic
             {
                 // Only function numbers 19 to 90 have a text form; anything else makes the compile
                 // fail.
-                if (nFunctionNumber < 19 || 91 <= nFunctionNumber) return false;
+                if (nFunctionNumber < (int)FunctionCode.callAdd || (int)FunctionCode.Count <= nFunctionNumber) return false;
                 if (0 < outputArg.Length) str = outputArg[0] + " = " + ((FunctionCode)nFunctionNumber).ToString() + "(";
                 else str = ((FunctionCode)nFunctionNumber).ToString() + "(";
             }
@@ -395,7 +395,7 @@ namespace MideZa.Logic
                 function = App.MainModel.logicData.GetUserFunction(strName);
                 nCompileLines += 1;
             }
-            if (GetNextObj(0, 2) != null) nCompileLines++; // JMP
+            if (GetNextObj(0, DrawPoint.RR) != null) nCompileLines++; // JMP
             VarType varType = objList.GetFunctionVarType(nFunctionVarPos);
             // When the EN value equals zero, jump past the whole call so the function does not
             // run.
@@ -415,7 +415,7 @@ namespace MideZa.Logic
             else
                 logicObj = LogicObj.MakePush(RefMode.Immediate, VarType.IntType, (LogicObj.linePos + nCompileLine - 1));
             logicObj.Write(fileDat, fileAsm, "");
-            logicObj = LogicObj.MakePush(RefMode.REG, VarType.ByteType, 2);
+            logicObj = LogicObj.MakePush(RefMode.REG, VarType.ByteType, (float)RegisterID.RBP);
             logicObj.Write(fileDat, fileAsm, "");
             RefMode refMode = RefMode.DataMemory;
             float init;
@@ -471,8 +471,8 @@ namespace MideZa.Logic
             }
             // The stack pointer is lowered by four bytes per pushed item beyond two. Example: 3
             // inputs plus 2 ext data pushes gives nAlign 5 and (5 - 2) * 4 = 12 bytes.
-            logicObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, 1, RefMode.Immediate,
-                VarType.IntType, (nAlign - 2) * 4, RefMode.REG, VarType.ByteType, 2);
+            logicObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, (float)RegisterID.RSP, RefMode.Immediate,
+                VarType.IntType, (nAlign - 2) * 4, RefMode.REG, VarType.ByteType, (float)RegisterID.RBP);
             logicObj.Write(fileDat, fileAsm, "");
 
             if (drawKind == DrawKind.UserFunction)
@@ -555,14 +555,14 @@ namespace MideZa.Logic
             }
             else
             {
-                if (nFunctionNumber == 55 ||
-                    nFunctionNumber == 83 ||
-                    nFunctionNumber == 84 ||
-                    nFunctionNumber == 85 ||
-                    nFunctionNumber == 86 ||
-                    nFunctionNumber == 80 ||
-                    nFunctionNumber == 81 ||
-                    nFunctionNumber == 82)
+                if (nFunctionNumber == (int)FunctionCode.callTmrOld ||
+                    nFunctionNumber == (int)FunctionCode.callTmr ||
+                    nFunctionNumber == (int)FunctionCode.callTof ||
+                    nFunctionNumber == (int)FunctionCode.callTon ||
+                    nFunctionNumber == (int)FunctionCode.callTp ||
+                    nFunctionNumber == (int)FunctionCode.callCtd ||
+                    nFunctionNumber == (int)FunctionCode.callCtu ||
+                    nFunctionNumber == (int)FunctionCode.callCtr)
                 {
                     nExtDataParamCount = 1;
                 }
@@ -574,14 +574,14 @@ namespace MideZa.Logic
         public bool CheckDirectConnectFunction(ref ArrayList errorList,
             int nLogicPos, int nObjPos, System.Windows.Point scrollPos, DrawObjList objList)
         {
-            DrawObj beforeObj;
+            DrawObj linkedObj;
             bool bSuccess = true;
             int i;
             for (i = 1; i < nInputCount; i++)
             {
-                beforeObj = GetBeforeObj(i, 2);
-                if (beforeObj == null) continue;             // 未使用
-                if (beforeObj.IsFunction())
+                linkedObj = GetBeforeObj(i, DrawPoint.RR);
+                if (linkedObj == null) continue;             // 未使用
+                if (linkedObj.IsFunction())
                 {
                     string mes = string.Format(Resource.DirectConnectFunctionError, GetInString(i));
                     objList.AddErrorList(ref errorList, mes, nLogicPos, nObjPos, objList.bUserFunction);
@@ -590,14 +590,14 @@ namespace MideZa.Logic
             }
             for (i = 1; i < nOutputCount; i++)
             {
-                beforeObj = GetNextObj(i, 2);
-                if (beforeObj == null) continue;             // 未使用
-                if (beforeObj.IsFunction())
+                linkedObj = GetNextObj(i, DrawPoint.RR);
+                if (linkedObj == null) continue;             // 未使用
+                if (linkedObj.IsFunction())
                 {
                     DrawObj nextObj = GetNextObj(i, 1);
                     // A function wired straight to an output is an error only when its connector
                     // position comes back zero.
-                    if (GetFuctionConnectorPos(beforeObj, i, 2, scrollPos) == 0)
+                    if (GetFuctionConnectorPos(linkedObj, i, 2, scrollPos) == 0)
                     {
                         string mes = string.Format(Resource.DirectConnectFunctionError, GetOutString(i));
                         objList.AddErrorList(ref errorList, mes, nLogicPos, nObjPos, objList.bUserFunction);
@@ -622,7 +622,7 @@ namespace MideZa.Logic
             for (int i = 0; i < nInputCount; i++)
             {
                 paramCount = 1;
-                obj = GetBeforeObj(i, 2);
+                obj = GetBeforeObj(i, DrawPoint.RR);
                 if (obj != null)
                 {
                     if (obj.valueInfo != null)
@@ -637,7 +637,7 @@ namespace MideZa.Logic
             for (int i = 0; i < nOutputCount; i++)
             {
                 paramCount = 1;
-                obj = GetNextObj(i, 2);
+                obj = GetNextObj(i, DrawPoint.RR);
                 if (obj != null)
                 {
                     if (obj.valueInfo != null)
@@ -657,7 +657,7 @@ namespace MideZa.Logic
             {
                 // The counts of all outputs are summed, so the result is the total data count of
                 // the outputs.
-                nCount += paramDataCount[(int)nInputCount + i];
+                nCount += paramDataCount[nInputCount + i];
             }
             return nCount;
         }

@@ -489,7 +489,7 @@ namespace MideZa.Logic
 			string str = "";
 
 			int nSeqNumber = 0;
-			bool bConnected = false;
+			bool bDisconnected = false;
 			if (beforeObjs != null)
 			{
                 for (int i = 0; i < nInputCount; i++)
@@ -498,9 +498,9 @@ namespace MideZa.Logic
 					if (beforeObjs[i] == null)
 					{
 						nSeqNumber = i + 1;
-						if (bConnected) str += ", ";
+						if (bDisconnected) str += ", ";
 						str = str + nSeqNumber.ToString() + Resource.SequenceNumber;
-						bConnected = true;
+						bDisconnected = true;
 					}
 				}
 			}
@@ -508,15 +508,15 @@ namespace MideZa.Logic
 			{
 				// When no input links exist at all, the whole input side is reported, without pin
 				// numbers.
-				if (nInputCount > 0) bConnected = true;
+				if (nInputCount > 0) bDisconnected = true;
 			}
 
-			if (bConnected)
+			if (bDisconnected)
 			{
 				if (str != null) str += Resource.InputParameter;
 			}
 
-			bConnected = false;
+			bDisconnected = false;
 			if (nextObjs != null)
 			{
 				for (int i = 0; i < nOutputCount; i++)
@@ -527,19 +527,19 @@ namespace MideZa.Logic
 						// Output 0 of a function block is allowed to be left unconnected.
 						if (IsFunction() && i == 0) continue;
 						nSeqNumber = i + 1;
-						if (bConnected) str += ", ";
+						if (bDisconnected) str += ", ";
 						else str += " ";
 						str = str + nSeqNumber.ToString() + Resource.SequenceNumber;
-						bConnected = true;
+						bDisconnected = true;
 					}
 				}
 			}
 			else
 			{
-				if (nOutputCount > 0) bConnected = true;
+				if (nOutputCount > 0) bDisconnected = true;
 			}
 
-			if (bConnected)
+			if (bDisconnected)
 			{
 				if (str != null) str += Resource.OutputParameter;
 			}
@@ -572,7 +572,7 @@ namespace MideZa.Logic
 				// An input contact must reach something two hops further along output 0; otherwise
 				// its name goes into the error message, placed first for Korean and last for other
 				// languages.
-				DrawObj objNext = GetNextObj(0, 2);
+				DrawObj objNext = GetNextObj(0, DrawPoint.RR);
 				if (objNext == null)
 				{
 					if (App.bKorean)

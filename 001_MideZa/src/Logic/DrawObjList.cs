@@ -1185,7 +1185,7 @@ namespace MideZa.Logic
                 TagData tagData = obj.valueInfo.GetTagData(varData);
                 if (tagData == null) continue;
                 tagData.nLogicPos = (ushort)nPos;
-                if (tagData.nTableNo == 100)
+                if (tagData.nTableNo == (byte)PointKind.LOCAL)
                     tagData.nAddress += (short)nStartUserFunctionDebugLocalMemPos;
                 tagDatas.Add(tagData);
                 tagObjs.Add(obj);

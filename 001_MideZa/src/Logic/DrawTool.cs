@@ -419,7 +419,7 @@ namespace MideZa.Logic
 			if (tagData == null)
 				return;
 			bool bBitValue = false;
-			if (tagData.nUnit == 1)
+			if (tagData.nUnit == (byte)UnitKind.Bool)
 				bBitValue = true;
 			int nAddress = tagData.nAddress;
 			if (ViewModel.objList.nStartUserFunctionDebugLocalMemPos > 0)
@@ -429,7 +429,7 @@ namespace MideZa.Logic
 			}
 			int nActNumber = nAddress;
 			int nBitNumber = 0;
-			if (tagData.nTableNo == 100)
+			if (tagData.nTableNo == (byte)PointKind.LOCAL)
 			{
 				// Table 100 addresses carry the logic position in the bits above bit 12, with the
 				// address in the low 12 bits.
@@ -450,11 +450,11 @@ namespace MideZa.Logic
 			else
 			{	// word Value로 표시
 				EnumMemoryType memoryType = EnumMemoryType.WORD;
-				if (tagData.nUnit == 5 || tagData.nUnit == 6)
+				if (tagData.nUnit == (byte)UnitKind.DWord || tagData.nUnit == (byte)UnitKind.Int)
 					memoryType = EnumMemoryType.DWORD;
-				else if (tagData.nUnit == 7)
+				else if (tagData.nUnit == (byte)UnitKind.Float)
 					memoryType = EnumMemoryType.FLOAT;
-				else if (tagData.nUnit == 2)
+				else if (tagData.nUnit == (byte)UnitKind.Byte)
 					memoryType = EnumMemoryType.BYTE;
 				DlgWriteWORDPoint dlg = new DlgWriteWORDPoint(App.MainModel.MainWindow, obj.Name, tagData.nTableNo, memoryType, nActNumber, obj.dValue, false);
 				dlg.ShowDialog();

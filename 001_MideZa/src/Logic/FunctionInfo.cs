@@ -177,7 +177,7 @@ namespace MideZa.Logic
             {
                 data = arrayInfo[i];
                 // Skipped so that the name TMR resolves to entry 83.
-                if (data.function_no == 55)//旧TMR
+                if (data.function_no == (int)FunctionCode.callTmrOld)//旧TMR
                     continue;
                 if (data.name == strName)
                 {
@@ -186,13 +186,13 @@ namespace MideZa.Logic
             }
             // User functions get a new record on each call. It has no number, pin counts or
             // template, so those fields keep their defaults.
-            DrawObjList List = App.MainModel.logicData.GetUserFunction(strName);
-            if (List == null)
+            DrawObjList userFunction = App.MainModel.logicData.GetUserFunction(strName);
+            if (userFunction == null)
                 return null;
             data = new FunctionInfoData();
             data.name = strName;
             data.classfy = Resource.UserFunctionClassfy;
-            data.description = List.strDescription;
+            data.description = userFunction.strDescription;
             data.kind = FunctionKind.UserFunction;
             return data;
         }
@@ -220,7 +220,7 @@ namespace MideZa.Logic
         /// </summary>
         public static bool IsNeedSetExtDataCount(int nFunctionNumber)
         {
-            return (nFunctionNumber == 87);
+            return (nFunctionNumber == (int)FunctionCode.callAvgMove);
         }
     }
 

@@ -133,10 +133,10 @@ namespace MideZa.Logic
                 if (item.Value.strName == strKey) 
                     return item.Value;
 
-                short nBit = 1;
-                if (item.Value.nUnit >= (byte)UnitKind.DWord) nBit = 2;
+                short nWordCount = 1;
+                if (item.Value.nUnit >= (byte)UnitKind.DWord) nWordCount = 2;
 
-                nMemAddr += (short)((short)Math.Max(item.Value.nCount, (ushort)1) * nBit);
+                nMemAddr += (short)((short)Math.Max(item.Value.nCount, (ushort)1) * nWordCount);
             }
             return null;
         }
@@ -160,12 +160,12 @@ namespace MideZa.Logic
             int size = 0;
             foreach (var item in varMap)
             {
-                short nByte;
+                short nWordCount;
                 if (item.Value.nUnit >= (byte)UnitKind.DWord)
-                    nByte = 2;
+                    nWordCount = 2;
                 else
-                    nByte = 1;
-                size += Math.Max((int)item.Value.nCount, 1) * nByte;
+                    nWordCount = 1;
+                size += Math.Max((int)item.Value.nCount, 1) * nWordCount;
             }
 
             return size;

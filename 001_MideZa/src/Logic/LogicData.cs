@@ -563,26 +563,26 @@ namespace MideZa.Logic
             // Written bytes are capped at what GetBytes returned; e.g. 3 records of 4 bytes with
             // 12 available writes 12 bytes and a count of 3. The cast to ushort keeps only the low
             // 16 bits of larger sizes.
-            ushort nMemoryCountTmp = (ushort)Math.Min(memoryDataTmp.Count * MemoryObj.GetByteSize(bOldVersion), tempByte.Length);
-            data = BytesData.Get((ushort)(nMemoryCountTmp / MemoryObj.GetByteSize(bOldVersion)), true);
+            ushort nByteCount = (ushort)Math.Min(memoryDataTmp.Count * MemoryObj.GetByteSize(bOldVersion), tempByte.Length);
+            data = BytesData.Get((ushort)(nByteCount / MemoryObj.GetByteSize(bOldVersion)), true);
             BytesData.SetData(totalData, data, ref nPos, 0);
-            BytesData.SetData(totalData, tempByte, ref nPos, nMemoryCountTmp);
+            BytesData.SetData(totalData, tempByte, ref nPos, nByteCount);
             
             if (!bOldVersion)
             {
                 tempByte = varData.GetBytes(true);
-                nMemoryCountTmp = (ushort)varData.GetByteSize(true);
+                nByteCount = (ushort)varData.GetByteSize(true);
                 // The count stored for this section is the number of records, i.e. bytes divided
                 // by the record size.
                 data = BytesData.Get((ushort)(tempByte.Length / VarObj.INIT_VALUE_BYTE_SIZE), true);
                 BytesData.SetData(totalData, data, ref nPos, 0);
-                BytesData.SetData(totalData, tempByte, ref nPos, nMemoryCountTmp);
+                BytesData.SetData(totalData, tempByte, ref nPos, nByteCount);
 
                 tempByte = varData.GetBytes(false);
-                nMemoryCountTmp = (ushort)varData.GetByteSize(false);
+                nByteCount = (ushort)varData.GetByteSize(false);
                 data = BytesData.Get((ushort)(tempByte.Length / VarObj.SAVE_DATA_BYTE_SIZE), true);
                 BytesData.SetData(totalData, data, ref nPos, 0);
-                BytesData.SetData(totalData, tempByte, ref nPos, nMemoryCountTmp);
+                BytesData.SetData(totalData, tempByte, ref nPos, nByteCount);
             }
 
             FileEx.SaveFile(strPath, totalData);
@@ -728,9 +728,7 @@ namespace MideZa.Logic
             strFile = GetFileName(nTaskPos, bOldVersion);
 
             string strInputFile = GetPathFile(strFile);
-            byte[] data = FileEx.LoadFile(strInputFile, true);
-
-            return data;
+            return FileEx.LoadFile(strInputFile, true);
         }
         public int GetFileSize(int nTaskPos = -1)
         {
@@ -861,7 +859,7 @@ namespace MideZa.Logic
         /// </summary>
         public void ModifyFunctionTmpl(string strName)
         {
-            bool bMove = false;
+            bool bModified = false;
             DrawObjList drawObjList;
             int nCount = logicList.Count;
             DrawObjList drawObjListUser = GetUserFunction(strName);
@@ -872,9 +870,9 @@ namespace MideZa.Logic
             {
                 drawObjList = (DrawObjList)logicList[i];
                 if (drawObjList.ModifyFunctionTmpl(strName, drawObjListUser.varData))
-                    bMove = true;
+                    bModified = true;
             }
-            if (bMove && App.MainModel.ActiveViewModel != null && App.MainModel.ActiveViewModel.View != null)
+            if (bModified && App.MainModel.ActiveViewModel != null && App.MainModel.ActiveViewModel.View != null)
                 App.MainModel.ActiveViewModel.View.InvalidateVisual();
         }
         /// <summary>

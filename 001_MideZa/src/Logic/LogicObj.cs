@@ -69,7 +69,7 @@ namespace MideZa.Logic
             if ((nPos & 0xffff0000) != 0x0 || bAlways)
             {
                 opt = (byte)(opt & 0xf0);
-                opt = (byte)(opt | 0x06);	// 워드 참조를 더블워드 참조형으로 바꾼다.
+                opt = (byte)(opt | (byte)RefMode.DataArray);	// 워드 참조를 더블워드 참조형으로 바꾼다.
                 return true;
             }
 
@@ -92,8 +92,8 @@ namespace MideZa.Logic
         /// </summary>
         protected static LogicObj Make(Opcode opcode, byte opt1 = 0x00, byte opt2 = 0x00, byte opt3 = 0x00, float opr1 = 0, float opr2 = 0, float opr3 = 0)
         {
-            LogicObj tagObj = new LogicObj();
-            tagObj.opcode = opcode;
+            LogicObj logicObj = new LogicObj();
+            logicObj.opcode = opcode;
 
             // The option bytes must be adjusted before SetValue, because SetValue reads the final
             // mode to decide how to store the operand.
@@ -101,15 +101,15 @@ namespace MideZa.Logic
             ModifyVarType(ref opt2, opr2);
             ModifyVarType(ref opt3, opr3);
 
-            tagObj.opt1 = opt1;
-            tagObj.opt2 = opt2;
-            tagObj.opt3 = opt3;
+            logicObj.opt1 = opt1;
+            logicObj.opt2 = opt2;
+            logicObj.opt3 = opt3;
 
-            tagObj.opr1 = LogicValue.SetValue(opt1, opr1);
-            tagObj.opr2 = LogicValue.SetValue(opt2, opr2);
-            tagObj.opr3 = LogicValue.SetValue(opt3, opr3);
+            logicObj.opr1 = LogicValue.SetValue(opt1, opr1);
+            logicObj.opr2 = LogicValue.SetValue(opt2, opr2);
+            logicObj.opr3 = LogicValue.SetValue(opt3, opr3);
 
-            return tagObj;
+            return logicObj;
         }
 
         /// <summary>
@@ -355,7 +355,7 @@ namespace MideZa.Logic
         {
             string opcodeString;
             string typeString1, typeString2, typeString3;
-            string opernadString1, opernadString2, opernadString3;
+            string operandString1, operandString2, operandString3;
             string refModeString1;
             string refModeString2;
             string refModeString3;
@@ -372,30 +372,30 @@ namespace MideZa.Logic
             if (refModeString1 != "N") // "Nothing"
             {
                 typeString1 = "(" + Type2String(opt1 >> 4) + "," + refModeString1 + ")";
-                opernadString1 = Operand2String(opt1, ref this.opr1);
+                operandString1 = Operand2String(opt1, ref this.opr1);
                 if (i1 == 1)
-                    opernadString1 = "[" + opernadString1 + "]";
-                instString += ("  " + typeString1 + opernadString1);
+                    operandString1 = "[" + operandString1 + "]";
+                instString += ("  " + typeString1 + operandString1);
             }
 
             refModeString2 = RefMode2String(opt2 & 0x0F, ref i2);
             if (refModeString2 != "N")	// "Nothing"
             {
                 typeString2 = "(" + Type2String(opt2 >> 4) + "," + refModeString2 + ")";
-                opernadString2 = Operand2String(opt2, ref this.opr2);
+                operandString2 = Operand2String(opt2, ref this.opr2);
                 if (i2 == 1)
-                    opernadString2 = "[" + opernadString2 + "]";
-                instString += (", " + typeString2 + opernadString2);
+                    operandString2 = "[" + operandString2 + "]";
+                instString += (", " + typeString2 + operandString2);
             }
 
             refModeString3 = RefMode2String(opt3 & 0x0F, ref i3);
             if (refModeString3 != "N")	// "Nothing"
             {
                 typeString3 = "(" + Type2String(opt3 >> 4) + "," + refModeString3 + ")";
-                opernadString3 = Operand2String(opt3, ref this.opr3);
+                operandString3 = Operand2String(opt3, ref this.opr3);
                 if (i3 == 1)
-                    opernadString3 = "[" + opernadString3 + "]";
-                instString += (", " + typeString3 + opernadString3);
+                    operandString3 = "[" + operandString3 + "]";
+                instString += (", " + typeString3 + operandString3);
             }
 
             return (instString + ";");

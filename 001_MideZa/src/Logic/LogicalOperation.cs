@@ -184,7 +184,7 @@ namespace MideZa.Logic
             DrawObj o = objList.GetNextObj(obj.nNumber);
             if (o!=null)
             {
-                o = (DrawObj) o.GetBeforeObj(0, DrawPoint.RR);
+                o = o.GetBeforeObj(0, DrawPoint.RR);
                 if (o!=null) return false;
             }
             return true;
@@ -200,8 +200,7 @@ namespace MideZa.Logic
 
             if (multiRightObjs.Count<=0) return false;
             SetLastObj(obj);
-            bool bCheck = SetCheckEnded(obj);
-            return bCheck;
+            return SetCheckEnded(obj);
         }
 
         /// <summary>
@@ -435,9 +434,9 @@ namespace MideZa.Logic
                 else if (obj.nNumber<o.nNumber)
                 {
                     VarType varType = objList.varMap.GetVarType(obj.nVarPos);
-                    // GetResultPos()-4 is the slot of the top open level before this AND removes
-                    // it.
-                    MakeAnd(fileDat, fileAsm, varType, GetResultPos()-4, i, true);
+                    // GetResultPos() - UNIT_SIZE is the slot of the top open level before this AND
+                    // removes it.
+                    MakeAnd(fileDat, fileAsm, varType, GetResultPos() - UNIT_SIZE, i, true);
                 }
             }
             return bExecuted;

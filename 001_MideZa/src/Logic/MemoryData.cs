@@ -89,7 +89,7 @@ namespace MideZa.Logic
             MemoryObj obj = this.Get(nPos);
             if (obj == null)
                 return;
-            memoryList.Remove((object)obj);
+            memoryList.Remove(obj);
         }
 
         public int Count
@@ -137,11 +137,11 @@ namespace MideZa.Logic
             nCount = 9;
             for (int i = 0; i < nCount; i++)
             {
-                InfoStringItem infoItem = SystemMemory.Get(13 + i);
+                InfoStringItem infoItem = SystemMemory.Get((int)SystemData.SYNC_YEAR + i);
 
                 strSrcAddr = "%" + infoItem.info;
                 bool bOutput = true;
-                if (infoItem.pos == 20)
+                if (infoItem.pos == (int)SystemData.TIME_SYNCED)
                     bOutput = false;
                 this.Add((ushort)(i + 10), strSrcAddr, bOutput, SaveKind.No);
             }
@@ -161,7 +161,7 @@ namespace MideZa.Logic
             byte[] objByteArray;
             for (int index = 0; index < this.Count; index++)
             {
-                obj = (MemoryObj)this.Get(index);
+                obj = this.Get(index);
                 if (obj == null)
                     continue;
 
@@ -380,7 +380,7 @@ namespace MideZa.Logic
                 if (tagData == null)
                     continue;
 
-                if (tagData.nTableNo != 6)
+                if (tagData.nTableNo != (byte)PointKind.M)
                     continue;
 
                 CheckExistAndAppend(tagData, varObj.saveKind, varObj.strInitValue);

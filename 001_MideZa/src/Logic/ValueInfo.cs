@@ -275,7 +275,7 @@ namespace MideZa.Logic
                 codeObj = LogicObj.MakePush(RefMode.Immediate, VarType.IntType, LogicObj.linePos + nRetValueSize);
                 codeObj.Write(fileDat, fileAsm, "");
 
-				codeObj = LogicObj.MakePush(RefMode.REG, VarType.ByteType, (float)2);
+				codeObj = LogicObj.MakePush(RefMode.REG, VarType.ByteType, (float)RegisterID.RBP);
 				codeObj.Write(fileDat, fileAsm, "");
 	
                 codeObj = LogicObj.MakePush(RefMode.Immediate, VarType.IntType, tagData.nTableNo);
@@ -307,7 +307,7 @@ namespace MideZa.Logic
                     nRetCodeSize = 8;
                     if (tagData.nCount > 0) nRetCodeSize = 12;
 
-                    codeObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, (float)1, RefMode.Immediate, VarType.IntType, nRetCodeSize, RefMode.REG, VarType.ByteType, (float)2);
+                    codeObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, (float)RegisterID.RSP, RefMode.Immediate, VarType.IntType, nRetCodeSize, RefMode.REG, VarType.ByteType, (float)RegisterID.RBP);
                     codeObj.Write(fileDat, fileAsm, "");
 
                     if (tagData.nCount > 0)
@@ -334,7 +334,7 @@ namespace MideZa.Logic
                     nRetCodeSize = 12;
                     if (tagData.nCount > 0) nRetCodeSize = 16;
 
-                    codeObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, (float)1, RefMode.Immediate, VarType.IntType, nRetCodeSize, RefMode.REG, VarType.ByteType, (float)2);
+                    codeObj = LogicObj.MakeSub(RefMode.REG, VarType.ByteType, (float)RegisterID.RSP, RefMode.Immediate, VarType.IntType, nRetCodeSize, RefMode.REG, VarType.ByteType, (float)RegisterID.RBP);
                     codeObj.Write(fileDat, fileAsm, "");
 
                     if (tagData.nCount > 0)
@@ -371,13 +371,13 @@ namespace MideZa.Logic
         {
             bool bExtFunction = true;
 
-            if (tagData.nTableNo == 1 || tagData.nTableNo == 2)
+            if (tagData.nTableNo == (byte)PointKind.I || tagData.nTableNo == (byte)PointKind.Q)
             {
-                if (tagData.nUnit == 1) bExtFunction = false;
+                if (tagData.nUnit == (byte)UnitKind.Bool) bExtFunction = false;
             }
             else
             {
-                if (tagData.nUnit == 3) bExtFunction = false;
+                if (tagData.nUnit == (byte)UnitKind.Word) bExtFunction = false;
             }
             
             if (tagData.nCount > 0)
@@ -443,7 +443,7 @@ namespace MideZa.Logic
                 // Table 100 marks local variables. Their address is relative to the object list's
                 // local memory start. This adjusted address is not passed on, because MakeCommand
                 // receives tagData.
-                if (tagData.nTableNo == 100)
+                if (tagData.nTableNo == (byte)PointKind.LOCAL)
                     nAddress += objList.nStartLocalMemPos;
 
                 nEdgeMem = MakeCommand(objList, fileDat, fileAsm, tagData, nVarPos, bInObj);
@@ -458,7 +458,7 @@ namespace MideZa.Logic
                 VarType valueVarType = VarType.FloatType;
                 // The value produced by an external read is treated as DWord on newer firmware
                 // unless the unit is 7 (Float). On old firmware it is treated as float.
-                if (!LogicData.bOldFirmware && !(tagData.nUnit == 7))
+                if (!LogicData.bOldFirmware && !(tagData.nUnit == (byte)UnitKind.Float))
                     valueVarType = VarType.DWordType;
                 VarType resultVarType = objList.varMap.GetVarType(nVarPos);
 
@@ -604,7 +604,7 @@ namespace MideZa.Logic
         /// </summary>
         public static int GetAddress(int nTableNo, string strAddr)
         {
-            if (nTableNo == 5)
+            if (nTableNo == (int)PointKind.SYSTEM)
             {
                 InfoStringItem infoString = SystemMemory.Get(strAddr);
                 if (infoString == null)
@@ -907,15 +907,14 @@ namespace MideZa.Logic
                 else
                     tagData.nCount = localVarObj.nCount;
 
-                tagData.nTableNo = 100;
+                tagData.nTableNo = (byte)PointKind.LOCAL;
                 tagData.nUnit = localVarObj.nUnit;
 
                 return tagData;
             }
             else if (dataKind == DataKind.SYSTEM)
             {
-                string strKind = strName;
-                InfoStringItem infoString = SystemMemory.Get(strKind);
+                InfoStringItem infoString = SystemMemory.Get(strName);
                 if (infoString == null)
                     return null;
 
@@ -979,8 +978,7 @@ namespace MideZa.Logic
             }
             else if (dataKind == DataKind.SYSTEM)
             {
-                string strKind = strName;
-                InfoStringItem infoString = SystemMemory.Get(strKind);
+                InfoStringItem infoString = SystemMemory.Get(strName);
                 if (infoString == null)
                 {
                     if (App.bKorean)
@@ -997,7 +995,7 @@ namespace MideZa.Logic
             string strResult;
 
             // 100 is the local table. Any other number must index KindForm.
-            if (nTableNo == 100)
+            if (nTableNo == (int)PointKind.LOCAL)
                 strResult = "LOCAL";
             else
                 strResult = KindForm[nTableNo];

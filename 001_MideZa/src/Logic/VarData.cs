@@ -346,7 +346,7 @@ namespace MideZa.Logic
         /// <param name="strPathFile">path file</param>
         public void LoadCsv(string strPathFile)
         {
-            CommaBlockString strMsg = new CommaBlockString();
+            CommaBlockString blockString = new CommaBlockString();
 
             if (!File.Exists(strPathFile))
                 return;
@@ -368,21 +368,21 @@ namespace MideZa.Logic
                 if (strBuf == null)
                     break;
 
-                strMsg.Set(strBuf);
+                blockString.Set(strBuf);
 
                 VarObj obj = new VarObj();
-                obj.strName = strMsg.GetString();
+                obj.strName = blockString.GetString();
                 // SaveCsv stores commas inside a field as backquotes, and each field is turned
                 // back here. The field order matches the header line: name, description, memory,
                 // initial value, save kind.
                 obj.strName = obj.strName.Replace('`', ',');
-                obj.strDescription = strMsg.GetString();
+                obj.strDescription = blockString.GetString();
                 obj.strDescription = obj.strDescription.Replace('`', ',');
-                obj.strMemory = strMsg.GetString();
+                obj.strMemory = blockString.GetString();
                 obj.strMemory = obj.strMemory.Replace('`', ',');
-                obj.strInitValue = strMsg.GetString();
+                obj.strInitValue = blockString.GetString();
                 obj.strInitValue = obj.strInitValue.Replace('`', ',');
-                obj.saveKind = (SaveKind)strMsg.GetInt();
+                obj.saveKind = (SaveKind)blockString.GetInt();
 
                 // Rows with an empty or duplicate name are silently skipped by Add.
                 Add(obj);
@@ -592,7 +592,7 @@ namespace MideZa.Logic
 
                 // Only memory in table 6 matches, which is the M memory used for nMMemoryPos. The
                 // first variable whose address matches is returned.
-                if (tagData.nTableNo != 6)
+                if (tagData.nTableNo != (byte)PointKind.M)
                 {
                     nCount++;
                     continue;
@@ -649,7 +649,7 @@ namespace MideZa.Logic
 
                 // The old memory entry is removed only when its source address parses to table 0.
                 // Entries for other tables remain in memoryData.
-                if (tagData.nTableNo != 0)
+                if (tagData.nTableNo != (byte)PointKind.NONE)
                     continue;
 
                 memoryData.Delete(i);

@@ -128,7 +128,7 @@ namespace MideZa.Logic
                         // Array slots come from a separate counter tagged with 0x70000000, so
                         // their positions never collide with scalar slots. For example, the second
                         // array after a 5-element one gets 0x70000005.
-                        varMapData.nVarPos = nArrayVarPos | 0x70000000;
+                        varMapData.nVarPos = nArrayVarPos | (int)VarType.IsArray;
                         nArrayVarPos += tagData.nCount;
                     }
                     else
@@ -176,13 +176,13 @@ namespace MideZa.Logic
             Add(strKey, varMapData);
         }
 
-        public void Add(string strKey, VarMapData varData)
+        public void Add(string strKey, VarMapData varMapData)
         {
             // A duplicate key throws here. The type map below keeps the first type registered for
             // a position.
-            varMap.Add(strKey, varData);
+            varMap.Add(strKey, varMapData);
 
-            AddVarTypeMap(varData.nVarPos, varData.unitKind);
+            AddVarTypeMap(varMapData.nVarPos, varMapData.unitKind);
         }
 
         public void AddVarTypeMap(int nVarPos, UnitKind unitKind)

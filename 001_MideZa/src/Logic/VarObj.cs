@@ -200,7 +200,6 @@ namespace MideZa.Logic
             float fValue;
 
             byte[] temp;
-            byte byValue;
             int nCount = 1;
             // The initial-value image writes one record per array element. The save image writes a
             // single record covering the whole array.
@@ -236,8 +235,7 @@ namespace MideZa.Logic
                     i += temp.Length;
                 }
 
-                byValue = (byte)saveKind;
-                result[i++] = byValue;
+                result[i++] = (byte)saveKind;
             }
 
             return result;

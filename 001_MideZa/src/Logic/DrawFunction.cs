@@ -597,7 +597,7 @@ namespace MideZa.Logic
                     DrawObj nextObj = GetNextObj(i, 1);
                     // A function wired straight to an output is an error only when its connector
                     // position comes back zero.
-                    if (GetFuctionConnectorPos(linkedObj, i, 2, scrollPos) == 0)
+                    if (GetFunctionConnectorPos(linkedObj, i, DrawPoint.RR, scrollPos) == 0)
                     {
                         string mes = string.Format(Resource.DirectConnectFunctionError, GetOutString(i));
                         objList.AddErrorList(ref errorList, mes, nLogicPos, nObjPos, objList.bUserFunction);

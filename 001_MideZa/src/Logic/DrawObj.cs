@@ -620,7 +620,7 @@ namespace MideZa.Logic
 			}
         }
 
-		public int GetFuctionConnectorPos(DrawObj objFunction, int nPos, int nCount, Point scrollPos)
+		public int GetFunctionConnectorPos(DrawObj objFunction, int nPos, int nCount, Point scrollPos)
 		{
 			DrawObj obj = GetNextObj(nPos, nCount);
 			if (obj != objFunction)

@@ -14,13 +14,14 @@ namespace MideZa.Tests
     {
         const int START = 100;
 
-        /// <summary>Compiles code with globals IN1 (int at 100) and OUT1 (int at 108); the code starts at line START.</summary>
-        static CCompiler Compile(string code, out FuncDef fdef, out int result)
+        /// <summary>Compiles code with globals IN1 (int at 100) and OUT1 (int at 108), statics from staticAddr; the code starts at line START.</summary>
+        static CCompiler Compile(string code, out FuncDef fdef, out int result, int staticAddr = 0)
         {
             CCompiler cc = new CCompiler();
             cc.CreateDefaultVariable();
             cc.AddVarDef("IN1", 0, 0, "int", 1, 100);
             cc.AddVarDef("OUT1", 0, 0, "int", 1, 108);
+            cc.nStaticAddr = staticAddr;
             fdef = new FuncDef();
             result = cc.CompileCFunction(code, fdef, 0, START, 3);
             return cc;
@@ -57,6 +58,13 @@ namespace MideZa.Tests
             Assert.Equal(START + 9u, code[6].opr2.i);           // BRF to the else branch
             Assert.Equal(START + 11u, code[8].opr1.i);          // BR past it
             Assert.Equal(108u, code[10].opr2.i);
+
+            // a negative constant keeps its value, and "//" in a block comment does not hide the code after it
+            code = Code("OUT1 = -5; /* a // b */ OUT1 = IN1;");
+            Assert.Equal(unchecked((uint)-5), code[1].opr1.i);
+            Assert.Equal(100u, code[2].opr1.i);
+            // a string operand is typed as the other types are
+            Assert.Equal(Opcode.Add, Code("string s;\nOUT1 = s + 1;")[1].opcode);
         }
 
         [Fact]
@@ -79,6 +87,34 @@ namespace MideZa.Tests
             Assert.Equal(Opcode.BRT, code[26].opcode);
             Assert.Equal(START + 23u, code[26].opr2.i);
             Assert.Equal(Epilogue, Ops(code).Skip(27).ToArray());
+
+            // continue from a switch goes to the for step at 8, and in a do loop to the condition at 17
+            code = Code("int i;\nfor (i = 0; i < IN1; i = i + 1) { switch (i) { case 1: continue; } OUT1 = i; }\n" +
+                "do { i = i - 1; if (i == 3) continue; OUT1 = i; } while (i > 0);");
+            Assert.Equal(START + 8u, code[6].opr1.i);
+            Assert.Equal(START + 17u, code[15].opr1.i);
+        }
+
+        [Fact]
+        public void StaticLocalsFollowOneAnotherFromTheGivenAddress()
+        {
+            FuncDef fdef;
+            int result;
+            CCompiler cc = Compile("static int s;\nstatic word t[3];\nstatic int u;\ns = IN1;\nu = s;", out fdef, out result, 200);
+            LogicObj[] code = fdef.FuncCode.Cast<LogicObj>().ToArray();
+            Assert.Equal(200u, code[1].opr2.i);                 // s
+            Assert.Equal(210u, code[2].opr2.i);                 // u, after t's three words
+            Assert.Equal(214, cc.nStaticAddr);                  // where the function's data now ends
+        }
+
+        [Fact]
+        public void LocalNamedLikeAGlobalIsReportedAndNotDeclared()
+        {
+            FuncDef fdef;
+            int result;
+            CCompiler cc = Compile("int a;\nint IN1[3];\na = 1;", out fdef, out result);
+            Assert.Contains("[IN1]", Assert.Single(cc.arrayErrors.Cast<ResultData>()).strError);
+            Assert.Equal(4u, ((LogicObj)fdef.FuncCode[0]).opr2.i);     // the frame holds a alone
         }
 
         [Fact]
@@ -101,6 +137,11 @@ namespace MideZa.Tests
             LogicObj[] compares = code.Where(o => o.opcode == Opcode.CmpEQ).ToArray();
             Assert.Equal(new[] { 100u, 100u }, compares.Select(o => o.opr1.i));
             Assert.Equal(new[] { 1u, 2u }, compares.Select(o => o.opr2.i));
+
+            // an if in a case keeps the value for the next case, and its break leaves the case test to the case's own break
+            code = Code("switch (IN1) {\ncase 1: if (OUT1 > 3) break;\nOUT1 = 10; break;\ncase 2: OUT1 = 20; break;\n}");
+            Assert.Equal(new[] { 100u, 100u }, code.Where(o => o.opcode == Opcode.CmpEQ).Select(o => o.opr1.i));
+            Assert.Equal(START + 8u, code[2].opr2.i);           // case 1 not met: to case 2's test
         }
 
         [Fact]

@@ -19,8 +19,8 @@ namespace MideZa.Logic
         //
         private const int Max_Break_Count = 200;
         /// <summary>
-        /// Capacity of forcontinueStack. It counts one entry per open for loop plus one per
-        /// continue inside a for loop, with no bounds check.
+        /// Capacity of forcontinueStack. It counts one entry per open for or do loop plus one per
+        /// continue inside one, with no bounds check.
         /// </summary>
         private const int Max_For_Continue_Count = 100;
 
@@ -31,6 +31,10 @@ namespace MideZa.Logic
         private int pc = 0;
         private int level = 0;
         private int sp = 0;
+        /// <summary>
+        /// Depth of if statements inside the innermost switch (0 outside one). A break at depth 0
+        /// ends its case; a deeper one leaves the case tests to it.
+        /// </summary>
         private int StatementLevel = 0;
 
         /// <summary>
@@ -52,8 +56,8 @@ namespace MideZa.Logic
         private int[] breakCase = new int[Max_Break_Count];
         private int[] breakStack = new int[Max_Break_Count];
         /// <summary>
-        /// Pcs of continue branches inside for loops, with -1 marking each for loop's frame. The
-        /// for handler patches them to its step expression.
+        /// Pcs of continue branches inside for and do loops, with -1 marking each loop's frame. The
+        /// for handler patches them to its step expression, the do handler to its condition.
         /// </summary>
         private int[] forcontinueStack = new int[Max_For_Continue_Count];
 
@@ -108,6 +112,11 @@ namespace MideZa.Logic
 
 
         private int StaticCount = 0;
+        /// <summary>
+        /// Data memory address of the next static local. The caller sets it to the end of the
+        /// function's data; each static moves it past itself, so afterwards it is the new end.
+        /// </summary>
+        public int nStaticAddr = 0;
         /// <summary>
         /// Alignment rule for address assignment: ByteAlign/0 packs, WordAlign rounds up to 2,
         /// LongAlign rounds up to 4. It is never assigned in this class, so it stays 0 unless set
@@ -531,6 +540,15 @@ namespace MideZa.Logic
                     break;
                 }
 
+                // A "//" inside a block comment is left to the block comment.
+                int nOpen = strCCode.LastIndexOf("/*", pos1);
+                int nClose = nOpen < 0 ? -1 : strCCode.IndexOf("*/", nOpen + 2);
+                if (nOpen >= 0 && (nClose < 0 || nClose > pos1))
+                {
+                    pos1 += 2;
+                    continue;
+                }
+
                 pos2 = strCCode.IndexOf("\n", pos1);
                 if (pos2 < 0)
                     pos2 = strCCode.Length;
@@ -746,8 +764,8 @@ namespace MideZa.Logic
         /// <summary>
         /// Case label: compares the switch value (second from top) with the case constant (top)
         /// into a bit result. A BRF that skips the case body is recorded as a GCASE entry with its
-        /// target left at 0. The next break or the end of the switch patches that target. Labels
-        /// are rejected because goto is not supported.
+        /// target left at 0. The next break outside an if, or the end of the switch, patches that
+        /// target. Labels are rejected because goto is not supported.
         /// </summary>
         private int PTNlabeledstatement(ExpParseTreeNode myP)
         {
@@ -1328,7 +1346,7 @@ namespace MideZa.Logic
             {
                 String tmp = CommonLib.BytesData.GetString((byte[])myP.d.e_val);
                 out1 = Variable_Registration(tmp, myP.linenumber, myP.column);
-                return 0;
+                return out1;
             }
 
 
@@ -1402,6 +1420,11 @@ namespace MideZa.Logic
             {
                 ((TypeMember)this.VarDef[gindex]).arrCount = DecOpt.arraylevel;
                 ((TypeMember)this.VarDef[gindex]).arrVal[DecOpt.arraylevel - 1] = DecOpt.arrayindex[DecOpt.arraylevel - 1];
+                // A static array ends after all its elements.
+                int elementcount = 1;
+                for (int k = 0; k < DecOpt.arraylevel; k++)
+                    elementcount *= ((TypeMember)this.VarDef[gindex]).arrVal[k];
+                this.nStaticAddr = ((TypeMember)this.VarDef[gindex]).mSAddr + ((TypeMember)this.VarDef[gindex]).mSize * elementcount;
             }
 
 
@@ -1434,6 +1457,9 @@ namespace MideZa.Logic
 
                     var = AddFuncDefLVar(funcDef, tmpname, DecOpt.arrayindex[0], DecOpt.pointerlevel, Type2String(DecOpt.typespecifier), DecOpt.storage);
                 }
+                // A name that clashes was reported and is not declared.
+                if (var < 0)
+                    return -1;
                 varindex = var;
                 mtemp = (TypeMember)funcDef.LVar[var];
 
@@ -1605,10 +1631,11 @@ namespace MideZa.Logic
             }
             else if (mFlag1 == CCompiler.mStaticVar)
             {
-                // A static local is backed by a global named "__static<n>". mTemp keeps its VarDef
-                // index, and the local takes the global's address and size.
+                // A static local is backed by a global named "__static<n>" at nStaticAddr. mTemp
+                // keeps its VarDef index, and the local takes the global's address and size.
                 String strTemp = "__static";
-                temp = AddVarDef(strTemp + this.StaticCount++, 0, mGType1, mVType1, mFlag1, 0);
+                temp = AddVarDef(strTemp + this.StaticCount++, 0, mGType1, mVType1, mFlag1, this.nStaticAddr);
+                this.nStaticAddr += ((TypeMember)this.VarDef[temp]).mSize;
                 ((TypeMember)fdef.LVar[index]).mSAddr = ((TypeMember)this.VarDef[temp]).mSAddr;
                 ((TypeMember)fdef.LVar[index]).mSize = ((TypeMember)this.VarDef[temp]).mSize;
                 ((TypeMember)fdef.LVar[index]).mTemp = temp;
@@ -2130,8 +2157,9 @@ namespace MideZa.Logic
                 MinusVarStackCount(1);
 
                 ptn = ptn.next;
+                StatementLevel++;
                 out1 = PTNstatement((ExpParseTreeNode)ptn.e_val);
-                MinusVarStackCount(1);
+                StatementLevel--;
 
                 if (out1 < 0)
                     return -1;
@@ -2157,6 +2185,7 @@ namespace MideZa.Logic
                 MinusVarStackCount(1);
 
                 ptn = ptn.next;
+                StatementLevel++;
                 out1 = PTNstatement((ExpParseTreeNode)ptn.e_val);
                 if (out1 < 0)
                     return -1;
@@ -2176,7 +2205,7 @@ namespace MideZa.Logic
                 ptn = ptn.next;
 
                 out1 = PTNstatement((ExpParseTreeNode)ptn.e_val);
-                MinusVarStackCount(1);
+                StatementLevel--;
 
                 if (out1 < 0)
                     return -1;
@@ -2197,7 +2226,9 @@ namespace MideZa.Logic
                 ptn = ptn.next;
 
                 int tmpBreakCase = this.currentBreakCase;
+                int tmpStatementLevel = this.StatementLevel;
                 this.currentBreakCase = CCompiler.GSWITCH;
+                this.StatementLevel = 0;
                 out1 = PTNstatement((ExpParseTreeNode)ptn.e_val);
                 if (out1 < 0)
                     return -1;
@@ -2227,6 +2258,7 @@ namespace MideZa.Logic
                     }
                 }
                 this.currentBreakCase = tmpBreakCase;
+                this.StatementLevel = tmpStatementLevel;
             }
             else
                 return 0;
@@ -2346,12 +2378,18 @@ namespace MideZa.Logic
                 breakCase[this.breakcount] = CCompiler.GDO;
                 breakStack[this.breakcount] = -1;
                 this.breakcount++;
+                forcontinueStack[this.forcontinuecount] = -1;
+                this.forcontinuecount++;
 
                 int t9 = this.pc;
                 ptn = ptn.next;
                 out1 = PTNstatement((ExpParseTreeNode)ptn.e_val);
                 if (out1 < 0)
                     return -1;
+
+                // continue branches recorded in the body go to the condition, which starts here.
+                for (this.forcontinuecount--; forcontinueStack[this.forcontinuecount] != -1; this.forcontinuecount--)
+                    ((LogicObj)funcDef.FuncCode[forcontinueStack[this.forcontinuecount] - this.startLinePos]).opr1.i = (uint)this.pc;
 
 
                 ptn = ptn.next;
@@ -2551,11 +2589,15 @@ namespace MideZa.Logic
                 AddError(myP, "Not supported 'goto' statement  ");
                 return -1;
             }
-            // Inside a for loop the branch pc is recorded so the loop can patch it to the step
-            // code. Elsewhere it jumps directly to currentContinuePC.
+            // Inside a for or do loop, also from a switch in it, the branch pc is recorded so the
+            // loop can patch it to the step code or the condition. Elsewhere it jumps directly to
+            // currentContinuePC.
             if (ptn.e_type == CCompiler.GCONTINUE)
             {
-                if (this.currentBreakCase == CCompiler.GFOR)
+                int loopCase = this.currentBreakCase;
+                for (int i = this.breakcount - 1; i >= 0 && loopCase == CCompiler.GSWITCH; i--)
+                    if (breakCase[i] != CCompiler.GSWITCH && breakCase[i] != CCompiler.GCASE) loopCase = breakCase[i];
+                if (loopCase == CCompiler.GFOR || loopCase == CCompiler.GDO)
                 {
                     forcontinueStack[this.forcontinuecount] = pc;
                     this.forcontinuecount++;
@@ -2570,8 +2612,10 @@ namespace MideZa.Logic
                 return 0;
             }
             // The break branch is emitted with target 0. Any GCASE branches directly below it are
-            // patched to just after the break, so the next case test is reached. The break is then
-            // recorded under the enclosing construct, which patches it to its exit.
+            // patched to just after the break, so the next case test is reached, unless the break
+            // sits in an if of the case body: the case's own break does that, and this break goes
+            // beneath those open case tests. The break is then recorded under the enclosing
+            // construct, which patches it to its exit.
             if (ptn.e_type == CCompiler.GBREAK)
             {
 
@@ -2582,7 +2626,7 @@ namespace MideZa.Logic
                 AddFuncDefFuncCode(funcDef, Inst);
                 pc++;
 
-                for (int i = this.breakcount - 1; i >= 0; i--)
+                for (int i = this.breakcount - 1; i >= 0 && this.StatementLevel == 0; i--)
                 {
                     if (!(breakCase[i] == CCompiler.GCASE))
                     {
@@ -2592,8 +2636,14 @@ namespace MideZa.Logic
                     ((LogicObj)funcDef.FuncCode[breakStack[i] - this.startLinePos]).opr2.i = (uint)this.pc;
                     this.breakcount--;
                 }
-                breakCase[this.breakcount] = this.currentBreakCase;
-                breakStack[this.breakcount] = this.pc - 1;
+                int nPos = this.breakcount;
+                for (; this.StatementLevel > 0 && nPos > 0 && breakCase[nPos - 1] == CCompiler.GCASE; nPos--)
+                {
+                    breakCase[nPos] = breakCase[nPos - 1];
+                    breakStack[nPos] = breakStack[nPos - 1];
+                }
+                breakCase[nPos] = this.currentBreakCase;
+                breakStack[nPos] = this.pc - 1;
                 this.breakcount++;
                 return 0;
             }
@@ -4234,7 +4284,7 @@ namespace MideZa.Logic
         }
         /// <summary>
         /// Folds a unary operator on an immediate: 43 '+', 45 '-', 126 '~', 33 '!', plus ++ and --.
-        /// The (byte) casts in the '-' and '~' branches keep only the low 8 bits for wider types.
+        /// The (byte) cast in the '~' branch keeps only the low 8 bits of a word.
         /// </summary>
         private int UnaryCalculateValue(VarStack vs1, VarStack vs2, int op)
         {
@@ -4263,11 +4313,11 @@ namespace MideZa.Logic
                 if (vstype == CCompiler.ByteType || vstype == CCompiler.CharType)
                     vs2.val.b = (byte)(-vs1.val.b);
                 else if (vstype == CCompiler.WordType)
-                    vs2.val.w = (byte)(-vs1.val.w);
+                    vs2.val.w = (ushort)(-vs1.val.w);
                 else if (vstype == CCompiler.IntType || vstype == CCompiler.DWordType || vstype == CCompiler.LWordType)
-                    vs2.val.i = (byte)-vs1.val.i;
+                    vs2.val.i = (uint)-vs1.val.i;
                 else if (vstype == CCompiler.LongType || vstype == CCompiler.PointerType)
-                    vs2.val.l = (byte)-vs1.val.l;
+                    vs2.val.l = (uint)-vs1.val.l;
                 else
                     vs2.val.f = -vs1.val.f;
 
@@ -4906,7 +4956,8 @@ namespace MideZa.Logic
                     5, 10,
                     5, 12,
                     7, 13,
-                    8, 10 };
+                    8, 10,
+                    9, 14 };
             if (vs1.type == CCompiler.PointerType || vs2.type == CCompiler.PointerType)
                 return CCompiler.PointerType;
             if (vs1.pointerlevel > 0)

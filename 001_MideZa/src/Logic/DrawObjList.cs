@@ -72,7 +72,8 @@ namespace MideZa.Logic
         public int[] userFunctionStartLinePos = new int[LogicData.MAX_LOGIC_DATA_COUNT];
 
         // Data memory layout from nStartDataPos: variable slots, function pin slots, extra data
-        // (edge memory, function state) and array elements, VAR_SIZE bytes each.
+        // (edge memory, function state) and array elements, VAR_SIZE bytes each; a C function's
+        // static locals follow.
         private int nStartDataPos = RESERVED_DATA_SIZE;
         private int nVarCount = 0;
         private int nFunctionVarCount = 0;
@@ -1483,11 +1484,13 @@ namespace MideZa.Logic
                 CompileParameter(fileDat, fileAsm);
             int nCodeLinePos = LogicObj.linePos + 3;
             FuncDef funcDef = new FuncDef();
+            cCompiler.nStaticAddr = nDataEndPos;
             cCompiler.CompileCFunction(strCLanguage, funcDef, 0, nCodeLinePos, nLogicPos);
             if (errorList != null)
                 errorList.AddRange(cCompiler.arrayErrors);
             if (fileDat == null)
                 return cCompiler.arrayErrors.Count == 0;
+            nDataEndPos = (cCompiler.nStaticAddr + VAR_SIZE - 1) / VAR_SIZE * VAR_SIZE;
 
             LogicObj.MakePush(RefMode.Immediate, VarType.IntType, nCodeLinePos + funcDef.FuncCodeCount).Write(fileDat, fileAsm, "");
             LogicObj.MakePush(RefMode.REG, VarType.ByteType, (float)RegisterID.RBP).Write(fileDat, fileAsm, "");

@@ -179,7 +179,7 @@ namespace CommonLib
             Win32API.SetBkMode(hdc, 1);
             IntPtr hOld = Win32API.SelectObject(hdc, hFont);
             Win32API.SetTextColor(hdc, nColor);
-            Win32API.TextOut(hdc, nX, nY, strText, strText.Length);
+            Win32API.TextOut(hdc, nX, nY, strText, System.Text.Encoding.Default.GetBytes(strText).Length);
             Win32API.SelectObject(hdc, hOld);
             Win32API.DeleteObject(hFont);
         }

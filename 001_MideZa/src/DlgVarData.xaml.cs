@@ -185,11 +185,6 @@ namespace MideZa
                 if (App.MainModel.IsVarDuplication(textBoxName.Text, localVarData, true))
                     return;
             }
-            // From here varObj is changed in place. A later validation failure can leave the name
-            // and description already updated on an object the caller passed in.
-            varObj.strName = textBoxName.Text;
-            varObj.strDescription = textBoxDescription.Text;
-
             TagData tagObj = new TagData(0);
             if (comboBoxKind.SelectedIndex < 0)
             {
@@ -221,6 +216,9 @@ namespace MideZa
  
             tagObj.nUnit = (byte)(comboBoxUnit.SelectedIndex + 1);
 
+            // varObj is changed in place only once every field has passed.
+            varObj.strName = textBoxName.Text;
+            varObj.strDescription = textBoxDescription.Text;
             varObj.strMemory = ValueInfo.GetAddress(tagObj);
 
             varObj.saveKind = (SaveKind)comboBoxSave.SelectedIndex;
